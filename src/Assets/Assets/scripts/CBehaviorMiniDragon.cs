@@ -1,0 +1,273 @@
+using UnityEngine;
+using System;
+using System.Xml;
+
+public class CBehaviorMiniDragon : CBehavior
+{
+	private CEnemyGenericMiniDragon _hEnemy = null;
+	
+	private float _fAttackRadius;
+	private float _fMaxMoveAceleration;
+	
+	private int _iAnimationPlaying = 0;
+    private float _timeToWalkAfterAttak;
+    private bool canCharge;
+    private Vector3 navWaypointPos;
+    private bool bFlames = true;
+
+    //---------------------------------------------------------------------
+    public CBehaviorMiniDragon (XmlNode behavior, CEnemyGenericMiniDragon hEnemyD) : base(hEnemyD)
+	{
+		try {
+			
+			_hEnemy = hEnemyD;
+			
+			NavigationAgent = _hEnemy.GetComponent<NavMeshAgent> ();
+			
+			_fAttackRadius = float.Parse (behavior.SelectSingleNode ("attackRadius").InnerText);
+			
+			float fMinMoveSpeed = float.Parse (behavior.SelectSingleNode ("minMoveSpeed").InnerText);
+			float fMaxMoveSpeed = float.Parse (behavior.SelectSingleNode ("maxMoveSpeed").InnerText);
+			_fMoveSpeed = UnityEngine.Random.Range (fMinMoveSpeed, fMaxMoveSpeed);
+			
+			_fMaxMoveAceleration = float.Parse (behavior.SelectSingleNode ("maxMoveAceleration").InnerText);
+			NavigationAgent.speed = _fMoveSpeed;
+			NavigationAgent.acceleration = _fMaxMoveAceleration;
+		} catch(Exception e) {
+			String sEnemyError = "ENEMY BEHAVIOR IA1 ERROR___FAIL ENEMY: "+_hEnemy.getType()+"______try something like that:___"+
+				"<behavior type=\"1\"> <!-- comportamiento de enemigo -->___"+
+					"<attackRadius>5</attackRadius> <!-- radio de ataque del enemigo -->___"+
+					"<minMoveSpeed>3</minMoveSpeed> <!-- velocidad mínima alcanzable por el enemigo -->"+
+					"\n<maxMoveSpeed>3</maxMoveSpeed> <!-- velocidad máxima alcanzable por el enemigo -->___"+
+					"<maxMoveAceleration>90</maxMoveAceleration> <!-- aceleracion maxima -->___"+
+					"</behavior>___";
+			Debug.LogError(sEnemyError.Replace("___","\n"));
+			Debug.LogError(e.ToString());
+		}
+	}
+	
+	//---------------------------------------------------------------------
+	public override void initUpdate()
+	{
+        _hEnemy.fNextAttackTime -= Time.deltaTime;
+    }
+	
+	//---------------------------------------------------------------------
+	public override void updateBornToKill()
+	{
+		if(!_hEnemy.AnimationComponent.IsPlaying("Spawn"))
+		{
+			_hEnemy.AnimationComponent["Walk"].wrapMode = WrapMode.Loop;
+			_hEnemy.AnimationComponent["Walk"].speed = NavigationAgent.speed/_fMoveSpeed; 
+			_hEnemy.playAnimation("Walk",0,1);
+            _hEnemy.setState(CEnemyManager.ENEMY_STATE.ST_WALK);
+        }
+	}
+	
+	//---------------------------------------------------------------------
+	public override void updateWalk(GameObject goTarget)
+	{
+        #region Normal enemy
+        if (goTarget) 
+		{
+			
+			//se acaba de hacer un ataque estando cerca de la torreta, o yendose, balanceate
+			if(_timeToWalkAfterAttak > 0)
+			{
+				_timeToWalkAfterAttak -= Time.deltaTime;
+				//busca un punto al azar a pocos metros, y avanza hacia ella
+				if(timeRandomPos >0)
+				{
+					timeRandomPos -= Time.deltaTime;
+				}
+				else
+				{
+					Vector3 v3RndPos = randomPos();
+					MovePos = _hEnemy.EnemyTransform.position + v3RndPos;
+					NavMeshHit hit;
+					NavMesh.SamplePosition(MovePos, out hit, 5.0F, 1);
+					
+					SetDestination(hit.position,true);
+					timeRandomPos = UnityEngine.Random.Range(2f ,4f);
+				}
+				if(pathComplete())
+				{
+					timeRandomPos=0;
+				}
+			}
+			else
+			{
+				_hEnemy.fNextAttackTime = 0.5f;
+				_hEnemy.setState(CEnemyManager.ENEMY_STATE.ST_CHASE);
+			}
+		}
+		else if( _hEnemy.AnimationComponent["Idle"] )
+        {
+			_hEnemy.AnimationComponent["Idle"].wrapMode = WrapMode.Loop; 
+			_hEnemy.AnimationComponent["Idle"].speed = NavigationAgent.speed/_fMoveSpeed; 
+			_hEnemy.playAnimation("Idle", 0,1);
+		}
+        #endregion
+
+
+    }
+	
+	//---------------------------------------------------------------------
+	public override void updateChase(GameObject goTarget)
+	{
+		if (goTarget) 
+		{
+                CheckNewTarget(goTarget);
+
+            float desiredAngle=10;
+
+                if (!_hEnemy.bFlameAttack)
+                {
+                    if (Vector3.Angle(_hEnemy.gameObject.transform.forward, goTarget.transform.position - _hEnemy.gameObject.transform.position) < desiredAngle && _hEnemy.canCharge())
+                    {
+                        canCharge = true;
+                    }
+                    else
+                    {
+                        canCharge = false;
+                    }
+                }
+                else
+                {
+                    canCharge = false;
+                }
+            if (_hEnemy.fNextAttackTime < 0.0f)
+			{
+				if(_hEnemy.TargetDistance<=_fAttackRadius && canCharge)
+				{
+					UpdateNavigationPathInterval=0f;
+					_hEnemy.makeAttack(goTarget);
+					_timeToWalkAfterAttak = UnityEngine.Random.Range(1.5f ,4f);
+				}
+				else if(_hEnemy.TargetDistance <= 3 && !canCharge && !_hEnemy.bFlameAttack)
+				{
+					UpdateNavigationPathInterval = 0f;
+					_hEnemy.makeStayAttack(goTarget);
+					_timeToWalkAfterAttak = UnityEngine.Random.Range(1.5f ,4f);
+				}
+                
+                else if (_hEnemy.TargetDistance <= _fAttackRadius && _hEnemy.bFlameAttack)
+                {
+                    UpdateNavigationPathInterval = 0f;
+                    if (bFlames)
+                    {
+                        _hEnemy.EnableFlameAttack();
+                        bFlames = false;
+                    }
+
+                    SetDestination(CurrentTargetTransform.position);
+                    
+                }
+                else
+				{
+                    _hEnemy.DisableFlameAttack();
+                    bFlames = true;
+                    if (_hEnemy.bHeroIsTarget()) 
+					{
+						SetDestination(CurrentTargetTransform.position);
+					}
+					else
+					{
+						//set navigatewaypoint
+						switch (_hEnemy.iNavWaypoint())
+						{
+						case 1:
+							navWaypointPos = CurrentTargetTransform.position + new Vector3(-10f, 0, 10f);
+							break;
+						case 2:
+							navWaypointPos = CurrentTargetTransform.position + new Vector3(10f, 0, 10f);
+							break;
+						case 3:
+							navWaypointPos = CurrentTargetTransform.position + new Vector3(-10f, 0, -10f);
+							break;
+						case 4:
+							navWaypointPos = CurrentTargetTransform.position + new Vector3(10f, 0, -10f);
+							break;
+						}
+						
+						SetDestination(navWaypointPos);
+					}
+				}
+			}
+			else
+			{
+				if (_hEnemy.bHeroIsTarget()) 
+				{
+					SetDestination(CurrentTargetTransform.position);
+				}
+				else
+				{
+					//set navigatewaypoint
+					switch (_hEnemy.iNavWaypoint())
+					{
+					case 1:
+						navWaypointPos = CurrentTargetTransform.position + new Vector3(-10f, 0, 10f);
+						break;
+					case 2:
+						navWaypointPos = CurrentTargetTransform.position + new Vector3(10f, 0, 10f);
+						break;
+					case 3:
+						navWaypointPos = CurrentTargetTransform.position + new Vector3(-10f, 0, -10f);
+						break;
+					case 4:
+						navWaypointPos = CurrentTargetTransform.position + new Vector3(10f, 0, -10f);
+						break;
+					}
+					SetDestination(navWaypointPos);
+				}
+			}
+		}
+		else
+		{
+			timeRandomPos = 0;
+			_hEnemy.setState(CEnemyManager.ENEMY_STATE.ST_WALK);
+		}
+	}
+	
+	//---------------------------------------------------------------------
+	public override void updateAttack1(GameObject goTarget)
+	{
+		if (!_hEnemy.AnimationComponent.IsPlaying("Attack1"))
+		{
+			timeRandomPos = 0;
+			_hEnemy.setState(CEnemyManager.ENEMY_STATE.ST_WALK);
+		}
+	}
+	
+	//---------------------------------------------------------------------
+	public override void updateAttack2(GameObject goTarget)
+	{
+        float desiredAngle = 20;
+
+        if (Vector3.Angle(_hEnemy.gameObject.transform.forward, goTarget.transform.position - _hEnemy.gameObject.transform.position) < desiredAngle)
+        {
+            canCharge = true;
+        }
+        else
+        {
+            canCharge = false;
+        }
+
+        if (!canCharge || _hEnemy.TargetDistance > 3.5f)
+        {
+            ResumeNavigation();
+            _hEnemy.setState(CEnemyManager.ENEMY_STATE.ST_WALK);
+        }
+    }
+	
+	//---------------------------------------------------------------------
+	public override void updateAttack3(GameObject goTarget)
+	{
+	}
+
+    public override void Respawn()
+    {
+        base.Respawn();
+        _timeToWalkAfterAttak = 0;
+    }
+}

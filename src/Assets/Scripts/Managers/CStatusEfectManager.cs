@@ -1,0 +1,35 @@
+using UnityEngine;
+
+public class CStatusEfectManager
+{
+	public enum STATUS_EFFECT
+	{
+		STATUS_EFFECT_NONE = 0,
+		STATUS_EFFECT_SPEED,			//1
+		STATUS_EFFECT_BIG,				//2
+		STATUS_EFFECT_SMALL,			//3
+		STATUS_EFFECT_DRUNK,			//4
+		STATUS_EFFECT_DEATH,			//5
+		STATUS_EFFECT_FREEZE,			//6
+		STATUS_EFFECT_FLAMETHROWER,		//7
+		STATUS_EFFECT_LIGHTNINGWAVE,	//8
+		STATUS_EFFECT_BULLETTIME,		//9
+		STATUS_WIND_DRAGON,				//10
+		STATUS_OPTION1,					//11
+		STATUS_OPTION2,					//12
+		STATUS_OPTION3,					//13
+		STATUS_SACREDDRAGON,			//14
+		STATUS_STUNNED,					//15
+		STATUS_EFFECT_MAX
+	}
+	
+	public struct STRSTATUSEFFECT
+	{
+		public float fCurrentTime;
+	};
+	
+	public CStatusEfectManager()
+	{
+			
+	}
+}
