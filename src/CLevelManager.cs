@@ -342,7 +342,7 @@ public abstract class CLevelManager : MonoBehaviour
       CWeaponManager hWeaponManager = CGameManager.instanceWeaponManager();
       
       //Instantiating the maximum bullets of each type
-      _goBullets = new List<GameObject>[(int)CBullet.BULLET_TYPE.MAX_BULLETS];
+      _goBullets = new List<GameObject>[(int)CBullet.BULLET_TYPE.TYPE_MAX];
       CWeapon weapon;
       int type;
       Transform bulletInstances = new GameObject("Bullet Instances").transform;
@@ -404,9 +404,9 @@ public abstract class CLevelManager : MonoBehaviour
       int blastType;
       
       //Instantiating the maximum Blasts of each type
-      _goBlasts = new List<GameObject>[(int)CBlast.BLAST_TYPE.MAX_BLAST];
+      _goBlasts = new List<GameObject>[(int)CBlast.BLAST_TYPE.TYPE_MAX];
       Transform blastInstances = new GameObject("Blast Instances").transform;
-      for(int i = 0; i < (int)CBlast.BLAST_TYPE.MAX_BLAST; i++)
+      for(int i = 0; i < (int)CBlast.BLAST_TYPE.TYPE_MAX; i++)
       {
          blast = hWeaponManager.goBlasts[i].GetComponent<CBlast>();
          blastType = (int)blast.type;
@@ -710,7 +710,7 @@ public abstract class CLevelManager : MonoBehaviour
         if(CoreSingleton.instance.matchConfiguration.getMode() != CGameManager.MODES.MODE_ARCADE)
         {
             for(int a=0; a<CoreSingleton.instance.matchConfiguration.getNumPlayers(); a++)
-              if(CoreSingleton.instance.matchResult.getPlayer (a).getState () == CPlayerResult.STATES.WINNER)
+              if(CoreSingleton.instance.matchResult.getPlayer (a).getState () == PlayerResultState.WINNER)
                  HeroCHero[a].setState (CHeroManager.HERO_STATE.ST_VICTORY);
         }
 
@@ -861,7 +861,7 @@ public abstract class CLevelManager : MonoBehaviour
     private void ShowWinnerScreen(ContinueScreenManager _hContinue)
     {  
       for(int a=0; a<CoreSingleton.instance.matchConfiguration.getNumPlayers(); a++)
-        if(CoreSingleton.instance.matchResult.getPlayer (a).getState () == CPlayerResult.STATES.WINNER)
+        if(CoreSingleton.instance.matchResult.getPlayer (a).getState () == PlayerResultState.WINNER)
         {
            if(CoreSingleton.instance.matchConfiguration.getMode() == CGameManager.MODES.MODE_VERSUS)
               _hContinue.EnableWinnerScreen(a, HeroCHero[a].getTeam());
@@ -1263,7 +1263,7 @@ public abstract class CLevelManager : MonoBehaviour
           }
       }
 
-      CHero.TEAM bulletTeam;
+      int bulletTeam;
       CHero heroOwner;
       
       //the bullet can hurt... ask the bullet who can hurt, heros, enemies or maybe both?
@@ -1538,7 +1538,7 @@ public abstract class CLevelManager : MonoBehaviour
             return crystalsRespawnData [2];
          case Crystal.TYPE.GROUP3:
             return crystalsRespawnData [3];
-         case Crystal.TYPE.PARTICLE:
+         case Crystal.TYPE.ONLY:
          default:
             return crystalsRespawnData [0];
       }

@@ -85,7 +85,7 @@ public class CSpawnZone : MonoBehaviour{
     {
 		if(!_bCanRespawnItems || _iNumItems >= _iMaxItems) return;
 
-        for(int i = 0; i < (int)CItemManager.ITEM_TYPE.MAX; i++)
+        for(int i = 0; i < (int)CItemManager.ITEM_TYPE.TYPE_MAX; i++)
         {
             if(_strItemConfig[i].fMaxA + _fCurrentTime * _strItemConfig[i].fMaxB + _fCurrentTime * _fCurrentTime * _strItemConfig[i].fMaxC > 0)
             {
@@ -134,7 +134,7 @@ public class CSpawnZone : MonoBehaviour{
     {
         _fCurrentTime = 0;
 
-        for(int i = 0; i < (int)CItemManager.ITEM_TYPE.MAX; i++)
+        for(int i = 0; i < (int)CItemManager.ITEM_TYPE.TYPE_MAX; i++)
         {
             _strItemConfig[i].iNumItems = 0;
             _iNumItems = 0;
@@ -159,7 +159,7 @@ public class CSpawnZone : MonoBehaviour{
     {
 		_hHero = _hHeroManager.getHero(0).GetComponent<CHero>();
         if(!_bCanRespawnEnemies || _iNumEnemies >= _iMaxEnemies || !CoreSingleton.instance.matchConfiguration.canRespawnEnemies()) return;
-        for(int i = 0; i < (int)CEnemyManager.ENEMY_TYPE.MAX; i++)
+        for(int i = 0; i < (int)CEnemyManager.ENEMY_TYPE.TYPE_MAX; i++)
         {
             if(_iNumEnemies >= _iMaxEnemies)
                 break;

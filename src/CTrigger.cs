@@ -257,6 +257,7 @@ public class CTrigger : MonoBehaviour
 		_bPause = false;
 	}
     public void setActiveTrigger (bool bActive){
+        TriggerCollider.enabled = bActive;
     }
 
 	public TRIGGER_STATE getState()

@@ -84,7 +84,7 @@ public class CEnemyGhost : CEnemy
 		EnemyRigidbody.mass = fMass;
 		
 		// Creates Status_Effect Array
-		_statusEffect = new CStatusEfectManager.STRSTATUSEFFECT[(int)CStatusEfectManager.STATUS_EFFECT.NUM_STATUS_EFFECT];
+		_statusEffect = new CStatusEfectManager.STRSTATUSEFFECT[(int)CStatusEfectManager.STATUS_EFFECT.STATUS_EFFECT_MAX];
 		
 		_initialTransform = EnemyTransform.localScale;
 
@@ -158,7 +158,7 @@ public class CEnemyGhost : CEnemy
 			break;
 
 			default:
-                for (int i = 0; i < (int)CStatusEfectManager.STATUS_EFFECT.NUM_STATUS_EFFECT; ++i)
+                for (int i = 0; i < (int)CStatusEfectManager.STATUS_EFFECT.STATUS_EFFECT_MAX; ++i)
                 {
                     _statusEffect[i].fCurrentTime -= Time.deltaTime;
                 }
@@ -292,7 +292,7 @@ public class CEnemyGhost : CEnemy
         {
             Health = _iMaxLife = (int)(_strEnemyConfig.iLife * matchConfiguration.currentSurvivalFactorForEnemies);
         }
-        else if (_gameManager.getMode() == CGameManager.MODES.MODE_LOCAL_1_PLAYER)
+        else if (_gameManager.getMode() == CGameManager.MODES.MODE_ARCADE)
         {
             if (_hProfile.getDifficulty(false) == 0)
             {
@@ -596,9 +596,9 @@ public class CEnemyGhost : CEnemy
             _hEventManager.newEvent(_hEventHeroReceiveDamage, true);
         }
 
-        if (objectTrigger && objectTrigger.state() == CTrigger.TRIGGER_ARM_STATE.TRIGGER_ARM_STATE_ARMED)
+        if (objectTrigger && objectTrigger.state() == CTrigger.TRIGGER_STATE.ST_ACTIVE)
         {
-            if (objectTrigger.type == CTrigger.TRIGGER_TYPE.TYPE_ICETRAP)
+            if (objectTrigger.type == CTrigger.TRIGGER_TYPE.TYPE_FREEZER)
             {
                 addStatusEffect(objectTrigger.GetTriggerOwnerID(), CStatusEfectManager.STATUS_EFFECT.STATUS_EFFECT_FREEZE, 15);
             }

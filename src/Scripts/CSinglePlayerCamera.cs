@@ -138,7 +138,7 @@ public class CSinglePlayerCamera : MonoBehaviour
 		Vector3 lookAt = Vector3.zero;
 		if( IsMatchFinished )
 		{
-			if( CoreSingleton.instance.matchConfiguration.getMode() == MatchConfiguration.GameMode.deathmatch )
+			if( CoreSingleton.instance.matchConfiguration.getMode() == CGameManager.MODES.MODE_DEATHMATCH )
 			{
 				for( int i = 0; i < heroes.Length; i++ )
 				{
@@ -163,7 +163,7 @@ public class CSinglePlayerCamera : MonoBehaviour
 				int TeamNumber = 0;
 				for( int i = 0; i < heroes.Length; i++ )
 				{
-					if ( CoreSingleton.instance.matchResult.getPlayer(i).getState() == MatchResult.PlayerState.won )
+					if ( CoreSingleton.instance.matchResult.getPlayer(i).getState() == PlayerResultState.WINNER )
 					{
 						lookAt += heroes[i].transform.position;
 						TeamNumber++;

@@ -67,7 +67,7 @@ public class CharacterFrameMobile : MonoBehaviour
                     ImageCharacter.enabled = true;
                     TextBlocked.enabled = true;
 
-					if (ScreenManager.Match.GameMode == MatchConfiguration.MatchGameMode.GameModeStory)
+					if (ScreenManager.Match.GameMode == CGameManager.MODES.MODE_ARCADE)
 					{	
 						CharacterLevel.enabled = true;
 					}
@@ -97,7 +97,7 @@ public class CharacterFrameMobile : MonoBehaviour
             case CharacterFrameStates.Active:
                 RectArrowLeft.anchoredPosition = new Vector2( Mathf.Sin( Time.time * 3f ) * 10f + ArrowLeftInitialX, 0f );
                 RectArrowRight.anchoredPosition = new Vector2( Mathf.Sin( Time.time * 3f ) * -10f + ArrowRightInitialX, 0f );
-				if (ScreenManager.Match.GameMode == MatchConfiguration.MatchGameMode.GameModeStory)
+				if (ScreenManager.Match.GameMode == CGameManager.MODES.MODE_ARCADE)
 				{	
 					CharacterLevel.enabled = true;
 					CharacterLevel.text = CLocalization.GetText("generic.level") + " " + CProfile.Instance.getLevelHero(SelectedCharacter, true);
@@ -193,7 +193,7 @@ public class CharacterFrameMobile : MonoBehaviour
 			
 			SetTitle( SelectedCharacter );
 			ImageCharacter.sprite = CharacterScreen.SpriteHeroes[ SelectedCharacter ];
-			if (ScreenManager.Match.GameMode == MatchConfiguration.MatchGameMode.GameModeStory)
+			if (ScreenManager.Match.GameMode == CGameManager.MODES.MODE_ARCADE)
 			{	
 				CharacterLevel.text = CLocalization.GetText("generic.level") + " " + CProfile.Instance.getLevelHero(SelectedCharacter, true);
 			}

@@ -274,7 +274,7 @@ public class HUD : MonoBehaviour
 			HUDPlayers[playerIndex].LabelCrystalCount.text = "DONE";
 		}
 
-		if (HUDPlayers [playerIndex].iRemainingCrystals <= 0 && matchConfiguration.getMode () == CGameManager.MODES.MODE_CLASSIC) 
+		if (HUDPlayers [playerIndex].iRemainingCrystals <= 0 && matchConfiguration.getMode () == CGameManager.MODES.MODE_ARCADE) 
 		{
 			TweenColor.Begin(HUDPlayers[playerIndex].SpriteCrystalIcon.gameObject, 0.0f, Color.gray);
 		}

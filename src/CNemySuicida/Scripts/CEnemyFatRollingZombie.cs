@@ -75,7 +75,7 @@ public class CEnemyFatRollingZombie : CEnemy
         _gameManager = GameObject.Find("Managers").GetComponent<CGameManager>();
         _type = CEnemyManager.ENEMY_TYPE.TYPE_MAX;
         _state = CEnemyManager.ENEMY_STATE.ST_NULL;
-        _statusEffect = new CStatusEfectManager.STRSTATUSEFFECT[(int)CStatusEfectManager.STATUS_EFFECT.STATUS_EFFECT__MAX];
+        _statusEffect = new CStatusEfectManager.STRSTATUSEFFECT[(int)CStatusEfectManager.STATUS_EFFECT.STATUS_EFFECT_MAX];
 
         _explosion = EnemyTransform.FindChild("FatZombieExplosion").gameObject;
 
@@ -138,14 +138,14 @@ public class CEnemyFatRollingZombie : CEnemy
                 break;
             default:
                 //UPDATE STATUS
-                for (int iId = 0; iId < (int)CStatusEfectManager.STATUS_EFFECT.STATUS_EFFECT__MAX; iId++)
+                for (int iId = 0; iId < (int)CStatusEfectManager.STATUS_EFFECT.STATUS_EFFECT_MAX; iId++)
                 {
                     _statusEffect[iId].fCurrentTime -= Time.deltaTime;
                 }
 
                 if (_bFrozen)
                 {
-                    if (_statusEffect[(int)CStatusEfectManager.STATUS_EFFECT.STATUS_EFFECT_FROZEN].fCurrentTime <= 0)
+                    if (_statusEffect[(int)CStatusEfectManager.STATUS_EFFECT.STATUS_EFFECT_FREEZE].fCurrentTime <= 0)
                     {
                         defreeze();
                     }
@@ -157,7 +157,7 @@ public class CEnemyFatRollingZombie : CEnemy
 
                 if (_binFlames)
                 {
-                    if (_statusEffect[(int)CStatusEfectManager.STATUS_EFFECT.STATUS_EFFECT_FIRE].fCurrentTime <= 0)
+                    if (_statusEffect[(int)CStatusEfectManager.STATUS_EFFECT.STATUS_EFFECT_FLAMETHROWER].fCurrentTime <= 0)
                     {
                         deflame();
                     }
@@ -505,13 +505,13 @@ public class CEnemyFatRollingZombie : CEnemy
 
         if (_gameManager.getMode() == CGameManager.MODES.MODE_SURVIVAL_SP)
             Health = _iMaxLife = (int)(strEnemyConfig.iLife* matchConfiguration.currentSurvivalFactorForEnemies);
-        else if (_gameManager.getMode() == CGameManager.MODES.MODE_CAMPAIGN)
+        else if (_gameManager.getMode() == CGameManager.MODES.MODE_ARCADE)
         {
-            if (_hProfile.getDifficulty() == 0)
+            if (_hProfile.getDifficulty(false) == 0)
                 Health = _iMaxLife = strEnemyConfig.iLife;
-            else if (_hProfile.getDifficulty() == 1)
+            else if (_hProfile.getDifficulty(false) == 1)
                 Health = _iMaxLife = (int)((strEnemyConfig.iLife) * 1.4f);
-            else if (_hProfile.getDifficulty() == 2)
+            else if (_hProfile.getDifficulty(false) == 2)
                 Health = _iMaxLife = (int)((strEnemyConfig.iLife) * 2);
         }
 

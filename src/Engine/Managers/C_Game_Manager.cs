@@ -21,7 +21,7 @@ public class CGameManager : MonoBehaviour {
 
 	// Patron singleton: Cada uno de los siguientes objetos son únicos y solo se puede acceder a ellos accediendo a sus métodos "instance..."
 	static CSoundManager	_hSoundManager	= null;
-	static SoundManager		_SoundManager	= null;
+	static CSoundManager	_SoundManager	= null;
 	static CEventManager	_hEventManager	= null;
 	static CLevelManager	_hLevelManager	= null;
 	static CInputManager	_hInputManager  = null;
@@ -72,12 +72,12 @@ public class CGameManager : MonoBehaviour {
         }
         return _hSoundManager;
 	}
-    public static SoundManager instance_SoundManager()
+    public static CSoundManager instance_SoundManager()
     {
         if (_SoundManager == null)
         {
             _instanceManagers();
-            _SoundManager = _goManagers.GetComponent<SoundManager>();
+            _SoundManager = _goManagers.GetComponent<CSoundManager>();
         }
         return _SoundManager;
     }

@@ -123,7 +123,7 @@ public class CEnemyGenericMiniDragon : CEnemy
 		//inicializacion de las variables
 		_type = CEnemyManager.ENEMY_TYPE.TYPE_MAX;
 		_state = CEnemyManager.ENEMY_STATE.ST_NULL;
-		_statusEffect = new CStatusEfectManager.STRSTATUSEFFECT[(int)CStatusEfectManager.STATUS_EFFECT.MAX];
+		_statusEffect = new CStatusEfectManager.STRSTATUSEFFECT[(int)CStatusEfectManager.STATUS_EFFECT.STATUS_EFFECT_MAX];
 		_initialTransform = EnemyTransform.localScale;
 		bFindTarget = true;
 		_bLightened = false;
@@ -192,20 +192,20 @@ public class CEnemyGenericMiniDragon : CEnemy
 			}
 			break;
 		default:
-			for(int i = 0; i < (int)CStatusEfectManager.STATUS_EFFECT.MAX; ++i)
+			for(int i = 0; i < (int)CStatusEfectManager.STATUS_EFFECT.STATUS_EFFECT_MAX; ++i)
 			{
 				_statusEffect[i].fCurrentTime -= Time.deltaTime;
 			}
 			if(_bFrozen)
 			{
-				if(_statusEffect[(int)CStatusEfectManager.STATUS_EFFECT.FREEZE].fCurrentTime <= 0.0f)
+				if(_statusEffect[(int)CStatusEfectManager.STATUS_EFFECT.STATUS_EFFECT_FREEZE].fCurrentTime <= 0.0f)
 					defreeze();
 				else
 					return;
 			}
 			if(_binFlames)
 			{
-				if(_statusEffect[(int)CStatusEfectManager.STATUS_EFFECT.FLAMES].fCurrentTime <= 0.0f)
+				if(_statusEffect[(int)CStatusEfectManager.STATUS_EFFECT.STATUS_EFFECT_FLAMETHROWER].fCurrentTime <= 0.0f)
 					deflame();
 				else
 					return;
@@ -653,17 +653,17 @@ public class CEnemyGenericMiniDragon : CEnemy
 		{
 			Health = _iMaxLife = (int)(strEnemyConfig.iLife * matchConfiguration.currentSurvivalFactorForEnemies);
 		}
-		else if(_gameManager.getMode() == CGameManager.MODES.MODE_STORY_SP)
+		else if(_gameManager.getMode() == CGameManager.MODES.MODE_ARCADE)
 		{
-			if(_hProfile.getDifficulty() == CUserProfile.DIFFICULTY.DIFICULTY_NORMAL)
+			if(_hProfile.getDifficulty() == CProfile.DIFFICULTY.DIFFICULTY_NORMAL)
 			{
 				Health = _iMaxLife = strEnemyConfig.iLife;
 			}
-			else if(_hProfile.getDifficulty() == CUserProfile.DIFFICULTY.DIFICULTY_HARD)
+			else if(_hProfile.getDifficulty() == CProfile.DIFFICULTY.DIFFICULTY_HARD)
 			{
 				Health = _iMaxLife = (int)(strEnemyConfig.iLife * 1.4f);
 			}
-			else if(_hProfile.getDifficulty() == CUserProfile.DIFFICULTY.DIFICULTY_NIGHTMARE)
+			else if(_hProfile.getDifficulty() == CProfile.DIFFICULTY.DIFFICULTY_NIGHTMARE)
 			{
 				Health = _iMaxLife = (int)(strEnemyConfig.iLife * 2.0f);
 			}

@@ -30,7 +30,7 @@ public class CSupport : CCharacter
     void Awake()
     {
         _inputManager = CGameManager.instanceInputManager();
-        _statusEffect = new CStatusEfectManager.STRSTATUSEFFECT[(int)CStatusEfectManager.STATUS_EFFECT.STATUS_MAX];
+        _statusEffect = new CStatusEfectManager.STRSTATUSEFFECT[(int)CStatusEfectManager.STATUS_EFFECT.STATUS_EFFECT_MAX];
         switch (type)
         {
             case SUPPORT_TYPE.TYPE_OPTION1:

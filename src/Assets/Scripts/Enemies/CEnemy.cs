@@ -451,7 +451,7 @@ public abstract class CEnemy : CCharacter
 
 	protected virtual void flame(int HeroIndex)
 	{
-		CWeapon hWeapon = CGameManager.instanceWeaponManager().getWeapon((int)CWeaponManager.WEAPON_TYPE.WEAPON_TYPE_FLAMETHROWER);
+		CWeapon hWeapon = CGameManager.instanceWeaponManager().getWeapon(12);
 		hWeapon.start(false);
 		damageBurn = hWeapon.getBulletDmg();
 		

@@ -184,7 +184,7 @@ public class CEnemyGenericBig : CEnemy
 				//- Fire
 				if(_binFlames)
 				{
-					if(_statusEffect[(int)CStatusEfectManager.STATUS_EFFECT.STATUS_EFFECT_FIRE].fCurrentTime <= 0)
+					if(_statusEffect[(int)CStatusEfectManager.STATUS_EFFECT.STATUS_EFFECT_FLAMETHROWER].fCurrentTime <= 0)
 					{
 						deflame();
 					}
@@ -341,7 +341,7 @@ public class CEnemyGenericBig : CEnemy
                                         // If hero is in distance of the attack area, he takes it straightaway
                                         if (Vector3.Distance(EnemyTransform.position, TargetTransform.position) <= fRangeAttack2)
                                         {
-                                            heroManager.addDamageAllHeroesInArea(EnemyTransform.position + EnemyTransform.forward * 5.5f, _fAttack2Radius, (int)fDamageAttack2, base.gameObject, this);
+                                            heroManager.addDamageAllHeroesInArea(EnemyTransform.position + EnemyTransform.forward * 5.5f, _fAttack2Radius, (int)fDamageAttack2, base.gameObject, this, Vector3.zero);
                                         }
                                     }
                                     Attack2State++;
@@ -623,7 +623,7 @@ public class CEnemyGenericBig : CEnemy
 					AnimationComponent["Walk"].wrapMode = WrapMode.Loop;
 					playAnimation("Walk", 0.0f, 1.0f);
 				}
-                behavior.SetRunAwayTarget(getRunAwayTargetPos());
+                behavior.SetRunAwayTarget(getRunAwayTargetPos(10.0f));
 			break;
 		}
 	}
@@ -682,17 +682,17 @@ public class CEnemyGenericBig : CEnemy
 		{
             _iMaxLife = Health = (int)(this.strEnemyConfig.iLife * matchConfiguration.currentSurvivalFactorForEnemies);
 		}
-		else if(_gameManager.getMode() == CGameManager.MODES.MODE_HISTORY)
+		else if(_gameManager.getMode() == CGameManager.MODES.MODE_ARCADE)
 		{
-			if(_hProfile.getDifficulty() == CProfile.DIFFICULTY.DIFFICULTY_EASY)
+			if(_hProfile.getDifficulty() == CProfile.DIFFICULTY.DIFFICULTY_NORMAL)
 			{
 				_iMaxLife = Health = this.strEnemyConfig.iLife;
 			}
-			else if(_hProfile.getDifficulty() == CProfile.DIFFICULTY.DIFFICULTY_NORMAL)
+			else if(_hProfile.getDifficulty() == CProfile.DIFFICULTY.DIFFICULTY_HARD)
 			{
 				_iMaxLife = Health = (int)(this.strEnemyConfig.iLife*1.4f);
 			}
-			else if(_hProfile.getDifficulty() == CProfile.DIFFICULTY.DIFFICULTY_HARD)
+			else if(_hProfile.getDifficulty() == CProfile.DIFFICULTY.DIFFICULTY_NIGHTMARE)
 			{
 				_iMaxLife = Health = (int)(this.strEnemyConfig.iLife*2.0f);
 			}

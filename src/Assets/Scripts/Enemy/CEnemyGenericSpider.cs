@@ -103,9 +103,9 @@ public class CEnemyGenericSpider : CEnemy {
 		}
 		_type = CEnemyManager.ENEMY_TYPE.TYPE_MAX;
 		_state = CEnemyManager.ENEMY_STATE.ST_NULL;
-		this._statusEffect = new CStatusEfectManager.STRSTATUSEFFECT[(int) CStatusEfectManager.STATUS_EFFECT.NUM_STATUS_EFFECT];
+		this._statusEffect = new CStatusEfectManager.STRSTATUSEFFECT[(int) CStatusEfectManager.STATUS_EFFECT.STATUS_EFFECT_MAX];
 		this.fireEffect.GetComponent<ParticleSystem>().startSize = 7f;
-		this.fireEffect.GetComponent<ParticleSystem>().startLifetime = this.LifeMultiplierByNumberOfPlayers;
+		this.fireEffect.GetComponent<ParticleSystem>().startLifetime = LifeMultiplierByNumberOfPlayers;
         _initialTransform = EnemyTransform.localScale;
         bFindTarget = true;
         _bLightened = false;
@@ -155,13 +155,13 @@ public class CEnemyGenericSpider : CEnemy {
 			break;
 		default:
 
-			for(int iStatusEffect = 0; iStatusEffect < (int) CStatusEfectManager.STATUS_EFFECT.NUM_STATUS_EFFECT; iStatusEffect++) {
+			for(int iStatusEffect = 0; iStatusEffect < (int) CStatusEfectManager.STATUS_EFFECT.STATUS_EFFECT_MAX; iStatusEffect++) {
 					_statusEffect[iStatusEffect].fCurrentTime -= Time.deltaTime;
 			}
 			
 			if(_bFrozen)
 			{
-				if(_statusEffect[(int) CStatusEfectManager.STATUS_EFFECT.FROZEN].fCurrentTime <= 0 )
+				if(_statusEffect[(int) CStatusEfectManager.STATUS_EFFECT.STATUS_EFFECT_FREEZE].fCurrentTime <= 0 )
 				{
 					defreeze();
 				}
@@ -173,7 +173,7 @@ public class CEnemyGenericSpider : CEnemy {
 
 			if(_binFlames)
 			{
-				if(_statusEffect[(int) CStatusEfectManager.STATUS_EFFECT.BURNING].fCurrentTime <= 0 )
+				if(_statusEffect[(int) CStatusEfectManager.STATUS_EFFECT.STATUS_EFFECT_FLAMETHROWER].fCurrentTime <= 0 )
 				{
 					deflame();
 				}
@@ -506,7 +506,7 @@ public class CEnemyGenericSpider : CEnemy {
 			if(_binFlames)
 			{
 			  this.fireEffect.GetComponent<ParticleSystem>().startSize = 7f;
-			  this.fireEffect.GetComponent<ParticleSystem>().startLifetime = this.LifeMultiplierByNumberOfPlayers;
+			  this.fireEffect.GetComponent<ParticleSystem>().startLifetime = LifeMultiplierByNumberOfPlayers;
               deflame();
 			}
 			
@@ -527,7 +527,7 @@ public class CEnemyGenericSpider : CEnemy {
             
 			if(fDropRatio < rewardConf[(int)CItemManager.REWARD_TYPE.TYPE_COIN].fChance)
 			{
-				if(fDropRatio < rewardConf[(int)CItemManager.REWARD_TYPE.TYPE_DAMAGE_PLUS_50].fChance)
+				if(fDropRatio < rewardConf[(int)CItemManager.REWARD_TYPE.TYPE_AMMO].fChance)
 				{
 					if(UnityEngine.Random.Range(0, 2) == 0)
                         _hItemManager.respawnReward(CItemManager.REWARD_TYPE.TYPE_COIN, rewardConf[(int)CItemManager.REWARD_TYPE.TYPE_COIN], this.EnemyTransform.position);
@@ -589,15 +589,15 @@ public class CEnemyGenericSpider : CEnemy {
         {
             if (_gameManager.getMode() == 0)
             {
-                if (_hProfile.getDifficulty() == 0)
+                if (_hProfile.getDifficulty(false) == 0)
                 {
                     _iMaxLife = Health = strEnemyConfig.iLife;
                 }
-                else if (_hProfile.getDifficulty() == 1)
+                else if (_hProfile.getDifficulty(false) == 1)
                 {
                     _iMaxLife = Health = (int)(strEnemyConfig.iLife * 1.4f);
                 }
-                else if (_hProfile.getDifficulty() == 2)
+                else if (_hProfile.getDifficulty(false) == 2)
                 {
                     _iMaxLife = Health = (int)(strEnemyConfig.iLife * 2f);
                 }

@@ -23,7 +23,7 @@ public class ShopManager : MonoBehaviour {
     public bool comprar(string id){ 
        
         UM_InAppPurchaseManager.Client.OnPurchaseFinished += OnPurchaseFlowFinishedAction;
-        UM_InAppPurchaseManager._Client.Purchase(id);
+        UM_InAppPurchaseManager.Client.Purchase(id);
         return correcto;
 
     }

@@ -606,132 +606,132 @@ public class CDataManager {
 			
 			else if(s.Equals("itemShoot1"))
 			{
-				bWeaponsEnabled[(int)CPlayer.SHOOTING_MODES.LASERBLUE] = true;
+				bWeaponsEnabled[(int)CBullet.BULLET_TYPE.TYPE_SHOOT1] = true;
 				iType = 17;
 			}
 			else if(s.Equals("itemShoot2"))
 			{
-				bWeaponsEnabled[(int)CPlayer.SHOOTING_MODES.LASERRED] = true;
+				bWeaponsEnabled[(int)CBullet.BULLET_TYPE.TYPE_SHOOT2] = true;
 				iType = 18;
 			}
 			else if(s.Equals("itemShoot3"))
 			{
-				bWeaponsEnabled[(int)CPlayer.SHOOTING_MODES.LASERPINK] = true;
+				bWeaponsEnabled[(int)CBullet.BULLET_TYPE.TYPE_SHOOT3] = true;
 				iType = 19;
 			}
 			else if(s.Equals("itemShoot4"))
 			{
-				bWeaponsEnabled[(int)CPlayer.SHOOTING_MODES.LASERRGREEN] = true;
+				bWeaponsEnabled[(int)CBullet.BULLET_TYPE.TYPE_SHOOT4] = true;
 				iType = 20;
 			}
 			else if(s.Equals("itemShoot5"))
 			{
-				bWeaponsEnabled[(int)CPlayer.SHOOTING_MODES.LASERRGREEN2] = true;
+				bWeaponsEnabled[(int)CBullet.BULLET_TYPE.TYPE_SHOOT5] = true;
 				iType = 21;
 			}
 			else if(s.Equals("itemShoot6"))
 			{
-				bWeaponsEnabled[(int)CPlayer.SHOOTING_MODES.LASERBROWN] = true;
+				bWeaponsEnabled[(int)CBullet.BULLET_TYPE.TYPE_SHOOT6] = true;
 				iType = 22;
 			}
 			else if(s.Equals("itemShoot7"))
 			{
-				bWeaponsEnabled[(int)CPlayer.SHOOTING_MODES.LASERYELLOW] = true;
+				bWeaponsEnabled[(int)CBullet.BULLET_TYPE.TYPE_SHOOT7] = true;
 				iType = 23;
 			}
 			else if(s.Equals("itemShoot8"))
 			{
-				bWeaponsEnabled[(int)CPlayer.SHOOTING_MODES.LASERORANGE] = true;
+				bWeaponsEnabled[(int)CBullet.BULLET_TYPE.TYPE_SHOOT8] = true;
 				iType = 24;
 			}
 			else if(s.Equals("itemShoot9"))
 			{
-				bWeaponsEnabled[(int)CPlayer.SHOOTING_MODES.LASERPURPLE] = true;
+				bWeaponsEnabled[(int)CBullet.BULLET_TYPE.TYPE_SHOOT9] = true;
 				iType = 25;
 			}
 			else if(s.Equals("itemShoot10"))
 			{
-				bWeaponsEnabled[(int)CPlayer.SHOOTING_MODES.LASERBLUE2] = true;
+				bWeaponsEnabled[(int)CBullet.BULLET_TYPE.TYPE_SHOOT10] = true;
 				iType = 26;
 			}
 			else if(s.Equals("itemShoot11"))
 			{
-				bWeaponsEnabled[(int)CPlayer.SHOOTING_MODES.LASERWHITE] = true;
+				bWeaponsEnabled[(int)CBullet.BULLET_TYPE.TYPE_SHOOT11] = true;
 				iType = 27;
 			}
 			else if(s.Equals("itemShoot12"))
 			{
-				bWeaponsEnabled[(int)CPlayer.SHOOTING_MODES.LASERYELLOW2] = true;
+				bWeaponsEnabled[(int)CBullet.BULLET_TYPE.TYPE_SHOOT12] = true;
 				iType = 28;
 			}
 			else if(s.Equals("itemShoot13"))
 			{
-				bWeaponsEnabled[(int)CPlayer.SHOOTING_MODES.LASERORANGE2] = true;
+				bWeaponsEnabled[(int)CBullet.BULLET_TYPE.TYPE_SHOOT13] = true;
 				iType = 29;
 			}
 			else if(s.Equals("itemShoot14"))
 			{
-				bWeaponsEnabled[(int)CPlayer.SHOOTING_MODES.LASERRED2] = true;
+				bWeaponsEnabled[(int)CBullet.BULLET_TYPE.TYPE_SHOOT14] = true;
 				iType = 30;
 			}
 			else if(s.Equals("itemShoot15"))
 			{
-				bWeaponsEnabled[(int)CPlayer.SHOOTING_MODES.LASERRGREEN3] = true;
+				bWeaponsEnabled[(int)CBullet.BULLET_TYPE.TYPE_SHOOT15] = true;
 				iType = 31;
 			}
 			else if(s.Equals("itemShoot16"))
 			{
-				bWeaponsEnabled[(int)CPlayer.SHOOTING_MODES.LASERBLUE3] = true;
+				bWeaponsEnabled[(int)CBullet.BULLET_TYPE.TYPE_SHOOT16] = true;
 				iType = 32;
 			}
 			else if(s.Equals("itemShoot17"))
 			{
-				bWeaponsEnabled[(int)CPlayer.SHOOTING_MODES.LASERPURPLE2] = true;
+				bWeaponsEnabled[(int)CBullet.BULLET_TYPE.TYPE_SHOOT17] = true;
 				iType = 33;
 			}
 			else if(s.Equals("itemShoot18"))
 			{
-				bWeaponsEnabled[(int)CPlayer.SHOOTING_MODES.LASERYELLOW3] = true;
+				bWeaponsEnabled[(int)CBullet.BULLET_TYPE.TYPE_SHOOT18] = true;
 				iType = 34;
 			}
 			else if(s.Equals("itemShoot19"))
 			{
-				bWeaponsEnabled[(int)CPlayer.SHOOTING_MODES.LASERRGREEN4] = true;
+				bWeaponsEnabled[(int)CBullet.BULLET_TYPE.TYPE_SHOOT19] = true;
 				iType = 35;
 			}
 			else if(s.Equals("itemShoot20"))
 			{
-				bWeaponsEnabled[(int)CPlayer.SHOOTING_MODES.LASERRYELLOW4] = true;
+				bWeaponsEnabled[(int)CBullet.BULLET_TYPE.TYPE_SHOOT20] = true;
 				iType = 36;
 			}
 			else if(s.Equals("itemShootTree"))
 			{
-				bWeaponsEnabled[(int)CPlayer.SHOOTING_MODES.LASERRGREEN5] = true;
+				bWeaponsEnabled[(int)CBullet.BULLET_TYPE.TYPE_TREE] = true;
 				iType = 37;
 			}
 			else if(s.Equals("itemBomb"))
 			{
-				bWeaponsEnabled[(int)CPlayer.SHOOTING_MODES.BOMB] = true;
+				bWeaponsEnabled[(int)CBullet.BULLET_TYPE.TYPE_BOMB] = true;
 				iType = 38;
 			}
 			else if(s.Equals("itemMeat"))
 			{
-				bWeaponsEnabled[(int)CPlayer.SHOOTING_MODES.MEAT] = true;
+				bWeaponsEnabled[(int)CBullet.BULLET_TYPE.TYPE_MEAT] = true;
 				iType = 39;
 			}
 			else if(s.Equals("itemEnergy1"))
 			{
-				bWeaponsEnabled[(int)CPlayer.SHOOTING_MODES.ENERGYBULLET1] = true;
+				bWeaponsEnabled[(int)CBullet.BULLET_TYPE.TYPE_ENERGY1] = true;
 				iType = 40;
 			}
 			else if(s.Equals("itemDynamite"))
 			{
-				bWeaponsEnabled[(int)CPlayer.SHOOTING_MODES.BOMB2] = true;
+				bWeaponsEnabled[(int)CBullet.BULLET_TYPE.TYPE_DYNAMITE] = true;
 				iType = 41;
 			}
 			else if(s.Equals("itemDynamite2"))
 			{
-				bWeaponsEnabled[(int)CPlayer.SHOOTING_MODES.BOMB3] = true;
+				bWeaponsEnabled[(int)CBullet.BULLET_TYPE.TYPE_DYNAMITE2] = true;
 				iType = 42;
 			}
 			else if(s.Equals("itemShield1"))

@@ -27,7 +27,7 @@ public class CEventManager : MonoBehaviour {
 
     }
 
-	public void newEvent(CEventVAMPIRE hEvent,bool bReplicable, float effectDuration = 0.0f){
+	public void newEvent(CEventVAMPIRE hEvent,bool bReplicable = true, float effectDuration = 0.0f){
 
 		switch (hEvent.type) {
 		case CEventManager.EVENT_TYPE.TYPE_PICKUP_ITEM:

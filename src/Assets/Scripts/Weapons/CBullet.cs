@@ -303,7 +303,7 @@ public class CBullet : MonoBehaviour
 						CGameManager.instanceHeroManager().addEnemyKilled(_CHeroOwner.identifier, 1, enemyOwner.transform, enemyOwner.iMaxLife, enemyOwner.getType());
 					}
 				}
-				else if (_statusEffect != CStatusEfectManager.STATUS_EFFECT.STATUS_EFFECT_NULL)
+				else if (_statusEffect != CStatusEfectManager.STATUS_EFFECT.STATUS_EFFECT_NONE)
 				{
 					_hEventStatusEffect.statusEffect	= _statusEffect;
 					_hEventStatusEffect.fDuration		= _fStatusEffectDuration;
@@ -411,10 +411,10 @@ public class CBullet : MonoBehaviour
                     // extra data
                     if (_CHeroOwner)
 					{
-						hero.addHeroKilled();
+						hero.addHeroKilled(1);
 					}
 				}
-				else if (_statusEffect != CStatusEfectManager.STATUS_EFFECT.STATUS_EFFECT_NULL)
+				else if (_statusEffect != CStatusEfectManager.STATUS_EFFECT.STATUS_EFFECT_NONE)
 				{
 					_hEventStatusEffect.statusEffect	= _statusEffect;
 					_hEventStatusEffect.fDuration		= _fStatusEffectDuration;

@@ -42,6 +42,14 @@ public class LeaderboardsVampire : MonoBehaviour
 	}
 	public static void updateLeaderboards()
 	{
+		CProfile hProfile = CProfile.Instance;
+		int iWorld = hProfile.getCurrentWorld();
 
+		if (iWorld >= 1 && iWorld <= LeaderboardIds.Length)
+		{
+			Leaderboards_UM.Instance.CompareScores(LeaderboardIds[iWorld - 1], hProfile.getMaxPoints(iWorld, hProfile.getCurrentLevel()));
+		}
 	}
+
+	private static readonly string[] LeaderboardIds = { "leaderboard_survival_graveyard", "leaderboard_survival_castle", "leaderboard_survival_forest" };
 }

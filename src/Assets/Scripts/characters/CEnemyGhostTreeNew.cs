@@ -191,17 +191,17 @@ public class CEnemyGhostTreeNew : CCharacter
 		{
 			Health = iMaxLife = (int)(iMaxLife * matchConfiguration.currentSurvivalFactorForEnemies);
 		}
-		else if (_gameManager.getMode() == CGameManager.MODES.MODE_ADVENTURE)
+		else if (_gameManager.getMode() == CGameManager.MODES.MODE_ARCADE)
 		{
-			if (_hProfile.getDifficulty() == CProfile.PROFILE_DIFFICULTY.EASY)
+			if (_hProfile.getDifficulty() == CProfile.DIFFICULTY.DIFFICULTY_NORMAL)
 			{
 				Health = iMaxLife;
 			}
-			else if (_hProfile.getDifficulty() == CProfile.PROFILE_DIFFICULTY.NORMAL)
+			else if (_hProfile.getDifficulty() == CProfile.DIFFICULTY.DIFFICULTY_HARD)
 			{
 				Health = iMaxLife = (int)(iMaxLife * 1.4f);
 			}
-			else if (_hProfile.getDifficulty() == CProfile.PROFILE_DIFFICULTY.NIGHTMARE)
+			else if (_hProfile.getDifficulty() == CProfile.DIFFICULTY.DIFFICULTY_NIGHTMARE)
 			{
 				Health = iMaxLife = (int)(iMaxLife * 2.0f);
 			}

@@ -558,7 +558,7 @@ public class CEnemyGeneric : CEnemy
 			
 			if(fChance < strReward[(int)CItemManager.REWARD_TYPE.TYPE_COIN].fChance)
 			{
-				if(fChance < strReward[(int)CItemManager.REWARD_TYPE.TYPE_GEM].fChance)
+				if(fChance < strReward[(int)CItemManager.REWARD_TYPE.TYPE_AMMO].fChance)
 				{
 					if(UnityEngine.Random.Range(0,2) == 0)
 						_hItemManager.respawnReward(CItemManager.REWARD_TYPE.TYPE_COIN, strReward[(int)CItemManager.REWARD_TYPE.TYPE_COIN], EnemyTransform.position);
@@ -626,7 +626,7 @@ public class CEnemyGeneric : CEnemy
 			_iMaxLife = (int)(strEnemyConfig.iLife * matchConfiguration.currentSurvivalFactorForEnemies);
 			Health = _iMaxLife;
 		}
-		else if(_gameManager.getMode() == CGameManager.MODES.MODE_HISTORY)
+		else if(_gameManager.getMode() == CGameManager.MODES.MODE_ARCADE)
 		{
 			if(_hProfile.getDifficulty(false) == 0)
 			{

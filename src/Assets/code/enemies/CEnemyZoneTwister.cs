@@ -195,7 +195,7 @@ public class CEnemyZoneTwister : CEnemy
 			// Si esta congelado, al actualizar status effects se descongelará en teoría
 			if (_bFrozen)
 			{
-				if (_statusEffect[(int)(CStatusEfectManager.STATUS_EFFECT.STATUS_EFFECT_FROZEN)].fCurrentTime <= 0.0f)
+				if (_statusEffect[(int)(CStatusEfectManager.STATUS_EFFECT.STATUS_EFFECT_FREEZE)].fCurrentTime <= 0.0f)
 				{
 					defreeze();
 				}
@@ -207,7 +207,7 @@ public class CEnemyZoneTwister : CEnemy
 			
 			if (_binFlames)
 			{
-				if (_statusEffect[(int)(CStatusEfectManager.STATUS_EFFECT.STATUS_EFFECT_FLAMES)].fCurrentTime <= 0.0f)
+				if (_statusEffect[(int)(CStatusEfectManager.STATUS_EFFECT.STATUS_EFFECT_FLAMETHROWER)].fCurrentTime <= 0.0f)
 				{
 					deflame();
 				}
@@ -632,7 +632,7 @@ public class CEnemyZoneTwister : CEnemy
 			Health = (int)(strEnemyConfig.iLife * matchConfiguration.currentSurvivalFactorForEnemies);
 			_iMaxLife = Health;
 		}
-		else if (_gameManager.getMode() ==CGameManager.MODES.MODE_STORY)
+		else if (_gameManager.getMode() ==CGameManager.MODES.MODE_ARCADE)
 		{
 			
 			if(_hProfile.getDifficulty(false)==0){

@@ -221,7 +221,7 @@ public class CHero : CCharacter
         goProfile.OnAutoaimChange += OnAutoaimChange;
 
         _state = CHeroManager.HERO_STATE.ST_NULL;
-        _statusEffect = new CStatusEfectManager.STRSTATUSEFFECT[(int)CStatusEfectManager.STATUS_EFFECT.STATUS_MAX];
+        _statusEffect = new CStatusEfectManager.STRSTATUSEFFECT[(int)CStatusEfectManager.STATUS_EFFECT.STATUS_EFFECT_MAX];
         _bEffectDRUNKInvX = _bEffectDRUNKInvZ = _bEffectDRUNKAsingXtoZ = _bEffectDRUNKAsingZtoX = false;
         _type = CHeroManager.HERO_TYPES.TYPE_MAX;
         _fDamageTime = 0.0f;
@@ -352,7 +352,7 @@ public class CHero : CCharacter
         goLevelUpParticles2.SetActive(false);
 
         bLevelUp = false;
-        _bAutoShoot = goProfile.getAutoShoot() && CoreSingleton.instance.matchConfiguration.getMode() == CGameManager.MODES.MODE_SURVIVAL_SP && goProfile.getDifficulty(false) != CGameManager.DIFFICULTY.DIFF_DEVIL;
+        _bAutoShoot = goProfile.getAutoShoot() && CoreSingleton.instance.matchConfiguration.getMode() == CGameManager.MODES.MODE_SURVIVAL_SP && goProfile.getDifficulty(false) != (int)CProfile.DIFFICULTY.DIFFICULTY_NIGHTMARE;
 
         GameObject newExpNumber = Instantiate(expNumberGo) as GameObject;
         expNumber = newExpNumber.GetComponent<ExpNumberLog>();
@@ -382,12 +382,12 @@ public class CHero : CCharacter
         // Just a simple Life bonus
         addLife(getMaxLife() / 20);
 
-        Debug.Log("CHero.  Hero level: " + goProfile.GetHeroLevel((int)_type));
+        Debug.Log("CHero.  Hero level: " + goProfile.getLevelHero((int)_type));
     }
 
     void OnAutoaimChange(bool Enabled)
     {
-        _bAutoShoot = Enabled && CoreSingleton.instance.matchConfiguration.getMode() == CGameManager.MODES.MODE_SURVIVAL_SP && goProfile.getDifficulty(false) != CGameManager.DIFFICULTY.DIFF_DEVIL;
+        _bAutoShoot = Enabled && CoreSingleton.instance.matchConfiguration.getMode() == CGameManager.MODES.MODE_SURVIVAL_SP && goProfile.getDifficulty(false) != (int)CProfile.DIFFICULTY.DIFFICULTY_NIGHTMARE;
     }
 
     public void setController(PlayerController controller)
@@ -574,7 +574,7 @@ public class CHero : CCharacter
             }
         }
 
-        for (int i = 0; i < (int)CStatusEfectManager.STATUS_EFFECT.STATUS_MAX; i++)
+        for (int i = 0; i < (int)CStatusEfectManager.STATUS_EFFECT.STATUS_EFFECT_MAX; i++)
         {
             _statusEffect[i].fCurrentTime -= Globals.UnscaledDeltaTime;
         }
@@ -1594,7 +1594,7 @@ public class CHero : CCharacter
             {
                 Health += fLife;
                 Mathf.Clamp(Health, 0, _iMaxLife);
-                _soundManager.PlayClipAtAudioSource(HeroAudioSource, ACDamage[Random.Range(0, 3)], goProfile.getSoundVol());
+                _soundManager.PlayClipAtAudioSource(HeroAudioSource, ACDamage[Random.Range(0, 3)], goProfile.getSoundVol(), false);
 
                 goHud.SetScreenBloodProperties(_color);
                 goHud.showLife(identifier, getCurrentLife(), getMaxLife());

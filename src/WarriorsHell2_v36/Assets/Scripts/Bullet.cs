@@ -364,7 +364,7 @@ public class Bullet
                     }
                     else
                     {
-                        if (_statusEffect != CStatusEfectManager.STATUS_EFFECT.NONE)
+                        if (_statusEffect != CStatusEfectManager.STATUS_EFFECT.STATUS_EFFECT_NONE)
                         {
                             
                         }
@@ -434,7 +434,7 @@ public class Bullet
             }
             else
             {
-                if (_statusEffect != CStatusEfectManager.STATUS_EFFECT.NONE)
+                if (_statusEffect != CStatusEfectManager.STATUS_EFFECT.STATUS_EFFECT_NONE)
                 {
                 }
             }
@@ -484,7 +484,7 @@ public class Bullet
             }
             else
             {
-                if (_statusEffect != CStatusEfectManager.STATUS_EFFECT.NONE)
+                if (_statusEffect != CStatusEfectManager.STATUS_EFFECT.STATUS_EFFECT_NONE)
                 {
                 }
             }

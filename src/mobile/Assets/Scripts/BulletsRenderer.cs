@@ -40,10 +40,10 @@ public class BulletsRenderer : MonoBehaviour
 		displacement = this.transform.position;
 		bulletsTex = new Vector2[41];
 
-		bulletsTex[(int)Bullet.BULLET_TYPE.TYPE_SHOOT21] = GetTexCoords(0, 0);
-		bulletsTex[(int)Bullet.BULLET_TYPE.TYPE_SHOOT33L] = GetTexCoords(0, 0);
-		bulletsTex[(int)Bullet.BULLET_TYPE.TYPE_SHOOT33R] = GetTexCoords(0, 0);
-		bulletsTex[(int)Bullet.BULLET_TYPE.TYPE_TAIL] = GetTexCoords(0, 0);
+		bulletsTex[(int)Bullet.BULLET_TYPE.TYPE_SHOOT0] = GetTexCoords(0, 0);
+		bulletsTex[(int)Bullet.BULLET_TYPE.TYPE_SHOOT0] = GetTexCoords(0, 0);
+		bulletsTex[(int)Bullet.BULLET_TYPE.TYPE_SHOOT0] = GetTexCoords(0, 0);
+		bulletsTex[(int)Bullet.BULLET_TYPE.TYPE_SHOOT0] = GetTexCoords(0, 0);
 		
 		bulletsTex[(int)Bullet.BULLET_TYPE.TYPE_SHOOT1] = GetTexCoords(0,0);
 		bulletsTex[(int)Bullet.BULLET_TYPE.TYPE_SHOOT2] = GetTexCoords(2,0);

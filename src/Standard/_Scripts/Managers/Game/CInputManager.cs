@@ -104,7 +104,7 @@ public class CInputManager : MonoBehaviour
 			if(PauseManager == null) {
 				PauseManager = CGameManager.instanceLevelManager().PauseHUD;
 			}
-			PauseManager.EnablePause (CPauseHUD.MENU_OPEN_MODE.IN_GAME);
+			PauseManager.EnablePause (0);
 		}
 	}
 

@@ -203,7 +203,7 @@ public class CEnemyGenericBigBat : CEnemy
                 //FROZEN
                 if (_bFrozen)
                 {
-                    if (_statusEffect[(int)CStatusEfectManager.STATUS_EFFECT.STATUS_EFFECT_FROZEN].fCurrentTime <= 0.0f)
+                    if (_statusEffect[(int)CStatusEfectManager.STATUS_EFFECT.STATUS_EFFECT_FREEZE].fCurrentTime <= 0.0f)
                     {
                         defreeze();
                     }
@@ -214,7 +214,7 @@ public class CEnemyGenericBigBat : CEnemy
                 //BURNED
                 if (_binFlames)
                 {
-                    if (_statusEffect[(int)CStatusEfectManager.STATUS_EFFECT.STATUS_EFFECT_BURNED].fCurrentTime <= 0.0f)
+                    if (_statusEffect[(int)CStatusEfectManager.STATUS_EFFECT.STATUS_EFFECT_FLAMETHROWER].fCurrentTime <= 0.0f)
                     {
                         deflame();
                     }
@@ -585,17 +585,17 @@ public class CEnemyGenericBigBat : CEnemy
 
             Health = _iMaxLife = (int)(strEnemyConfig.iLife*matchConfiguration.currentSurvivalFactorForEnemies);
 
-        }else if (_gameManager.getMode() == CGameManager.MODES.MODE_ADVENTURE)
+        }else if (_gameManager.getMode() == CGameManager.MODES.MODE_ARCADE)
         {
-            if (_hProfile.getDifficulty(false) == (int)CProfileManager.DIFFICULTY.DIFFICULTY_NORMAL)
+            if (_hProfile.getDifficulty(false) == (int)CProfile.DIFFICULTY.DIFFICULTY_NORMAL)
             {
                 Health = _iMaxLife = strEnemyConfig.iLife;
             }
-            else if (_hProfile.getDifficulty(false) == (int)CProfileManager.DIFFICULTY.DIFFICULTY_HARD)
+            else if (_hProfile.getDifficulty(false) == (int)CProfile.DIFFICULTY.DIFFICULTY_HARD)
             {
                 Health = _iMaxLife = (int)(strEnemyConfig.iLife*1.4f);
             }
-            else if (_hProfile.getDifficulty(false) == (int)CProfileManager.DIFFICULTY.DIFFICULTY_NIGHTMARE)
+            else if (_hProfile.getDifficulty(false) == (int)CProfile.DIFFICULTY.DIFFICULTY_NIGHTMARE)
             {
                 Health = _iMaxLife = (int)(strEnemyConfig.iLife*2.0f);
             }

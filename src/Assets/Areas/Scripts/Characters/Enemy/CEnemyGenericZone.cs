@@ -211,7 +211,7 @@ public class CEnemyGenericZone : CEnemy {
                 }
                 if (_binFlames)
                 {
-                    if (_statusEffect[(int)CStatusEfectManager.STATUS_EFFECT.STATUS_EFFECT_FIRE].fCurrentTime <= 0)
+                    if (_statusEffect[(int)CStatusEfectManager.STATUS_EFFECT.STATUS_EFFECT_FLAMETHROWER].fCurrentTime <= 0)
                         deflame();
                     else return;
                 }
@@ -649,17 +649,17 @@ public class CEnemyGenericZone : CEnemy {
         {
             _iMaxLife = Health = (int)(strEnemyConfig.iLife * matchConfiguration.currentSurvivalFactorForEnemies);
         }
-        else if (_gameManager.getMode() == CGameManager.MODES.MODE_MANUAL_SP)
+        else if (_gameManager.getMode() == CGameManager.MODES.MODE_ARCADE)
         {
-            if (_hProfile.getDifficulty(false) == CProfile.DIFFICULTY.DIFFICULTY_NORMAL)
+            if (_hProfile.getDifficulty(false) == (int)CProfile.DIFFICULTY.DIFFICULTY_NORMAL)
             {
                 _iMaxLife = Health = strEnemyConfig.iLife;
             }
-            else if (_hProfile.getDifficulty(false) == CProfile.DIFFICULTY.DIFFICULTY_HARD)
+            else if (_hProfile.getDifficulty(false) == (int)CProfile.DIFFICULTY.DIFFICULTY_HARD)
             {
                 _iMaxLife = Health = (int)(strEnemyConfig.iLife * 1.4f);
             }
-            else if (_hProfile.getDifficulty(false) == CProfile.DIFFICULTY.DIFFICULTY_VERY_HARD)
+            else if (_hProfile.getDifficulty(false) == (int)CProfile.DIFFICULTY.DIFFICULTY_NIGHTMARE)
             {
                 _iMaxLife = Health = (int)(strEnemyConfig.iLife * 2.0f);
             }

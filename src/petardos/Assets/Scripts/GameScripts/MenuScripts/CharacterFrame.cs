@@ -84,7 +84,7 @@ public class CharacterFrame : MonoBehaviour
                         CharacterScreen.NavBackButton.SetActive(false);
                     SetTitle(SelectedCharacter);
                     TextBlocked.enabled = true;
-                    if (ScreenManager.Match.GameMode == CGameManager.MODES.MODE_STORY)
+                    if (ScreenManager.Match.GameMode == CGameManager.MODES.MODE_ARCADE)
                         CharacterLevel.enabled = true;
                     TextSelected.enabled = false;
                     TextPressStartToPlay.enabled = false;
@@ -96,19 +96,19 @@ public class CharacterFrame : MonoBehaviour
 
                     if(ScreenManager.KeyboardPlayerIndex == PlayerIndex)
                     {
-                        NavItems[0].ItemImage.sprite = ScreenManager.InputIconSprites[(int)BaseScreenManager.AllowedInput.Submit].Key;
-                        NavItems[1].ItemImage.sprite = ScreenManager.InputIconSprites[(int)BaseScreenManager.AllowedInput.CharacterCancel].Key;
+                        NavItems[0].ItemImage.sprite = ScreenManager.InputIconSprites[(int)BaseScreenManager.ButtonActions.Submit].Key;
+                        NavItems[1].ItemImage.sprite = ScreenManager.InputIconSprites[(int)BaseScreenManager.ButtonActions.Cancel].Key;
                     }
                     else
                     {
-                        NavItems[0].ItemImage.sprite = ScreenManager.InputIconSprites[(int)BaseScreenManager.AllowedInput.Submit].Button;
-                        NavItems[1].ItemImage.sprite = ScreenManager.InputIconSprites[(int)BaseScreenManager.AllowedInput.CharacterCancel].Button;
+                        NavItems[0].ItemImage.sprite = ScreenManager.InputIconSprites[(int)BaseScreenManager.ButtonActions.Submit].Button;
+                        NavItems[1].ItemImage.sprite = ScreenManager.InputIconSprites[(int)BaseScreenManager.ButtonActions.Cancel].Button;
                     }
 
                     break;
                 case CharacterFrameStates.Ready:
                     ImageCharacter.enabled = true;
-                    if (ScreenManager.Match.GameMode == CGameManager.MODES.MODE_STORY)
+                    if (ScreenManager.Match.GameMode == CGameManager.MODES.MODE_ARCADE)
                         CharacterLevel.enabled = true;
                     TextSelected.enabled = true;
                     TextPressStartToPlay.enabled = false;
@@ -240,7 +240,7 @@ public class CharacterFrame : MonoBehaviour
             State = CharacterFrameStates.Active;
 
             if (PlayerIndex == 0)
-                CharacterScreen.NavBackButtonImage.sprite = ScreenManager.InputIconSprites[(int)BaseScreenManager.AllowedInput.CharacterCancel].Key;
+                CharacterScreen.NavBackButtonImage.sprite = ScreenManager.InputIconSprites[(int)BaseScreenManager.ButtonActions.Cancel].Key;
             CharacterLevel.text = CLocalization.GetText("generic.level") + " " + CProfile.Instance.getLevelHero(SelectedCharacter);
         }
     }
@@ -263,7 +263,7 @@ public class CharacterFrame : MonoBehaviour
                         CharacterScreen.CharacterFrames[i].State = CharacterFrameStates.Active;
 
                         if (i == 0)
-                            CharacterScreen.NavBackButtonImage.sprite = ScreenManager.InputIconSprites[(int)BaseScreenManager.AllowedInput.CharacterCancel].Key;
+                            CharacterScreen.NavBackButtonImage.sprite = ScreenManager.InputIconSprites[(int)BaseScreenManager.ButtonActions.Cancel].Key;
                         CharacterScreen.CharacterFrames[i].CharacterLevel.text = CLocalization.GetText("generic.level") + " " + CProfile.Instance.getLevelHero(SelectedCharacter);
 
                         break;
@@ -277,7 +277,7 @@ public class CharacterFrame : MonoBehaviour
             State = CharacterFrameStates.Active;
 
             if (PlayerIndex == 0)
-                CharacterScreen.NavBackButtonImage.sprite = ScreenManager.InputIconSprites[(int)BaseScreenManager.AllowedInput.CharacterCancel].Button;
+                CharacterScreen.NavBackButtonImage.sprite = ScreenManager.InputIconSprites[(int)BaseScreenManager.ButtonActions.Cancel].Button;
 
             ScreenManager.EnableKeyboardMaps(PlayerIndex, false);
             CharacterLevel.text = CLocalization.GetText("generic.level") + " " + CProfile.Instance.getLevelHero(SelectedCharacter);

@@ -142,7 +142,7 @@ public class MenuLevelIslandScrollManager : MonoBehaviour {
 
         for (int cont = 0; cont < buttons.Length; cont++)
         {
-            if (cont <= habInfo.currentInfo.maxLevelWorld - 1 && !(MenuScrManager.Match.GameMode != CGameManager.MODES.MODE_STORY && cont % 9 == 8))
+            if (cont <= habInfo.currentInfo.maxLevelWorld - 1 && !(MenuScrManager.Match.GameMode != CGameManager.MODES.MODE_ARCADE && cont % 9 == 8))
             {
                 //Si es un nivel desbloqueado, lo activamos
                 buttons[cont].gameObject.GetComponent<Button>().enabled = true;
@@ -192,7 +192,7 @@ public class MenuLevelIslandScrollManager : MonoBehaviour {
     //Selecciona el último nivel jugado en la historia
     private void SetLastPlayedLevel()
     {
-        if (MenuScrManager.Match.GameMode == CGameManager.MODES.MODE_STORY)
+        if (MenuScrManager.Match.GameMode == CGameManager.MODES.MODE_ARCADE)
         {
             CProfile prof = CProfile.Instance;
             CProfile.CHARACTER_CONFIG habInfo = prof.getCharacter();

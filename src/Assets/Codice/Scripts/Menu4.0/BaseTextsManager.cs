@@ -1,0 +1,29 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+public class BaseTextsManager : MonoBehaviour
+{
+	[Header("Frame Title")]
+	public Text FrameTitle;
+
+	private string _sFrameTitleID;
+
+	protected virtual void Start()
+	{
+		LoadMenuTexts();
+	}
+
+	public void SetFrameTitleID(string TitleID)
+	{
+		_sFrameTitleID = TitleID;
+		FrameTitle.text = CLocalization.GetText(_sFrameTitleID);
+	}
+
+	public virtual void LoadMenuTexts()
+	{
+		if (FrameTitle != null && _sFrameTitleID != null)
+		{
+			FrameTitle.text = CLocalization.GetText(_sFrameTitleID);
+		}
+	}
+}

@@ -1,0 +1,26 @@
+using UnityEngine;
+using UnityEngine.EventSystems;
+
+// Base de cada recuadro de la pantalla de opciones
+public class OptionsFrameBase : MonoBehaviour
+{
+	public GameObject FrameHighlight;
+	public GameObject DefaultSelection;
+
+	public virtual void EnableFrame(bool Enable, bool Select)
+	{
+		if (FrameHighlight != null)
+		{
+			FrameHighlight.SetActive(Enable);
+		}
+
+		if (Select && DefaultSelection != null)
+		{
+			EventSystem.current.SetSelectedGameObject(DefaultSelection);
+		}
+	}
+
+	public virtual void InitializeValue()
+	{
+	}
+}

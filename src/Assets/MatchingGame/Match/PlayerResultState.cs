@@ -1,0 +1,5 @@
+public enum PlayerResultState
+{
+    WINNER,
+    LOSER
+}

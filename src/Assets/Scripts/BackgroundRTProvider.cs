@@ -1,0 +1,26 @@
+using UnityEngine;
+using System;
+
+// En la cámara principal: la imagen del juego que se ve detrás de los menús de pausa y puntuación
+public class BackgroundRTProvider : MonoBehaviour
+{
+    [NonSerialized] public RenderTexture BGRenderTexture;
+
+    public void AskForRenderTexture(Action OnReady)
+    {
+        DestroyRenderTexture();
+
+        BGRenderTexture = new RenderTexture(Screen.width, Screen.height, 24);
+
+        OnReady();
+    }
+
+    public void DestroyRenderTexture()
+    {
+        if (BGRenderTexture != null)
+        {
+            Destroy(BGRenderTexture);
+            BGRenderTexture = null;
+        }
+    }
+}

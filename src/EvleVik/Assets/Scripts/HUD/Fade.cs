@@ -1,0 +1,26 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+// Imagen negra a pantalla completa: FadeOut oscurece, FadeIn aclara
+public class Fade : MonoBehaviour
+{
+    public Image FadeImage;
+    public float FadeTime = 1.0f;
+
+    // Al empezar la escena: de negro a transparente
+    public void FadeInScene()
+    {
+        FadeImage.canvasRenderer.SetAlpha(1f);
+        FadeIn();
+    }
+
+    public void FadeIn()
+    {
+        FadeImage.CrossFadeAlpha(0f, FadeTime, true);
+    }
+
+    public void FadeOut()
+    {
+        FadeImage.CrossFadeAlpha(1f, FadeTime, true);
+    }
+}
