@@ -21,15 +21,21 @@ namespace Host
     {
         public static void Main()
         {
-            CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
-            EngineLoop.Reset(Path.Combine(Directory.GetCurrentDirectory(), "Data"));
-            Scenes.RegisterAll();
-            SceneManager.LoadScene(Scenes.First);
-            EngineLoop.Step();
+            Boot(Path.Combine(Directory.GetCurrentDirectory(), "Data"));
             string line;
             while (!EngineLoop.QuitRequested && (line = Console.ReadLine()) != null)
                 Execute(line);
             PlayerPrefs.Save();
+        }
+
+        // The program's start, for the host and the tests: a fresh engine over the PlayerPrefs of dataPath, then the logo scene.
+        public static void Boot(string dataPath)
+        {
+            CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
+            EngineLoop.Reset(dataPath);
+            Scenes.RegisterAll();
+            SceneManager.LoadScene(Scenes.First);
+            EngineLoop.Step();
         }
 
         public static void Execute(string line)
@@ -92,7 +98,7 @@ namespace Host
         static void Click(string name)
         {
             foreach (Button b in UnityEngine.Object.FindObjectsOfType<Button>())
-                if (b.name == name && b.isActiveAndEnabled && b.interactable)
+                if (b.name == name && b.isActiveAndEnabled && b.interactable && Shown(b.transform, true))
                 {
                     try { b.onClick.Invoke(); }
                     catch (Exception e) { EngineLoop.LogException(e); }
@@ -101,11 +107,22 @@ namespace Host
             Console.WriteLine("click: no active button '" + name + "'");
         }
 
+        // Under a CanvasGroup of alpha 0 (a closed screen) nothing shows; a click also needs every group interactable and raycast.
+        static bool Shown(Transform t, bool click)
+        {
+            for (; t != null; t = t.parent)
+            {
+                CanvasGroup g = t.GetComponent<CanvasGroup>();
+                if (g != null && g.enabled && (g.alpha <= 0f || click && (!g.interactable || !g.blocksRaycasts))) return false;
+            }
+            return true;
+        }
+
         static void PrintScreen()
         {
             Console.WriteLine("scenes: " + string.Join(", ", EngineLoop.LoadedScenes));
             foreach (Text t in UnityEngine.Object.FindObjectsOfType<Text>())
-                if (t.isActiveAndEnabled && t.text != "") Console.WriteLine("  text " + t.name + ": " + t.text);
+                if (t.isActiveAndEnabled && t.text != "" && Shown(t.transform, false)) Console.WriteLine("  text " + t.name + ": " + t.text);
             foreach (UILabel l in UnityEngine.Object.FindObjectsOfType<UILabel>())
                 if (l.isActiveAndEnabled && l.text != "") Console.WriteLine("  label " + l.name + ": " + l.text);
         }

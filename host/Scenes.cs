@@ -11,7 +11,9 @@ namespace Host
         public static void RegisterAll()
         {
             EngineLoop.RegisterScene("Logo", BuildLogo);
-            EngineLoop.RegisterScene(Globals.MenuSceneName, () => { }); // placeholder: the menu's objects come later
+            MenuScene.Register();
+            LevelScene.Register();
+            AchievementsScene.Register();
         }
 
         // The logo scene: LogoControl goes to the menu when its logo animation (2 s) fires its event.

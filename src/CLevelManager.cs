@@ -986,7 +986,7 @@ public abstract class CLevelManager : MonoBehaviour
          int index = -1;
          float currentFloat = float.MaxValue, auxFloat;
          CBullet cBullet = null;
-       if (ignoreMeat == false)
+       if (ignoreMeat == false && _goBullets[iAuxType] != null)
        {
              for (int i = 0; i < _goBullets[iAuxType].Count; i++)
              {

@@ -213,6 +213,16 @@ public class CProfile : MonoBehaviour
         return config.soundVol;
     }
 
+    public void setMusicVol(float Volume)
+    {
+        config.musicVol = Mathf.Clamp01(Volume);
+    }
+
+    public void setSoundVol(float Volume)
+    {
+        config.soundVol = Mathf.Clamp01(Volume);
+    }
+
     public bool getAutoShoot()
     {
         return config.autoShoot;

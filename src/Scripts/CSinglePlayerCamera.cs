@@ -136,7 +136,7 @@ public class CSinglePlayerCamera : MonoBehaviour
 	Vector3 calculateLookAt()
 	{
 		Vector3 lookAt = Vector3.zero;
-		if( IsMatchFinished )
+		if( IsMatchFinished && CoreSingleton.instance.matchConfiguration.getMode() != CGameManager.MODES.MODE_ARCADE )
 		{
 			if( CoreSingleton.instance.matchConfiguration.getMode() == CGameManager.MODES.MODE_DEATHMATCH )
 			{

@@ -61,7 +61,7 @@ public class UM_GameServiceManager : MonoBehaviour
 
     public void UnlockAchievement(string id)
     {
-        unlocked.Add(id);
+        if (unlocked.Add(id)) Debug.Log("Achievement unlocked: " + id);
     }
 
     public void ResetAchievements()

@@ -22,7 +22,7 @@ public class AchievementsManager : BaseAchievements
 		}
 	}
 	
-	void Start () 
+	void Awake () 
 	{
 		DontDestroyOnLoad(gameObject);	
 		gsm_current = GameObject.Find ("UM_GameServiceManager").GetComponent<UM_GameServiceManager>();

@@ -27,9 +27,14 @@ public class MenuCharacterSelectionScreen : MenuScreen
 	{
 		base.SetScreenState(IsOpen);
 
+		for (int i = 0; i < CharacterFrames.Length; i++)
+			CharacterFrames[i].enabled = IsOpen && i < MenuScrManager.Match.MaxPlayers && MenuScrManager.Match.MaxPlayers > 1;
+
 		if (IsOpen) {
 
             EventSystem.current.SetSelectedGameObject(null);
+            for (int i = 0; i < CharacterFrames.Length; i++)
+                CharacterFrames[i].Initialize();
 
             MenuScreenManager screenManager = ScreenManager as MenuScreenManager;
 

@@ -40,11 +40,7 @@ public class CAttackSpider : CAttack
 
 	public override void makeAttack(GameObject target, float attackRadius)
 	{
-		if (_hEnemyC.fNextAttackTime <= 0.0f)
-		{
-			CAttackFactory.hitHeroes(_hEnemyC, _hEnemyC.strEnemyConfig, _hEnemyC.strEnemyConfig.iDamage, attackRadius);
-			_hEnemyC.fNextAttackTime = _hEnemyC.strEnemyConfig.fBetweenAttackTime;
-		}
+		CAttackFactory.hitHeroesWhenReady(_hEnemyC, _hEnemyC.strEnemyConfig, ref _hEnemyC.fNextAttackTime, attackRadius, _hEnemyC.strEnemyConfig.fBetweenAttackTime);
 	}
 }
 
@@ -55,11 +51,7 @@ public class CAttackMiniDragon : CAttack
 
 	public override void makeAttack(GameObject target, float attackRadius)
 	{
-		if (_hEnemyD.fNextAttackTime <= 0.0f)
-		{
-			CAttackFactory.hitHeroes(_hEnemyD, _hEnemyD.strEnemyConfig, _hEnemyD.strEnemyConfig.iDamage, attackRadius);
-			_hEnemyD.fNextAttackTime = _hEnemyD.strEnemyConfig.fBetweenAttackTime;
-		}
+		CAttackFactory.hitHeroesWhenReady(_hEnemyD, _hEnemyD.strEnemyConfig, ref _hEnemyD.fNextAttackTime, attackRadius, _hEnemyD.strEnemyConfig.fBetweenAttackTime);
 	}
 }
 
@@ -72,11 +64,7 @@ public class CAttackBigBat : CAttack
 	{
 		_hEnemyE.setState(CEnemyManager.ENEMY_STATE.ST_ATTACK1);
 
-		if (_hEnemyE.fNextAttackTime <= 0.0f)
-		{
-			CAttackFactory.hitHeroes(_hEnemyE, _hEnemyE.strEnemyConfig, _hEnemyE.strEnemyConfig.iDamage, attackRadius);
-			_hEnemyE.fNextAttackTime = _hEnemyE.fBetweenAttackTime;
-		}
+		CAttackFactory.hitHeroesWhenReady(_hEnemyE, _hEnemyE.strEnemyConfig, ref _hEnemyE.fNextAttackTime, attackRadius, _hEnemyE.fBetweenAttackTime);
 	}
 }
 
@@ -98,11 +86,7 @@ public class CAttackZone : CAttack
 
 	public override void makeAttack(GameObject target, float attackRadius)
 	{
-		if (_hEnemyG.fNextAttackTime <= 0.0f)
-		{
-			CAttackFactory.hitHeroes(_hEnemyG, _hEnemyG.strEnemyConfig, _hEnemyG.strEnemyConfig.iDamage, attackRadius);
-			_hEnemyG.fNextAttackTime = _hEnemyG.fBetweenAttackTime;
-		}
+		CAttackFactory.hitHeroesWhenReady(_hEnemyG, _hEnemyG.strEnemyConfig, ref _hEnemyG.fNextAttackTime, attackRadius, _hEnemyG.fBetweenAttackTime);
 	}
 
 	public override void makeSpecialAttack(GameObject target, float attackRadius)
@@ -118,11 +102,7 @@ public class CAttackZoneTwister : CAttack
 
 	public override void makeAttack(GameObject target, float attackRadius)
 	{
-		if (_hEnemyH.fNextAttackTime <= 0.0f)
-		{
-			CAttackFactory.hitHeroes(_hEnemyH, _hEnemyH.strEnemyConfig, _hEnemyH.strEnemyConfig.iDamage, attackRadius);
-			_hEnemyH.fNextAttackTime = _hEnemyH.strEnemyConfig.fBetweenAttackTime;
-		}
+		CAttackFactory.hitHeroesWhenReady(_hEnemyH, _hEnemyH.strEnemyConfig, ref _hEnemyH.fNextAttackTime, attackRadius, _hEnemyH.strEnemyConfig.fBetweenAttackTime);
 	}
 
 	public override void makeSpecialAttack(GameObject target, float attackRadius)

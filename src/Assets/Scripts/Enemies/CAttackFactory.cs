@@ -53,4 +53,14 @@ public class CAttackFactory
 
 		hEnemy.heroManager.addDamageAllHeroesInArea(hEnemy.EnemyTransform.position, fRadius, iDamage, hEnemy.gameObject, hEnemy, Vector3.zero);
 	}
+
+	// hitHeroes with the configured damage once the enemy's next attack time has run out; the next one comes fWait later
+	public static void hitHeroesWhenReady(CEnemy hEnemy, CLevelManager.STRENEMYCONFIG strConf, ref float fNextAttackTime, float fRadius, float fWait)
+	{
+		if (fNextAttackTime <= 0.0f)
+		{
+			hitHeroes(hEnemy, strConf, strConf.iDamage, fRadius);
+			fNextAttackTime = fWait;
+		}
+	}
 }

@@ -8,8 +8,10 @@ public class CBehaviorZoneTwister : CBehavior
 {
 	private CEnemyZoneTwister _hEnemy = null;
 	private float _fAttackRadius;
-	private float _fMaxMoveAceleration;
 	private Vector3 navWaypointPos;
+
+	//where it heads for, around a turret / generator, by the enemy's iNavWaypoint (1 to 4)
+	private static readonly Vector3[] NAV_WAYPOINT_OFFSETS = { new Vector3(-10f, 0, 10f), new Vector3(10f, 0, 10f), new Vector3(-10f, 0, -10f), new Vector3(10f, 0, -10f) };
 
 	//variables de zona
 	private Vector3 _ZoneCenter;
@@ -23,15 +25,14 @@ public class CBehaviorZoneTwister : CBehavior
 
 			NavigationAgent = _hEnemy.GetComponent<NavMeshAgent> ();
 
-			_fAttackRadius = float.Parse (behavior.SelectSingleNode ("attackRadius").InnerText);
+			Func<string, float> value = name => float.Parse(behavior.SelectSingleNode(name).InnerText);
 
-			float fMinMoveSpeed = float.Parse (behavior.SelectSingleNode ("minMoveSpeed").InnerText);
-			float fMaxMoveSpeed = float.Parse (behavior.SelectSingleNode ("maxMoveSpeed").InnerText);
-			_fMoveSpeed = UnityEngine.Random.Range (fMinMoveSpeed, fMaxMoveSpeed);
+			_fAttackRadius = value("attackRadius");
+			_fMoveSpeed = UnityEngine.Random.Range(value("minMoveSpeed"), value("maxMoveSpeed"));
+			float fMaxMoveAceleration = value("maxMoveAceleration");
 
-			_fMaxMoveAceleration = float.Parse (behavior.SelectSingleNode ("maxMoveAceleration").InnerText);
 			NavigationAgent.speed = _fMoveSpeed;
-			NavigationAgent.acceleration = _fMaxMoveAceleration;
+			NavigationAgent.acceleration = fMaxMoveAceleration;
 		}
 		catch(Exception e) {
 			String sEnemyError = "ENEMY BEHAVIOR ZONE TWISTER ERROR\nFAIL ENEMY: "+_hEnemy.getType()+"\n\nTry something like that:\n"+
@@ -133,21 +134,10 @@ public class CBehaviorZoneTwister : CBehavior
 		//target is turret / generator
 		else
 		{
-			switch (_hEnemy.iNavWaypoint())
+			int iWaypoint = _hEnemy.iNavWaypoint();
+			if (iWaypoint >= 1 && iWaypoint <= NAV_WAYPOINT_OFFSETS.Length)
 			{
-				case 1:
-					navWaypointPos = CurrentTargetTransform.position + new Vector3(-10f, 0, 10f);
-					break;
-				case 2:
-					navWaypointPos = CurrentTargetTransform.position + new Vector3(10f, 0, 10f);
-					break;
-				case 3:
-					navWaypointPos = CurrentTargetTransform.position + new Vector3(-10f, 0, -10f);
-					break;
-				case 4:
-					navWaypointPos = CurrentTargetTransform.position + new Vector3(10f, 0, -10f);
-					break;
-				default: break;
+				navWaypointPos = CurrentTargetTransform.position + NAV_WAYPOINT_OFFSETS[iWaypoint - 1];
 			}
 			SetDestination(navWaypointPos);
 		}

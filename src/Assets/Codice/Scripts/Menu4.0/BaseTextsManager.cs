@@ -8,11 +8,6 @@ public class BaseTextsManager : MonoBehaviour
 
 	private string _sFrameTitleID;
 
-	protected virtual void Start()
-	{
-		LoadMenuTexts();
-	}
-
 	public void SetFrameTitleID(string TitleID)
 	{
 		_sFrameTitleID = TitleID;

@@ -150,6 +150,7 @@ public class CHud : MonoBehaviour
     #region UNITY_METHODS
     void Awake()
     {
+        ItemsData.LoadShopData();
         hLevelManager = CGameManager.instanceLevelManager();
         _soundManager = CGameManager.instanceSoundManager();
         heroManager = CGameManager.instanceHeroManager();

@@ -88,15 +88,10 @@ public class CInputManager : MonoBehaviour
 		//aplicar los valores del joystick virtual
 		if( stickWalk.Pressed() ){
 			controllers[ 0 ].setWalkDirection( stickWalk.GetVec3d( true, 0.0f ) );
-		} else {
-			controllers[ 0 ].setWalkDirection( Vector3.zero );
 		}
 		if( stickShoot.Pressed() ){
 			controllers[ 0 ].setShootDirection( stickShoot.GetVec3d( true, 0.0f ) );
 			controllers[ 0 ].setShootingState( true );
-		} else {
-			controllers[ 0 ].setShootDirection( Vector3.zero );
-			controllers[ 0 ].setShootingState( false );
 		}
 
 		//aplicar el valor pulsador pausa

@@ -362,6 +362,10 @@ public class CharacterFrame : MonoBehaviour
 
         if (NoMoreActiveFrames && ReadyFrames >= ScreenManager.Match.MinPlayers)
         {
+            ScreenManager.Match.Players = new PlayerConfiguration[ReadyFrames];
+            for (int i = 0, p = 0; i < ScreenManager.Match.MaxPlayers; i++)
+                if (CharacterScreen.CharacterFrames[i].State == CharacterFrameStates.Ready)
+                    ScreenManager.Match.Players[p++] = CharacterScreen.GetHero(CharacterScreen.CharacterFrames[i].SelectedCharacter, ScreenManager.Match.GameMode == CGameManager.MODES.MODE_VERSUS ? i / 2 : i, i, i == ScreenManager.KeyboardPlayerIndex);
 			CharacterScreen.CreatePlayers();
         }
         

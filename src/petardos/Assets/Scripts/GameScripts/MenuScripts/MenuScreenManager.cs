@@ -33,6 +33,7 @@ public class MenuScreenManager : BaseScreenManager
         StartCoroutine(SoundManager.playSoundMusic(CSoundManager.SOUND.SND_MENU, transform.position, CProfile.Instance.getMusicVol(), true));
         Camera.main.GetComponent<UnityStandardAssets.ImageEffects.Antialiasing>().enabled = false;
 
+        TextsManager.LoadMenuTexts();
         ShowMenu(CurrentMenuScreen);
         CProfileManager.profileManager.LoadProfile();
     }

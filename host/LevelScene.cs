@@ -1,0 +1,348 @@
+// The level scenes (every name of Globals.GameSceneNames) and the additive HUD scene "HUDMobile", built as the scenes
+// hold them: the Managers object with its managers and prefab tables, Profile, SinglePlayerCamera, Fade, the HUD.
+// Later jobs add to it through the tables (EnemyScripts, ItemScripts, EnemyClips) and the hooks (LevelHooks, HudHooks).
+using System;
+using System.Collections.Generic;
+using System.Reflection;
+using UnityEngine;
+
+namespace Host
+{
+    public static class LevelScene
+    {
+        // Run at the end of a level's build, before any Awake, with the Managers object (the world and level are the
+        // profile's: CProfile.config.currentWorld/currentLevel). Hooks build with Add/Prefab/Child/Clips below; the
+        // serialized fields they leave empty are filled as the other objects' are.
+        public static readonly List<Action<GameObject>> LevelHooks = new List<Action<GameObject>>();
+        // Run at the end of the HUD's build: (Hud object).
+        public static readonly List<Action<GameObject>> HudHooks = new List<Action<GameObject>>();
+
+        // The script on each CEnemyManager prefab field (CEnemyGeneric when not listed).
+        public static readonly Dictionary<string, Type> EnemyScripts = new Dictionary<string, Type>
+        {
+            ["prefabSkeletonZone"] = typeof(CEnemyGenericZone), ["prefabSkeletonZone2"] = typeof(CEnemyGenericZone),
+            ["prefabTrollZone"] = typeof(CEnemyGenericZone), ["prefabTrollZone2"] = typeof(CEnemyGenericZone),
+            ["prefabVampireZombieZone"] = typeof(CEnemyGenericZone), ["prefabVampireZombieZone2"] = typeof(CEnemyGenericZone),
+            ["prefabZombieTwister"] = typeof(CEnemyZoneTwister), ["prefabGoblinTwister"] = typeof(CEnemyZoneTwister),
+            ["prefabServantTwister"] = typeof(CEnemyZoneTwister), ["prefabJokerTwister"] = typeof(CEnemyZoneTwister),
+            ["prefabGhost"] = typeof(CEnemyGhost), ["prefabFatRollingZombie"] = typeof(CEnemyFatRollingZombie),
+            ["prefabBigBat"] = typeof(CEnemyGenericBigBat), ["prefabBigBat2"] = typeof(CEnemyGenericBigBat),
+            ["prefabSpider"] = typeof(CEnemyGenericSpider), ["prefabBigTroll"] = typeof(CEnemyGenericBig),
+            ["prefabMiniDragon"] = typeof(CEnemyGenericMiniDragon), ["prefabMiniDragonFlame"] = typeof(CEnemyGenericMiniDragon),
+            ["prefabGnome"] = typeof(CEnemyFinder), ["prefabGnomeWanderer"] = typeof(CEnemyWanderer),
+            ["prefabOrnak"] = null, ["prefabGhoros"] = null,
+        };
+        // The script on each CItemManager prefab field (CItem when not listed).
+        public static readonly Dictionary<string, Type> ItemScripts = new Dictionary<string, Type>
+        {
+            ["prefabFlag"] = typeof(FlagMonoBehaviour), ["prefabCoin"] = typeof(CReward), ["prefabCrystal"] = null,
+        };
+        // The legacy clips (name, seconds) of the enemy prefabs: their states wait for the clips to end.
+        public static readonly List<(string, float)> EnemyClips = new List<(string, float)>
+        {
+            ("Spawn", 1f), ("Walk", 1f), ("WalkB", 1f), ("Idle", 1f), ("Attack1", 0.8f), ("Attack2", 0.8f),
+            ("DeadA", 1f), ("DeadB", 1f), ("DeadC", 1f),
+        };
+        static readonly (string, float)[] HeroClips =
+        {
+            ("Down", 1f), ("Breath", 1f), ("StandbyHit", 0.5f), ("StandbyA", 2f), ("StandbyB", 2f), ("StandbyShooting", 1f),
+            ("Running", 1f), ("Sidestep", 1f), ("WalkBack", 1f), ("Victory", 2f), ("ContinueYes", 1f), ("ContinueYesStandby", 1f), ("ContinueNo", 1f),
+        };
+        static readonly (string, float)[] BatClips = { ("IntroA", 2f), ("IntroB", 2f), ("IntroC", 2f), ("OutroA", 2f), ("OutroB", 2f), ("OutroC", 2f) };
+        // Array fields of placeholders filled with this many entries (indexed by hero colour, player, clip...).
+        public static readonly Dictionary<string, int> Sizes = new Dictionary<string, int>
+        {
+            ["mHero"] = 4, ["mFlash"] = 4, ["BootsParticles"] = 2, ["OptionsDelayedVelocity"] = 3, ["ACDamage"] = 3,
+            ["heroesHUD"] = 4, ["ReviveCountdownsLabels"] = 4, ["ReviveCountdownsLabelsHud"] = 4, ["SpriteHeart"] = 5,
+            ["LifeBarColors"] = 4, ["ExpBarColors"] = 4, ["mItemMats"] = 2, ["ShieldColors"] = 4, ["EffectsColors"] = 4, ["Colors"] = 4, ["mSkinMaterials"] = 1,
+        };
+
+        // The components a GameObject field's placeholder carries when the scripts reach them (HUD banners: label + tweens).
+        public static readonly Dictionary<string, Type[]> Carry = new Dictionary<string, Type[]>
+        {
+            ["goWeapon"] = new[] { typeof(MeshRenderer) }, ["goFlash"] = new[] { typeof(MeshRenderer) }, ["Shield"] = new[] { typeof(MeshRenderer) },
+            ["fireEffect"] = new[] { typeof(ParticleSystem) }, ["lightningEffect"] = new[] { typeof(ParticleSystem) },
+            ["goDeathParticles"] = new[] { typeof(ParticleSystem), typeof(DeathParticles) },
+            ["AuraGameobject"] = new[] { typeof(MeshRenderer), typeof(MeshFilter), typeof(SetMeshVertexColors) },
+            ["LifeBar"] = new[] { typeof(LifeBarManager) }, ["CountDown"] = new[] { typeof(CountdownManager) },
+        };
+        // Optional references the scene leaves empty (the scripts test them for null).
+        public static readonly HashSet<string> Empty = new HashSet<string> { "ExtraEffect" };
+        static readonly Type[] HudCarry = { typeof(UILabel), typeof(TweenPosition), typeof(TweenRotation) };
+
+        static readonly Assembly Game = typeof(CHero).Assembly;
+        static readonly HashSet<GameObject> prefabs = new HashSet<GameObject>();
+        static readonly List<(Component, bool)> made = new List<(Component, bool)>();
+
+        public static void Register()
+        {
+            foreach (string[] world in Globals.GameSceneNames)
+                foreach (string name in world) EngineLoop.RegisterScene(name, BuildLevel);
+            // The level scene already holds the HUD's objects when its scripts look for them (CLevelManager.Awake
+            // finds "Fade"/"Hud" right after asking for the additive load, which lands a frame later).
+            EngineLoop.RegisterScene(Globals.HudSceneName, () => { if (GameObject.Find("Hud") == null) BuildHud(); });
+        }
+
+        static void BuildLevel()
+        {
+            prefabs.Clear();
+            if (GameObject.Find("/Profile") == null) new GameObject("Profile").AddComponent<CProfile>();
+            var cam = new GameObject("SinglePlayerCamera") { tag = "MainCamera" };
+            cam.AddComponent<Camera>();
+            Add<BackgroundRTProvider>(cam);
+            Add<CSinglePlayerCamera>(cam);
+            Add<Fade>(new GameObject("Fade"));
+            BuildHud();
+
+            var m = new GameObject("Managers");
+            Add<BarrierRenderer>(Child(m.transform, "BarrierRenderer"));
+            Add<CGameManager>(m).vgoLevelManager = new[] { Prefab<CHistoryLevelManager>("HistoryLevelManager"), Prefab<CSurvivalSPLevelManager>("SurvivalSPLevelManager") };
+            var map = Add<CollisionMapManager>(m);
+            map.PlayableArea = new Vector3(40, 2, 40);
+            var zones = Add<CSpawnZone>(m);
+            SetPrivate(zones, "EnemySpawnZones", new object[] { Zone(zones, "EnemySpawnZones", Vector3.zero, 18f) });
+            Add<CSoundManager>(m);
+            Add<CEventManager>(m);
+            Add<CInputManager>(m).StickVisible = Prefab<TouchController>("StickVisible");
+            BuildWeapons(Add<CWeaponManager>(m));
+            var items = Add<CItemManager>(m);
+            PrefabFields(items, ItemScripts, typeof(CItem), Model);
+            BuildHeroes(Add<CHeroManager>(m));
+            PrefabFields(Add<CEnemyManager>(m), EnemyScripts, typeof(CEnemyGeneric), Enemy);
+            Add<CQuestManager>(m);
+            var power = Add<CPowerUpManager>(m);
+            foreach (string side in new[] { "_Left", "_Right" })
+                for (int i = 1; i <= 3; i++)
+                    typeof(CPowerUpManager).GetField("weaponOption" + i + side).SetValue(power, Weapon(Child(m.transform, "weaponOption" + i + side),
+                        i == 1 ? CBullet.BULLET_TYPE.TYPE_OPTION1 : i == 2 ? CBullet.BULLET_TYPE.TYPE_OPTION2 : side == "_Left" ? CBullet.BULLET_TYPE.TYPE_OPTION3 : CBullet.BULLET_TYPE.TYPE_OPTION3B));
+            foreach (var hook in LevelHooks) hook(m);
+            FillAll();
+        }
+
+        // The HUD scene's objects: Hud (CHud and its widgets) and PauseHUD (pause, continue and score screens).
+        static void BuildHud()
+        {
+            var hud = new GameObject("Hud");
+            var chud = Add<CHud>(hud, true);
+            chud.FadeGO = GameObject.Find("Fade")?.GetComponent<Fade>();
+            chud.panelMainMenu = Add<MainPanelManagerHud>(Child(hud.transform, "panelMainMenu"), true).gameObject;
+            var pause = new GameObject("PauseHUD");
+            Add<PauseScreenManager>(pause).MainScreen = Screen<PauseScreen>(pause);
+            Add<ContinueScreenManager>(pause).continueScreenGO = Screen<ContinueScreen>(pause).gameObject;
+            var score = Add<ScoreScreenManager>(pause);
+            score.pauseScreenManager = pause.GetComponent<PauseScreenManager>();
+            score.scoreScreen = Screen<ScoreScreen>(pause);
+            score.scoreScreenMobile = Screen<ScoreScreenMobile>(pause);
+            FillAll();
+            Child(chud.LabelTime.transform, "ClockSprite").AddComponent<UISprite>();
+            foreach (var hook in HudHooks) hook(hud);
+            FillAll();
+        }
+
+        // A menu screen of the pause HUD: a RectTransform object with its CanvasGroup and Animator (BaseScreen reads them).
+        static T Screen<T>(GameObject parent) where T : Component
+        {
+            var g = new GameObject(typeof(T).Name, typeof(RectTransform));
+            g.transform.SetParent(parent.transform, false);
+            g.AddComponent<CanvasGroup>();
+            g.AddComponent<Animator>();
+            return Add<T>(g);
+        }
+
+        // 27 weapons (one per bullet type SHOOT0..TREE) with their bullets, 3 shields, the bomb blast, 3 triggers.
+        static void BuildWeapons(CWeaponManager w)
+        {
+            w.goWeapons = new GameObject[27];
+            for (int i = 0; i < 27; i++) w.goWeapons[i] = Weapon(Prefab<CWeapon>("Weapon" + i), (CBullet.BULLET_TYPE)(i < 26 ? i : 27)).gameObject;
+            w.goShields = new GameObject[3];
+            for (int i = 0; i < 3; i++) (w.goShields[i] = Prefab<CShield>("Shield" + i)).GetComponent<CShield>().type = (CShield.SHIELD_TYPE)i;
+            w.goBlasts = new[] { Prefab<CBlast>("BlastBomb") };
+            w.goTriggers = new GameObject[3];
+            for (int i = 0; i < 3; i++) (w.goTriggers[i] = Prefab<CTrigger>("Trigger" + i)).GetComponent<CTrigger>().type = (CTrigger.TRIGGER_TYPE)i;
+        }
+
+        // A weapon with its bullet prefab: 10 damage, 5 shots a second, bullets at 30 units/s for 1.5 s.
+        static CWeapon Weapon(GameObject go, CBullet.BULLET_TYPE type)
+        {
+            var c = go.GetComponent<CWeapon>() ?? Add<CWeapon>(go);
+            c.goBullet = Prefab<CBullet>("Bullet" + type);
+            c.goBullet.GetComponent<CBullet>().type = type;
+            c.goBullet.AddComponent<Rigidbody>();
+            c.iDamage = 10; c.fBetweenShootTime = 0.2f; c.fRage = 30f; c.fBulletDuration = 1.5f; c.fBulletSpeed = 30f; c.fDuration = 20f;
+            return c;
+        }
+
+        static void BuildHeroes(CHeroManager h)
+        {
+            h.goHeroPrefabs = new GameObject[4];
+            h.goBatPrefabs = new GameObject[4];
+            for (int i = 0; i < 4; i++)
+            {
+                var hero = Prefab<CHero>("Hero" + (CHeroManager.HERO_TYPES)i);
+                hero.tag = "hero";
+                hero.AddComponent<NavMeshAgent>();
+                hero.AddComponent<Rigidbody>();
+                hero.AddComponent<CapsuleCollider>();
+                Clips(hero, HeroClips);
+                var c = hero.GetComponent<CHero>();
+                c.fNormalSpeed = 8f; c.fDrunkSpeed = 6f; c.fFastSpeed = 12f; c.fBigSpeed = 6f; c.fSmallSpeed = 10f;
+                h.goHeroPrefabs[i] = hero;
+                Clips(h.goBatPrefabs[i] = EngineLoop.CreatePrefab("Bat" + i), BatClips);
+            }
+            SetPrivate(h, "HeroSpawnZones", new object[] { Zone(h, "HeroSpawnZones", Vector3.zero, 0f) });
+        }
+
+        // Items and rewards show their model through child 0's Renderer; a hero touching their trigger picks them.
+        static GameObject Model(GameObject p)
+        {
+            Child(p.transform, "Model").AddComponent<MeshRenderer>();
+            var trigger = p.AddComponent<SphereCollider>();
+            trigger.isTrigger = true;
+            trigger.radius = 1f;
+            return p;
+        }
+
+        static GameObject Enemy(GameObject e)
+        {
+            e.AddComponent<NavMeshAgent>().stoppingDistance = 1.5f;
+            e.AddComponent<Rigidbody>();
+            e.AddComponent<CapsuleCollider>();
+            e.AddComponent<AudioSource>();
+            Clips(e, EnemyClips);
+            if (e.GetComponent<CEnemyGeneric>() is CEnemyGeneric g) g.fIADistance = 150f;
+            return e;
+        }
+
+        // Every GameObject field of a manager that names a prefab gets one carrying its script from the table.
+        static void PrefabFields(Component owner, Dictionary<string, Type> scripts, Type fallback, Func<GameObject, GameObject> shape)
+        {
+            foreach (FieldInfo f in owner.GetType().GetFields())
+                if (f.FieldType == typeof(GameObject) && f.Name.StartsWith("prefab"))
+                {
+                    Type t = scripts.TryGetValue(f.Name, out Type s) ? s : fallback;
+                    GameObject p = t == null ? EngineLoop.CreatePrefab(f.Name.Substring(6)) : Prefab(t, f.Name.Substring(6));
+                    f.SetValue(owner, shape != null && t != null ? shape(p) : p);
+                }
+        }
+
+        // ---- helpers: objects, prefabs and blank placeholders for what the scripts reference ----
+
+        // A game script on a scene object or prefab; deep: its empty fields get game scripts too (as the HUD's do).
+        public static T Add<T>(GameObject go, bool deep = false) where T : Component
+        {
+            var c = go.AddComponent<T>();
+            made.Add((c, deep));
+            return c;
+        }
+
+        public static GameObject Prefab<T>(string name) where T : Component => Prefab(typeof(T), name);
+
+        public static GameObject Prefab(Type script, string name)
+        {
+            var p = EngineLoop.CreatePrefab(name);
+            prefabs.Add(p);
+            made.Add((p.AddComponent(script), false));
+            return p;
+        }
+
+        public static GameObject Child(Transform parent, string name)
+        {
+            if (prefabs.Contains(parent.root.gameObject)) return EngineLoop.CreatePrefab(name, parent);
+            var g = new GameObject(name);
+            g.transform.SetParent(parent, false);
+            return g;
+        }
+
+        public static void Clips(GameObject go, IEnumerable<(string, float)> clips)
+        {
+            var anim = go.GetComponent<Animation>() ?? go.AddComponent<Animation>();
+            foreach (var (name, length) in clips) anim.AddClip(new AnimationClip(name, length), name);
+        }
+
+        static object Zone(Component owner, string field, Vector3 position, float radius)
+        {
+            Type t = owner.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic).FieldType.GetElementType();
+            object z = Activator.CreateInstance(t);
+            t.GetField("Position").SetValue(z, position);
+            t.GetField("Radius")?.SetValue(z, radius);
+            return z;
+        }
+
+        static void SetPrivate(Component owner, string field, object[] values)
+        {
+            FieldInfo f = owner.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic);
+            Array a = Array.CreateInstance(f.FieldType.GetElementType(), values.Length);
+            for (int i = 0; i < values.Length; i++) a.SetValue(values[i], i);
+            f.SetValue(owner, a);
+        }
+
+        static void FillAll()
+        {
+            for (int i = 0; i < made.Count; i++) Fill(made[i].Item1, made[i].Item2, 3);
+            made.Clear();
+        }
+
+        // As Unity deserializes a scene: each serialized field of a game script that the builder left empty gets what
+        // the scene would hold: a child object with the referenced stand-in component (with game scripts too when
+        // deep), a blank asset, an empty array (or Sizes entries), an empty string.
+        static void Fill(Component c, bool deep, int depth)
+        {
+            for (Type t = c.GetType(); t != null && t.Assembly == Game; t = t.BaseType)
+                foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                {
+                    if (f.IsNotSerialized || f.IsInitOnly || !(f.IsPublic || f.IsDefined(typeof(SerializeField))) || Empty.Contains(f.Name)) continue;
+                    object v = f.GetValue(c);
+                    Type ft = f.FieldType;
+                    if (ft.IsArray)
+                    {
+                        int n = Sizes.TryGetValue(f.Name, out int s) ? s : 0;
+                        var a = v as Array;
+                        if (a == null || a.Length < n)
+                        {
+                            var b = Array.CreateInstance(ft.GetElementType(), Math.Max(n, a?.Length ?? 0));
+                            a?.CopyTo(b, 0);
+                            f.SetValue(c, a = b);
+                        }
+                        for (int i = 0; i < a.Length; i++)
+                            if (IsEmpty(a.GetValue(i), ft.GetElementType())) a.SetValue(Make(ft.GetElementType(), f.Name + i, c.transform, deep, depth), i);
+                    }
+                    else if (IsEmpty(v, ft)) f.SetValue(c, Make(ft, f.Name, c.transform, deep, depth) ?? v);
+                }
+        }
+
+        static bool IsEmpty(object v, Type t) => v == null ? !t.IsValueType : v is UnityEngine.Object o && !o;
+
+        static object Make(Type t, string name, Transform parent, bool deep, int depth)
+        {
+            if (t == typeof(string)) return "";
+            if (t == typeof(GameObject))
+            {
+                var g = Child(parent, name);
+                foreach (Type c in Carry.TryGetValue(name, out Type[] carry) ? carry : deep ? HudCarry : Type.EmptyTypes)
+                    if (g.AddComponent(c) is Component added && c.Assembly == Game) Fill(added, deep, depth - 1);
+                return g;
+            }
+            if (t == typeof(Material)) return new Material((Shader)null) { name = name };
+            if (t == typeof(Transform)) return Child(parent, name).transform;
+            if (t == typeof(Color32)) return (Color32)Color.white;
+            if (t == typeof(AudioClip)) return AudioClip.Create(name, 1f);
+            if (t == typeof(Renderer)) t = typeof(MeshRenderer);
+            if (t == typeof(Collider)) t = typeof(BoxCollider);
+            if (typeof(Component).IsAssignableFrom(t))
+            {
+                if (t.IsAbstract || depth == 0 || t.Assembly == Game && !deep) return null;
+                var comp = Child(parent, name).AddComponent(t);
+                if (t.Assembly == Game) Fill(comp, deep, depth - 1);
+                return comp;
+            }
+            if (typeof(UnityEngine.Object).IsAssignableFrom(t) && !t.IsAbstract && t.GetConstructor(Type.EmptyTypes) != null)
+            {
+                var o = (UnityEngine.Object)Activator.CreateInstance(t);
+                o.name = name;
+                return o;
+            }
+            if (t.IsClass && t.IsSerializable && t.GetConstructor(Type.EmptyTypes) != null) return Activator.CreateInstance(t);
+            return null;
+        }
+    }
+}
