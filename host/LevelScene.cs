@@ -1,10 +1,14 @@
 // The level scenes (every name of Globals.GameSceneNames) and the additive HUD scene "HUDMobile", built as the scenes
-// hold them: the Managers object with its managers and prefab tables, Profile, SinglePlayerCamera, Fade, the HUD.
+// hold them: the Managers object with its managers and prefab tables, Profile, SinglePlayerCamera, Fade, the HUD
+// (with the pause, continue and score screens of PauseHUD and the LivesTimer).
 // Later jobs add to it through the tables (EnemyScripts, ItemScripts, EnemyClips) and the hooks (LevelHooks, HudHooks).
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Reflection;
 using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
 
 namespace Host
 {
@@ -54,7 +58,7 @@ namespace Host
         {
             ["mHero"] = 4, ["mFlash"] = 4, ["BootsParticles"] = 2, ["OptionsDelayedVelocity"] = 3, ["ACDamage"] = 3,
             ["heroesHUD"] = 4, ["ReviveCountdownsLabels"] = 4, ["ReviveCountdownsLabelsHud"] = 4, ["SpriteHeart"] = 5,
-            ["LifeBarColors"] = 4, ["ExpBarColors"] = 4, ["mItemMats"] = 2, ["ShieldColors"] = 4, ["EffectsColors"] = 4, ["Colors"] = 4, ["mSkinMaterials"] = 1,
+            ["LifeBarColors"] = 4, ["slot"] = 5, ["sprite"] = 5, ["activeLabel"] = 5, ["barProgress"] = 5, ["ExpBarColors"] = 4, ["mItemMats"] = 2, ["ShieldColors"] = 4, ["EffectsColors"] = 4, ["Colors"] = 4, ["mSkinMaterials"] = 1,
         };
 
         // The components a GameObject field's placeholder carries when the scripts reach them (HUD banners: label + tweens).
@@ -115,6 +119,15 @@ namespace Host
                 for (int i = 1; i <= 3; i++)
                     typeof(CPowerUpManager).GetField("weaponOption" + i + side).SetValue(power, Weapon(Child(m.transform, "weaponOption" + i + side),
                         i == 1 ? CBullet.BULLET_TYPE.TYPE_OPTION1 : i == 2 ? CBullet.BULLET_TYPE.TYPE_OPTION2 : side == "_Left" ? CBullet.BULLET_TYPE.TYPE_OPTION3 : CBullet.BULLET_TYPE.TYPE_OPTION3B));
+            // The option drones (their "Ball" particles) and the sacred dragon the power-up items bring.
+            foreach (FieldInfo f in new[] { "option1", "option2", "option3" }.Select(typeof(CPowerUpManager).GetField))
+            {
+                var drone = EngineLoop.CreatePrefab(f.Name);
+                Child(drone.transform, "Ball").AddComponent<ParticleSystem>();
+                f.SetValue(power, drone);
+            }
+            Clips(power.sacredDragon = Prefab<CSacredDragon>("SacredDragon"), new[] { ("Spawn", 1f), ("Walk", 1f), ("Attack1", 0.8f) });
+            power.sacredDragon.AddComponent<Rigidbody>();
             foreach (var hook in LevelHooks) hook(m);
             FillAll();
         }
@@ -126,27 +139,99 @@ namespace Host
             var chud = Add<CHud>(hud, true);
             chud.FadeGO = GameObject.Find("Fade")?.GetComponent<Fade>();
             chud.panelMainMenu = Add<MainPanelManagerHud>(Child(hud.transform, "panelMainMenu"), true).gameObject;
-            var pause = new GameObject("PauseHUD");
-            Add<PauseScreenManager>(pause).MainScreen = Screen<PauseScreen>(pause);
-            Add<ContinueScreenManager>(pause).continueScreenGO = Screen<ContinueScreen>(pause).gameObject;
-            var score = Add<ScoreScreenManager>(pause);
-            score.pauseScreenManager = pause.GetComponent<PauseScreenManager>();
-            score.scoreScreen = Screen<ScoreScreen>(pause);
-            score.scoreScreenMobile = Screen<ScoreScreenMobile>(pause);
+            if (EventSystem.current == null) new GameObject("EventSystem").AddComponent<EventSystem>();
+            new GameObject("LivesTimer").AddComponent<LivesTimer>();
+            BuildPauseHud();
             FillAll();
             Child(chud.LabelTime.transform, "ClockSprite").AddComponent<UISprite>();
+            chud.GUICamera.gameObject.AddComponent<UICamera>();
+            chud.LabelBulletTime.gameObject.AddComponent<TweenPosition>();
+            // Each power-up slot holds its icon, timer label and bar (hidden with the slot).
+            foreach (HeroHUD h in chud.heroesHUD)
+                for (int i = 0; i < 5; i++)
+                    foreach (Component c in new Component[] { h.ActivePowerUpsHud.sprite[i], h.ActivePowerUpsHud.activeLabel[i], h.ActivePowerUpsHud.barProgress[i] })
+                        c.transform.SetParent(h.ActivePowerUpsHud.slot[i].transform, false);
             foreach (var hook in HudHooks) hook(hud);
             FillAll();
         }
 
-        // A menu screen of the pause HUD: a RectTransform object with its CanvasGroup and Animator (BaseScreen reads them).
-        static T Screen<T>(GameObject parent) where T : Component
+        // PauseHUD, the HUD scene's canvas of menus over the game's picture (Background): the pause screen (resume, restart,
+        // exit and its yes/no screen), the continue screen (countdown, yes/no; the winner panel) and the survival score screen.
+        static void BuildPauseHud()
         {
-            var g = new GameObject(typeof(T).Name, typeof(RectTransform));
-            g.transform.SetParent(parent.transform, false);
+            var pause = UI("PauseHUD", null);
+            var canvas = pause.AddComponent<Canvas>();
+            var bg = UI("Background", pause.transform).AddComponent<RawImage>();
+            var psm = Add<PauseScreenManager>(pause);
+            psm.PauseCanvas = canvas;
+            psm.BGImage = bg;
+            var main = psm.MainScreen = Screen<PauseScreen>(pause, "PauseScreen");
+            var exit = Screen<PauseExitScreen>(pause, "ExitScreen");
+            main.DefaultSelection = Press("ButtonResume", main, psm.DisablePause, "Resume");
+            Press("ButtonRestart", main, psm.Restart, "Restart");
+            Press("ButtonExit", main, () => { exit.SetExitScreen(); psm.ShowMenu(exit); }, "Exit");
+            Press("ButtonYes", exit, exit.Exit, "Exit to the menu");
+            exit.NoButton = Press("ButtonNo", exit, exit.GoBack, "Back");
+
+            var cont = Add<ContinueScreenManager>(pause);
+            var cs = Screen<ContinueScreen>(pause, "ContinueScreen");
+            (cont.contCanvas, cont.pauseBackImage, cont.continueScreenGO) = (canvas, bg.gameObject, cs.gameObject);
+            cs.ContinueGameobject = Texts(cs, UI("ContinuePanel", cs.transform), "timeSpriteColor", "timeSpriteGray", "goTitleSpriteContinue", "goTitleSpriteGameover");
+            Press("ButtonYes", cs.ContinueGameobject, cs.ContinueYes, "Yes");
+            Press("ButtonNo", cs.ContinueGameobject, cs.ContinueNo, "No");
+            (cs.goTitleSpriteContinue.text, cs.goTitleSpriteGameover.text, cs.timeSpriteGray.text) = ("Continue?", "Game over", "0");
+            cs.WinnerGameobject = Texts(cs, UI("WinnerPanel", cs.transform), "LabelWinner");
+
+            var score = Add<ScoreScreenManager>(pause);
+            (score.scoreCanvas, score.pauseBackImage, score.pauseScreenManager) = (canvas, bg.gameObject, psm);
+            score.scoreScreen = Screen<ScoreScreen>(pause, "ScoreScreenOld");
+            var sm = score.scoreScreenMobile = Screen<ScoreScreenMobile>(pause, "ScoreScreen");
+            sm.restartButton = Press("ButtonRetry", sm, sm.Retry, "Retry");
+            sm.exitButton = Press("ButtonExit", sm, sm.Exit, "Exit");
+            sm.ExitScreen = exit;
+            sm.newRecordLeftGO = Texts(sm, UI("NewRecordLeft", sm.transform), "").AddComponent<Animator>().gameObject;
+            sm.newRecordRightGO = Texts(sm, UI("NewRecordRight", sm.transform), "").AddComponent<Animator>().gameObject;
+        }
+
+        static GameObject UI(string name, Transform parent)
+        {
+            var go = new GameObject(name, typeof(RectTransform));
+            if (parent != null) go.transform.SetParent(parent, false);
+            return go;
+        }
+
+        // A screen of the pause HUD: a RectTransform object with its CanvasGroup and Animator (the menu screens' clip).
+        static T Screen<T>(GameObject pause, string name) where T : Component
+        {
+            var g = UI(name, pause.transform);
             g.AddComponent<CanvasGroup>();
-            g.AddComponent<Animator>();
-            return Add<T>(g);
+            g.AddComponent<Animator>().controller = "MenuScreen";
+            T s = Add<T>(g);
+            if (s is BaseScreen b) b.ScreenManager = pause.GetComponent<PauseScreenManager>();
+            return s;
+        }
+
+        static GameObject Press(string name, Component screen, UnityEngine.Events.UnityAction onClick, string caption) => Press(name, screen.gameObject, onClick, caption);
+
+        // A button with its caption, its onClick wired as the scene wires it.
+        static GameObject Press(string name, GameObject parent, UnityEngine.Events.UnityAction onClick, string caption)
+        {
+            var go = UI(name, parent.transform);
+            go.AddComponent<Image>();
+            go.AddComponent<Button>().onClick.AddListener(onClick);
+            UI("Text", go.transform).AddComponent<Text>().text = caption;
+            return go;
+        }
+
+        // A panel holding the screen's Text fields of these names (a Text on the panel itself for "").
+        static GameObject Texts(Component screen, GameObject panel, params string[] fields)
+        {
+            foreach (string f in fields)
+            {
+                var t = (f == "" ? panel : UI(f, panel.transform)).AddComponent<Text>();
+                if (f != "") screen.GetType().GetField(f).SetValue(screen, t);
+            }
+            return panel;
         }
 
         // 27 weapons (one per bullet type SHOOT0..TREE) with their bullets, 3 shields, the bomb blast, 3 triggers.
@@ -157,6 +242,7 @@ namespace Host
             w.goShields = new GameObject[3];
             for (int i = 0; i < 3; i++) (w.goShields[i] = Prefab<CShield>("Shield" + i)).GetComponent<CShield>().type = (CShield.SHIELD_TYPE)i;
             w.goBlasts = new[] { Prefab<CBlast>("BlastBomb") };
+            w.goBlasts[0].AddComponent<SphereCollider>().isTrigger = true;
             w.goTriggers = new GameObject[3];
             for (int i = 0; i < 3; i++) (w.goTriggers[i] = Prefab<CTrigger>("Trigger" + i)).GetComponent<CTrigger>().type = (CTrigger.TRIGGER_TYPE)i;
         }
@@ -185,6 +271,10 @@ namespace Host
                 hero.AddComponent<CapsuleCollider>();
                 Clips(hero, HeroClips);
                 var c = hero.GetComponent<CHero>();
+                c.Option2Parent = Add<OptionsDelayedMovement>(Child(hero.transform, "Option2Parent"));
+                c.Option3Parent = Add<OptionsDelayedMovement>(Child(hero.transform, "Option3Parent"));
+                Clips(Child(hero.transform, "AuraAnimation"), new[] { ("A_AuraCharacter", 1f) });
+                c.AuraAnimation = hero.transform.Find("AuraAnimation").GetComponent<Animation>();
                 c.fNormalSpeed = 8f; c.fDrunkSpeed = 6f; c.fFastSpeed = 12f; c.fBigSpeed = 6f; c.fSmallSpeed = 10f;
                 h.goHeroPrefabs[i] = hero;
                 Clips(h.goBatPrefabs[i] = EngineLoop.CreatePrefab("Bat" + i), BatClips);

@@ -14,6 +14,8 @@ namespace Host
             MenuScene.Register();
             LevelScene.Register();
             AchievementsScene.Register();
+            BossScene.Register();
+            MatchScene.Register();
         }
 
         // The logo scene: LogoControl goes to the menu when its logo animation (2 s) fires its event.

@@ -365,6 +365,10 @@ public abstract class CLevelManager : MonoBehaviour
             case (int)CBullet.BULLET_TYPE.TYPE_MEAT:
             case (int)CBullet.BULLET_TYPE.TYPE_SHOOT10:
             case (int)CBullet.BULLET_TYPE.TYPE_SHOOT11:
+            case (int)CBullet.BULLET_TYPE.TYPE_SHOOT6:
+            case (int)CBullet.BULLET_TYPE.TYPE_BOMB:
+            case (int)CBullet.BULLET_TYPE.TYPE_DYNAMITE:
+            case (int)CBullet.BULLET_TYPE.TYPE_DYNAMITE2:
                if (type == (int)CBullet.BULLET_TYPE.TYPE_MEAT)  
                   _goBullets[type] = new List<GameObject> (10);
                else if (type == (int)CBullet.BULLET_TYPE.TYPE_ENERGY1)  
@@ -380,6 +384,8 @@ public abstract class CLevelManager : MonoBehaviour
                else if (type == (int)CBullet.BULLET_TYPE.TYPE_SHOOT10)   
                   _goBullets[type] = new List<GameObject> (10);
                else if (type == (int)CBullet.BULLET_TYPE.TYPE_SHOOT11)   
+                  _goBullets[type] = new List<GameObject> (10);
+               else
                   _goBullets[type] = new List<GameObject> (10);
                
                for (int z = 0; z < _goBullets[type].Capacity; z++)

@@ -194,6 +194,19 @@ public class CProfile : MonoBehaviour
         config.timeLives = TimeLives;
     }
 
+    // Continuar gasta una vida; al bajar del máximo empieza la cuenta para recuperarla
+    public static void useLife()
+    {
+        if (config.lives == MAX_LIVES)
+        {
+            config.timeLives = DateTime.Now;
+        }
+        if (config.lives > 0)
+        {
+            config.lives--;
+        }
+    }
+
     #endregion
 
     public DateTime getTimeLives()

@@ -3,7 +3,8 @@ using System.IO;
 using UnityEngine;
 using Xunit;
 
-// Story mode: playing a level (its missions, the level's end, the time-out) through the host's commands.
+// Story mode: playing a level (its missions, the level's end, the time-out, items, game over and continue, pause)
+// through the host's commands.
 public class StoryTests
 {
     static CLevelManager Level => CGameManager.instanceLevelManager();
@@ -21,13 +22,22 @@ public class StoryTests
         return dir;
     }
 
-    [Fact]
-    public void PlayingLevel1OfWorld1CompletesItAndLevel2OpensAfterARestart()
+    // A new player runs one of the host's command files.
+    static string PlayFile(string name)
     {
         string dir = Play.Start();
         string play = AppContext.BaseDirectory;
-        while (!File.Exists(Path.Combine(play, "host/plays/story-level.txt"))) play = Path.GetDirectoryName(play);
-        Play.Type(File.ReadAllLines(Path.Combine(play, "host/plays/story-level.txt")));
+        while (!File.Exists(Path.Combine(play, "host/plays", name))) play = Path.GetDirectoryName(play);
+        Play.Type(File.ReadAllLines(Path.Combine(play, "host/plays", name)));
+        return dir;
+    }
+
+    static bool Shown(string screen) => GameObject.Find("PauseHUD").transform.Find(screen).GetComponent<CanvasGroup>().alpha > 0f;
+
+    [Fact]
+    public void PlayingLevel1OfWorld1CompletesItAndLevel2OpensAfterARestart()
+    {
+        string dir = PlayFile("story-level.txt");
 
         Assert.Equal(new[] { "Lvl_Graveyard_02", Globals.HudSceneName }, EngineLoop.LoadedScenes);
         Assert.Equal(0, EngineLoop.ExceptionCount);
@@ -88,6 +98,118 @@ public class StoryTests
         Assert.False(Hero.isAlive());
         Assert.Equal(3, CProfile.Instance.getCurrentLevel());
         Assert.Equal(CProfile.STATE.CLOSED, CProfile.Instance.getLevelState(0, 3, 0));
+        Play.Type("wait 6");
+        Assert.True(Shown("ContinueScreen"));
+        Assert.Equal(0, EngineLoop.ExceptionCount);
+    }
+
+    [Fact]
+    public void PickedItemsApplyTheirEffectsAndTheHudCountsTheirTimesDown()
+    {
+        PlayFile("story-items.txt");
+
+        Assert.Equal(CLevelManager.STATES.STATE_GAME, Level.getState());
+        Assert.Equal((3, 1, 1), (Hero.getPickedItems(), Hero.getPickedWeapons(), Hero.getPickedShields()));
+        Assert.InRange(Level._fCurrentTime, 70f, 80f); // 95 s less the 37 s played, plus the hourglass's 20 s
+        Assert.True(Hero.getKilledEnemies() >= 3);
+        CActivePowerUpsHud timers = UnityEngine.Object.FindObjectOfType<CHud>().heroesHUD[0].ActivePowerUpsHud;
+        Assert.InRange(timers.activeTimeFloat[0], 10f, 16f);
+        Assert.Equal("Shield", UnityEngine.Object.FindObjectOfType<CHud>().labelGenericLeft.text);
+        Assert.Equal(0, EngineLoop.ExceptionCount);
+    }
+
+    [Fact]
+    public void EveryItemTypeIsPickedWithoutFault()
+    {
+        StartLevel(1, 1);
+        for (var type = (CItemManager.ITEM_TYPE)0; type < CItemManager.ITEM_TYPE.TYPE_MAX; type++)
+        {
+            GameObject item = UnityEngine.Object.Instantiate(CGameManager.instanceItemManager().prefabHeart);
+            item.GetComponent<CItem>().setType(type);
+            CGameManager.instanceEventManager().newEvent(new CEventPickupItem { goItem = item, goHero = Hero.gameObject }, true, 10f);
+            Hero.setPowerUpIconHud(type);
+            Play.Type("wait 0.5");
+            Assert.True(EngineLoop.ExceptionCount == 0, type.ToString());
+        }
+    }
+
+    [Fact]
+    public void AShieldTakesTheDamageThatHurtsTheHeroWithoutIt()
+    {
+        StartLevel(1, 1);
+        Level._setCanRespawnEnemies(false);
+        CGameManager.instanceEnemyManager().killAllEnemies(null);
+        Play.Type("wait 5");
+        int life = Hero.getCurrentLife();
+        Hero.CauseDamage(10, null);
+        Assert.Equal(life - 20, Hero.getCurrentLife());
+
+        Play.Type("wait 2");
+        Hero.setShield(CShield.SHIELD_TYPE.TYPE_SHIELD1);
+        Hero.CauseDamage(10, null);
+        Assert.Equal(life - 20, Hero.getCurrentLife());
+    }
+
+    [Fact]
+    public void ContinuingUsesALifeAndReloadsTheLevelAndTheCountdownEndsInTheMenu()
+    {
+        string dir = PlayFile("story-continue.txt");
+
+        Assert.Equal(new[] { Globals.MenuSceneName }, EngineLoop.LoadedScenes);
+        Assert.Equal(0, EngineLoop.ExceptionCount);
+        Play.Restart(dir);
+        Assert.Equal(CProfile.getMaxLives() - 1, CProfile.getLives());
+    }
+
+    [Fact]
+    public void WithNoLivesLeftContinueReloadsNothingAndEndsInTheMenu()
+    {
+        StartLevel(1, 1);
+        CProfile.config.lives = 0;
+        Hero.addLife(-Hero.getCurrentLife());
+        Play.Type("wait 2", "click ButtonYes", "wait 1");
+        Assert.Equal(CLevelManager.STATES.STATE_GAMEOVER, Level.getState());
+
+        Play.Type("wait 3");
+        Assert.Equal(new[] { Globals.MenuSceneName }, EngineLoop.LoadedScenes);
+        Assert.Equal(0, CProfile.getLives());
+    }
+
+    [Fact]
+    public void TheLivesTimerGivesALifeBackForEachFullInterval()
+    {
+        // A program start: the timer's one-instance flag is fresh
+        typeof(LivesTimer).GetField("_bCreated", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, false);
+        StartLevel(1, 1);
+        CProfile.config.lives = 2;
+        DateTime start = DateTime.Now.AddMinutes(-31);
+        CProfile.config.timeLives = start;
+        Play.Type("wait 0.1");
+
+        Assert.Equal(4, CProfile.getLives());
+        Assert.Equal(start.AddMinutes(30), CProfile.config.timeLives);
+    }
+
+    [Fact]
+    public void ThePauseActionStopsTheGameUntilResumeAndRestartAndExitWork()
+    {
+        StartLevel(1, 1);
+        float time = Level._fCurrentTime;
+        Play.Type("press PauseResume", "wait 2");
+        Assert.Equal(CLevelManager.STATES.STATE_PAUSE, Level.getState());
+        Assert.Equal(time, Level._fCurrentTime);
+        Assert.True(Shown("PauseScreen"));
+
+        Play.Type("click ButtonResume", "wait 1");
+        Assert.Equal(CLevelManager.STATES.STATE_GAME, Level.getState());
+        Assert.True(Level._fCurrentTime < time);
+
+        Play.Type("press PauseResume", "wait 1", "click ButtonRestart", "wait 4");
+        Assert.Equal(Globals.GameSceneNames[0][1], EngineLoop.LoadedScenes[0]);
+        Assert.True(Level._fCurrentTime > time);
+
+        Play.Type("wait 6", "press PauseResume", "wait 1", "click ButtonExit", "wait 1", "click ButtonYes", "wait 3");
+        Assert.Equal(new[] { Globals.MenuSceneName }, EngineLoop.LoadedScenes);
         Assert.Equal(0, EngineLoop.ExceptionCount);
     }
 

@@ -1046,6 +1046,7 @@ public class CEnemyOrnak : CCharacter
                 break;
             case ORNAK_STATE.STATE_DEATH:
                 _goCrushEnemiesTrigger.SetActive(false);
+                StopAllCoroutines();
                 _currentRenderer.material.color = OriginalColor;
                 StopNavigation();
                 StandStillPosition = this.transform.position;

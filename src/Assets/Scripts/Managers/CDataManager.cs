@@ -920,7 +920,10 @@ public class CDataManager {
 				_parseEnemy(out mathConfig.zoneData[iType][j].enemiesData, zoneNode);
 				
 				
+				bool[] bLastWeapons = bWeaponsEnabled, bLastShields = bShieldsEnabled;
 				_parseItem(out mathConfig.zoneData[iType][j].itemsData, zoneNode, out bWeaponsEnabled, out bShieldsEnabled);
+				for (int w = 0; bLastWeapons != null && w < bLastWeapons.Length; w++) bWeaponsEnabled[w] |= bLastWeapons[w];
+				for (int w = 0; bLastShields != null && w < bLastShields.Length; w++) bShieldsEnabled[w] |= bLastShields[w];
 				
 				foreach(XmlNode decorNode in zoneNode.SelectNodes("spawnDecorations/spawnDecoration"))
 				{

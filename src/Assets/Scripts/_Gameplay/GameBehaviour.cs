@@ -17,6 +17,7 @@ public abstract class GameBehaviour
 	public void resetMatch()
 	{
 		result = null;
+		matchConfiguration.currentSurvivalFactorForEnemies = 3;
 	}
 
 	public void setCurrentTime(float value)

@@ -28,7 +28,7 @@ public class DeathmatchGame : GameBehaviour
 			}
 		}
 
-		return heroesNotDead == 1;
+		return heroesNotDead <= 1;
 	}
 
 	protected override MatchResult generateMatchResult()

@@ -40,7 +40,7 @@ public class SurvivalGame : GameBehaviour
 			}
 		}
 		
-		return heroesNotDead == 1;
+		return heroesNotDead <= 1;
 	}
 	
 	protected override MatchResult generateMatchResult()

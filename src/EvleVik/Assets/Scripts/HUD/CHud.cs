@@ -1401,6 +1401,7 @@ public class CHud : MonoBehaviour
 
             if (CProfile.getLives() != 0)
             {
+                CProfile.useLife();
                 for (int i = 0; i < heroes.Length; ++i)
                 {
                     if (heroes[i] != null)
@@ -1420,6 +1421,8 @@ public class CHud : MonoBehaviour
             }
             else
             {
+                _bClickOnce = true;
+                continueNo();
             }
         }
     }

@@ -1408,7 +1408,7 @@ public class CEnemyGhoros : CCharacter
         i = 0;
         foreach (XmlNode iterator in behavior.SelectSingleNode("damageFireBall"))
         {
-            damageFlames[i] = int.Parse(iterator.InnerText);
+            damageFireBall[i] = int.Parse(iterator.InnerText);
             i++;
         }
         i = 0;
