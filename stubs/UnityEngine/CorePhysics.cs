@@ -37,7 +37,7 @@ namespace UnityEngine
         public Vector3 center;
 
         public bool enabled { get { return m_Enabled; } set { m_Enabled = value; } }
-        public Bounds bounds => LocalBox(out Vector3 size) ? Box(center, size) : Sphere(out Vector3 c, out float r) ? new Bounds(c, Vector3.one * (2 * r)) : default;
+        public Bounds bounds => !Live ? default(Bounds) : LocalBox(out Vector3 size) ? Box(center, size) : Sphere(out Vector3 c, out float r) ? new Bounds(c, Vector3.one * (2 * r)) : default;
 
         internal virtual bool LocalBox(out Vector3 size) { size = Vector3.zero; return false; }
         internal virtual bool Sphere(out Vector3 worldCenter, out float worldRadius) { worldCenter = Vector3.zero; worldRadius = 0; return false; }
