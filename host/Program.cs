@@ -122,7 +122,7 @@ namespace Host
         {
             Console.WriteLine("scenes: " + string.Join(", ", EngineLoop.LoadedScenes));
             foreach (Text t in UnityEngine.Object.FindObjectsOfType<Text>())
-                if (t.isActiveAndEnabled && t.text != "" && Shown(t.transform, false)) Console.WriteLine("  text " + t.name + ": " + t.text);
+                if (t.isActiveAndEnabled && t.text != "" && t.canvasRenderer.GetAlpha() > 0 && Shown(t.transform, false)) Console.WriteLine("  text " + t.name + ": " + t.text);
             foreach (UILabel l in UnityEngine.Object.FindObjectsOfType<UILabel>())
                 if (l.isActiveAndEnabled && l.text != "") Console.WriteLine("  label " + l.name + ": " + l.text);
         }
