@@ -18,7 +18,9 @@ namespace Host
 
         static void AddToLevel(GameObject managers)
         {
-            new GameObject("UM_GameServiceManager").AddComponent<UM_GameServiceManager>();
+            // the game service object lives on across scenes, as the one AchievementsManager keeps
+            if (GameObject.Find("UM_GameServiceManager") == null)
+                Object.DontDestroyOnLoad(new GameObject("UM_GameServiceManager").AddComponent<UM_GameServiceManager>().gameObject);
             var enemies = managers.GetComponent<CEnemyManager>();
             foreach (FieldInfo f in typeof(CEnemyManager).GetFields())
                 foreach (string kind in Kinds)

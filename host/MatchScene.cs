@@ -10,6 +10,7 @@ namespace Host
     {
         public static void Register()
         {
+            if (LevelScene.LevelHooks.Contains(BuildMatch)) return;
             LevelScene.LevelHooks.Add(BuildMatch);
             LevelScene.HudHooks.Add(hud =>
             {

@@ -263,7 +263,8 @@ namespace Host
                 GameObject item = shop.ObjTienda[i];
                 shop.ButtonTienda[i].onClick.AddListener(() => shop.SeleccionaObjeto(item));
             }
-            shop.TextTienda = Many(ShopItems.Length, i => Label("Name", shop.ButtonTienda[i].transform));
+            // the scene lists the heroes' names the other way round: Dryad's at 4, Adora's at 5
+            shop.TextTienda = Many(ShopItems.Length, i => Label("Name", shop.ButtonTienda[i == 4 ? 5 : i == 5 ? 4 : i].transform));
             shop.imgCompraObj = Many(ShopItems.Length, i => Picture("BuyImage", shop.ButtonTienda[i].transform));
             shop.CastlePadlock = Picture("Padlock", shop.ButtonTienda[2].transform);
             shop.ForestPadlock = Picture("Padlock", shop.ButtonTienda[3].transform);

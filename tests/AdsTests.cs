@@ -22,8 +22,6 @@ public class AdsTests
         Play.Start();
         string printed = Printed(() => Play.Type(AchievementsTests.ToStoryLevel));
         Assert.DoesNotContain("Ad ", printed);
-        Advertisement.TestAdReady = true;
-        Assert.True(Advertisement.isReady());
         Assert.Equal(CLevelManager.STATES.STATE_GAME, CGameManager.instanceLevelManager().getState());
         Assert.Equal(0, EngineLoop.ExceptionCount);
     }

@@ -4,8 +4,5 @@ public class SteamLeaderboards
 {
     public class UserLeaderboardInfo
     {
-        public string UserName;
-        public int Score;
-        public int GlobalRank;
     }
 }

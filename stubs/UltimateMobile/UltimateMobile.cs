@@ -46,7 +46,6 @@ public static class UM_InAppPurchaseManager
     public static readonly List<UM_InAppProduct> InAppProducts = new List<UM_InAppProduct>();
 
     public static UM_InAppPurchaseClient Client { get; private set; } = new UM_InAppPurchaseClient();
-    public static UM_InAppPurchaseClient _Client { get { return Client; } }
 
     internal static void Reset()
     {

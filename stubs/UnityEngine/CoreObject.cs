@@ -39,7 +39,6 @@ namespace UnityEngine
             (T)EngineLoop.Clone(original, position, rotation);
 
         public static void Destroy(Object obj, float t = 0f) => EngineLoop.QueueDestroy(obj, t);
-        public static void DestroyImmediate(Object obj) => EngineLoop.DestroyNow(obj);
 
         public static void DontDestroyOnLoad(Object target)
         {

@@ -63,8 +63,8 @@ public class MenuShopScreen : MenuScreen
         {
             TextTienda[3].text = CLocalization.GetText("item_forest.warning");
         }
-        TextTienda[4].text = CLocalization.GetText("item_adora.nombre");
-        TextTienda[5].text = CLocalization.GetText("item_dryad.nombre");
+        TextTienda[4].text = CLocalization.GetText("item_dryad.nombre");
+        TextTienda[5].text = CLocalization.GetText("item_adora.nombre");
         TextTienda[6].text = CLocalization.GetText("item_weapon_x2.nombre");
         TextTienda[7].text = CLocalization.GetText("item_power_up_x2.nombre");
         TextTienda[8].text = CLocalization.GetText("item_remove_publi.nombre");
