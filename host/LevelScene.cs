@@ -94,7 +94,12 @@ namespace Host
             var cam = new GameObject("SinglePlayerCamera") { tag = "MainCamera" };
             cam.AddComponent<Camera>();
             Add<BackgroundRTProvider>(cam);
-            Add<CSinglePlayerCamera>(cam);
+            // the heroes' play area: the viewport corners the scene's camera sets
+            CSinglePlayerCamera area = Add<CSinglePlayerCamera>(cam);
+            area.BoundsTopLeft = new Vector2(0.05f, 0.95f);
+            area.BoundsTopRight = new Vector2(0.95f, 0.95f);
+            area.BoundsBottomLeft = new Vector2(0.05f, 0.05f);
+            area.BoundsBottomRight = new Vector2(0.95f, 0.05f);
             Add<Fade>(new GameObject("Fade"));
             BuildHud();
 

@@ -1,5 +1,5 @@
 // The survival and local multiplayer matches (CSurvivalSPLevelManager and its rule objects) in the level scenes: what the
-// level and HUD scenes hold for them beyond the story's (spawn points a player, the camera's play area, "Player N lost").
+// level and HUD scenes hold for them beyond the story's (spawn points a player, "Player N lost").
 using System;
 using System.Reflection;
 using UnityEngine;
@@ -21,14 +21,6 @@ namespace Host
 
         static void BuildMatch(GameObject managers)
         {
-            // The camera's play area: the heroes stay inside the view (viewport corners as the scene's camera sets them)
-            if (CoreSingleton.instance.matchConfiguration.getMode() == CGameManager.MODES.MODE_ARCADE) return;
-            CSinglePlayerCamera cam = GameObject.Find("SinglePlayerCamera").GetComponent<CSinglePlayerCamera>();
-            cam.BoundsTopLeft = new Vector2(0.05f, 0.95f);
-            cam.BoundsTopRight = new Vector2(0.95f, 0.95f);
-            cam.BoundsBottomLeft = new Vector2(0.05f, 0.05f);
-            cam.BoundsBottomRight = new Vector2(0.95f, 0.05f);
-
             // A multiplayer level's four hero spawn points, one a player, in a row across the arena's middle
             if (!CoreSingleton.instance.matchConfiguration.isMultiplayer()) return;
             FieldInfo f = typeof(CHeroManager).GetField("HeroSpawnZones", BindingFlags.Instance | BindingFlags.NonPublic);
