@@ -198,12 +198,7 @@ namespace Host
             sm.newRecordRightGO = Texts(sm, UI("NewRecordRight", sm.transform), "").AddComponent<Animator>().gameObject;
         }
 
-        static GameObject UI(string name, Transform parent)
-        {
-            var go = new GameObject(name, typeof(RectTransform));
-            if (parent != null) go.transform.SetParent(parent, false);
-            return go;
-        }
+        static GameObject UI(string name, Transform parent) => MenuScene.UI(name, parent);
 
         // A screen of the pause HUD: a RectTransform object with its CanvasGroup and Animator (the menu screens' clip).
         static T Screen<T>(GameObject pause, string name) where T : Component

@@ -32,7 +32,7 @@ namespace Host
             EngineLoop.RegisterScene(Globals.CreditsScene, () => { });
         }
 
-        static GameObject UI(string name, Transform parent)
+        internal static GameObject UI(string name, Transform parent)
         {
             var go = new GameObject(name, typeof(RectTransform));
             if (parent != null) go.transform.SetParent(parent, false);
