@@ -1,4 +1,4 @@
-// Stands in for UnityEngine.Camera and GeometryUtility: plain perspective/orthographic math from the camera's
+// Stands in for UnityEngine.Camera and GeometryUtility: plain perspective math from the camera's
 // transform and a fixed view aspect; nothing is drawn.
 using System;
 
@@ -7,8 +7,6 @@ namespace UnityEngine
     public class Camera : Behaviour
     {
         public float fieldOfView = 60f;
-        public bool orthographic;
-        public float orthographicSize = 5f;
         public float nearClipPlane = 0.3f;
         public float farClipPlane = 1000f;
         public float aspect = 16f / 9f;
@@ -26,7 +24,7 @@ namespace UnityEngine
             }
         }
 
-        float HalfHeight(float depth) => orthographic ? orthographicSize : (float)Math.Tan(fieldOfView * Mathf.Deg2Rad / 2) * depth;
+        float HalfHeight(float depth) => (float)Math.Tan(fieldOfView * Mathf.Deg2Rad / 2) * depth;
 
         public Vector3 WorldToViewportPoint(Vector3 p)
         {
@@ -46,7 +44,7 @@ namespace UnityEngine
         public Ray ViewportPointToRay(Vector3 v)
         {
             Vector3 near = ViewportToWorldPoint(new Vector3(v.x, v.y, nearClipPlane));
-            Vector3 dir = orthographic ? transform.rotation * Vector3.forward : near - transform.position;
+            Vector3 dir = near - transform.position;
             return new Ray(near, dir);
         }
     }

@@ -19,7 +19,6 @@ namespace UnityEngine
             set { if (this is Component c && c.m_GameObject != null) c.m_GameObject.name = value; else m_Name = value; }
         }
 
-        public int GetInstanceID() => id;
 
         public static bool operator ==(Object a, Object b)
         {
@@ -217,14 +216,6 @@ namespace UnityEngine
                 if (c is MonoBehaviour mb) EngineLoop.CallByName(mb, methodName, value);
         }
 
-        public void BroadcastMessage(string methodName, object value = null)
-        {
-            if (!activeInHierarchy) return;
-            SendMessage(methodName, value);
-            foreach (Transform child in m_Transform.children.ToArray())
-                child.m_GameObject.BroadcastMessage(methodName, value);
-        }
-
         public static GameObject Find(string name)
         {
             string[] path = name.Trim('/').Split('/');
@@ -271,7 +262,6 @@ namespace UnityEngine
         public T GetComponentInParent<T>() => m_GameObject.GetComponentInParent<T>();
         public Component GetComponentInParent(Type type) => m_GameObject.GetComponentInParent(type);
         public void SendMessage(string methodName, object value = null) => m_GameObject.SendMessage(methodName, value);
-        public void BroadcastMessage(string methodName, object value = null) => m_GameObject.BroadcastMessage(methodName, value);
 
         // Engine hook: called once a frame after Update and coroutines, before LateUpdate (see CONTRACT.md).
         internal virtual void EngineUpdate() { }
@@ -310,11 +300,6 @@ namespace UnityEngine
         public void StopAllCoroutines() => EngineLoop.StopCoroutines(this, c => true);
 
         public void Invoke(string methodName, float time) => EngineLoop.AddInvoke(this, methodName, time, 0f);
-        public void InvokeRepeating(string methodName, float time, float repeatRate) => EngineLoop.AddInvoke(this, methodName, time, repeatRate);
-        public void CancelInvoke() => EngineLoop.invokes.RemoveAll(i => i.owner == this);
-        public void CancelInvoke(string methodName) => EngineLoop.invokes.RemoveAll(i => i.owner == this && i.method == methodName);
-        public bool IsInvoking() => EngineLoop.invokes.Exists(i => i.owner == this);
-        public bool IsInvoking(string methodName) => EngineLoop.invokes.Exists(i => i.owner == this && i.method == methodName);
 
         public static void print(object message) => Debug.Log(message);
     }

@@ -1,4 +1,4 @@
-// Stands in for UnityEngine.Mathf, Color, Color32, Rect, Bounds, Ray, Plane, Random, AnimationCurve and Keyframe.
+// Stands in for UnityEngine.Mathf, Color, Color32, Bounds, Ray, Plane, Random, AnimationCurve and Keyframe.
 using System;
 
 namespace UnityEngine
@@ -87,19 +87,6 @@ namespace UnityEngine
         public static implicit operator Color32(Color c) => new Color32(ToByte(c.r), ToByte(c.g), ToByte(c.b), ToByte(c.a));
         public static implicit operator Color(Color32 c) => new Color(c.r / 255f, c.g / 255f, c.b / 255f, c.a / 255f);
         public override string ToString() => $"RGBA({r}, {g}, {b}, {a})";
-    }
-
-    [Serializable]
-    public struct Rect
-    {
-        public float x;
-        public float y;
-        public float width;
-        public float height;
-
-        public Rect(float x, float y, float width, float height) { this.x = x; this.y = y; this.width = width; this.height = height; }
-
-        public bool Contains(Vector2 p) => p.x >= x && p.x < x + width && p.y >= y && p.y < y + height;
     }
 
     [Serializable]

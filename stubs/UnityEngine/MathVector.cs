@@ -1,4 +1,4 @@
-// Stands in for UnityEngine.Vector2, Vector3 and Vector4 (plain float vectors, real formulas).
+// Stands in for UnityEngine.Vector2 and Vector3 (plain float vectors, real formulas).
 using System;
 
 namespace UnityEngine
@@ -131,20 +131,5 @@ namespace UnityEngine
         public override bool Equals(object o) => o is Vector3 v && Equals(v);
         public override int GetHashCode() => HashCode.Combine(x, y, z);
         public override string ToString() => FormattableString.Invariant($"({x:F1}, {y:F1}, {z:F1})");
-    }
-
-    [Serializable]
-    public struct Vector4
-    {
-        public float x;
-        public float y;
-        public float z;
-        public float w;
-
-        public Vector4(float x, float y, float z, float w) { this.x = x; this.y = y; this.z = z; this.w = w; }
-
-        public static implicit operator Vector4(Vector3 v) => new Vector4(v.x, v.y, v.z, 0);
-        public static implicit operator Vector3(Vector4 v) => new Vector3(v.x, v.y, v.z);
-        public override string ToString() => FormattableString.Invariant($"({x:F1}, {y:F1}, {z:F1}, {w:F1})");
     }
 }

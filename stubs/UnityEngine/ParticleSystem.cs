@@ -53,7 +53,6 @@ namespace UnityEngine
 
         public bool isPlaying { get { Awaken(); return playing && !paused; } }
         public bool isPaused { get { Awaken(); return paused; } }
-        public bool isStopped { get { Awaken(); return !playing && !paused; } }
 
         // Like Unity, Play, Pause and Stop also act on the child systems.
         public void Play()
