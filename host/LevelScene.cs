@@ -69,9 +69,17 @@ namespace Host
             ["goDeathParticles"] = new[] { typeof(ParticleSystem), typeof(DeathParticles) },
             ["AuraGameobject"] = new[] { typeof(MeshRenderer), typeof(MeshFilter), typeof(SetMeshVertexColors) },
             ["LifeBar"] = new[] { typeof(LifeBarManager) }, ["CountDown"] = new[] { typeof(CountdownManager) },
+            ["expNumberGo"] = new[] { typeof(ExpNumberLog) },
         };
         // Optional references the scene leaves empty (the scripts test them for null).
         public static readonly HashSet<string> Empty = new HashSet<string> { "ExtraEffect" };
+        // The seconds of each power-up item's effect (the HUD's timers count 15 s, 20 s for the options and the dragon);
+        // the runes and the flute take it as their number of strikes.
+        static readonly Dictionary<string, float> ItemDurations = new Dictionary<string, float>
+        {
+            ["GrowUp"] = 15f, ["GrowDown"] = 15f, ["Speed"] = 15f, ["BulletTime"] = 15f, ["Option1"] = 20f, ["Demon"] = 20f,
+            ["Option2"] = 20f, ["Option3"] = 20f, ["SacredDragon"] = 20f, ["RuneFire"] = 1f, ["RuneIce"] = 1f, ["Flute"] = 1f,
+        };
         static readonly Type[] HudCarry = { typeof(UILabel), typeof(TweenPosition), typeof(TweenRotation) };
 
         static readonly Assembly Game = typeof(CHero).Assembly;
@@ -133,6 +141,8 @@ namespace Host
             }
             Clips(power.sacredDragon = Prefab<CSacredDragon>("SacredDragon"), new[] { ("Spawn", 1f), ("Walk", 1f), ("Attack1", 0.8f) });
             power.sacredDragon.AddComponent<Rigidbody>();
+            var dragon = power.sacredDragon.GetComponent<CSacredDragon>();
+            dragon.sacredDamage = 50; dragon.startChargeDistance = 3f; dragon.distanceJump = 4f; dragon.chargeTime = 0.5f;
             foreach (var hook in LevelHooks) hook(m);
             FillAll();
         }
@@ -148,6 +158,7 @@ namespace Host
             new GameObject("LivesTimer").AddComponent<LivesTimer>();
             BuildPauseHud();
             FillAll();
+            chud._fBlinkFreq = 0.25f; chud._fTimeGo = 1f;
             Child(chud.LabelTime.transform, "ClockSprite").AddComponent<UISprite>();
             chud.GUICamera.gameObject.AddComponent<UICamera>();
             chud.LabelBulletTime.gameObject.AddComponent<TweenPosition>();
@@ -240,7 +251,12 @@ namespace Host
             w.goWeapons = new GameObject[27];
             for (int i = 0; i < 27; i++) w.goWeapons[i] = Weapon(Prefab<CWeapon>("Weapon" + i), (CBullet.BULLET_TYPE)(i < 26 ? i : 27)).gameObject;
             w.goShields = new GameObject[3];
-            for (int i = 0; i < 3; i++) (w.goShields[i] = Prefab<CShield>("Shield" + i)).GetComponent<CShield>().type = (CShield.SHIELD_TYPE)i;
+            for (int i = 0; i < 3; i++)
+            {
+                var shield = (w.goShields[i] = Prefab<CShield>("Shield" + i)).GetComponent<CShield>();
+                shield.type = (CShield.SHIELD_TYPE)i;
+                shield.fDuration = 10f;
+            }
             w.goBlasts = new[] { Prefab<CBlast>("BlastBomb") };
             w.goBlasts[0].AddComponent<SphereCollider>().isTrigger = true;
             w.goTriggers = new GameObject[3];
@@ -254,7 +270,7 @@ namespace Host
             c.goBullet = Prefab<CBullet>("Bullet" + type);
             c.goBullet.GetComponent<CBullet>().type = type;
             c.goBullet.AddComponent<Rigidbody>();
-            c.iDamage = 10; c.fBetweenShootTime = 0.2f; c.fRage = 30f; c.fBulletDuration = 1.5f; c.fBulletSpeed = 30f; c.fDuration = 20f;
+            c.iDamage = 10; c.fBetweenShootTime = 0.2f; c.fRage = 30f; c.fBulletDuration = 1.5f; c.fBulletSpeed = 30f; c.fDuration = 20f; c.fBetweenDamageTime = 0.2f;
             return c;
         }
 
@@ -283,8 +299,11 @@ namespace Host
         }
 
         // Items and rewards show their model through child 0's Renderer; a hero touching their trigger picks them.
+        // The flag plays its sounds through its own AudioSource.
         static GameObject Model(GameObject p)
         {
+            if (p.GetComponent<CItem>() is CItem item && ItemDurations.TryGetValue(p.name, out float seconds)) item.effectDuration = seconds;
+            if (p.GetComponent<FlagMonoBehaviour>() != null) p.AddComponent<AudioSource>();
             Child(p.transform, "Model").AddComponent<MeshRenderer>();
             var trigger = p.AddComponent<SphereCollider>();
             trigger.isTrigger = true;
