@@ -158,6 +158,7 @@ namespace Host
             Press("ButtonReset", options.transform, options.ShowResetSettingsScreen);
             Press("ButtonBack", options.transform, options.ExitOptionsMenu);
             reset.NoButton = Press("ButtonNo", reset.transform, reset.GoBack).gameObject;
+            Press("ButtonYes", reset.transform, reset.ResetGame);
 
             // Exit
             texts.ExitText = Label("ExitText", exit.transform);

@@ -138,6 +138,26 @@ public class MenuTests
     }
 
     [Fact]
+    public void ResetScreenNoKeepsTheProgressAndYesSavesANewPlayer()
+    {
+        string dir = Play.Start();
+        CProfile.Instance.setUnlockedLevel(0, 8, 0);
+        CProfileManager.profileManager.SaveProfile();
+        Play.Type("wait 3", "click ButtonOptions", "wait 0.5", "click ButtonReset", "wait 0.5", "click ButtonNo", "wait 0.5");
+        Assert.Equal("OptionsScreen", Current);
+        Assert.Equal(CProfile.STATE.UNLOCKED, CProfile.Instance.getLevelState(0, 8, 0));
+
+        Play.Type("click ButtonReset", "wait 0.5", "click ButtonYes", "wait 0.5");
+        Assert.Equal("OptionsScreen", Current);
+
+        Play.Restart(dir);
+        Play.Type("wait 3", "click ButtonStory", "wait 0.5", "click ButtonPlay", "wait 0.5");
+        Assert.True(Level(1).enabled);
+        Assert.False(Level(9).enabled);
+        Assert.Equal(0, EngineLoop.ExceptionCount);
+    }
+
+    [Fact]
     public void ExitScreenGoesBackOrQuits()
     {
         Play.Start();

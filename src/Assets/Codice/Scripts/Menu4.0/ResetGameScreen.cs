@@ -10,4 +10,13 @@ public class ResetGameScreen : MenuScreen
 	{
 		SetDefaultSelection(NoButton);
 	}
+
+	// "Sí": el perfil vuelve al de un jugador nuevo y se guarda
+	public void ResetGame()
+	{
+		CProfile.config = new CProfile.PROFILE_CONFIG();
+		CProfileManager.profileManager.SaveProfile();
+
+		GoBack();
+	}
 }
