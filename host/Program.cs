@@ -1,5 +1,5 @@
-// The host: does Unity's part for the game (DESIGN.md, "The host"). It registers the scene builders, loads the
-// logo scene, then reads typed commands from standard input, one a line, until `quit` or the end of the input:
+// The host: does Unity's part for the game. It registers the scene builders, loads the logo scene, then reads
+// typed commands from standard input, one a line, until `quit` or the end of the input:
 //   wait SECONDS              run frames for that long (EngineLoop.FrameTime each)
 //   press ACTION [PLAYER]     a Rewired action (and the Input button of that name) down during the next frame
 //   axis ACTION VALUE [PLAYER]  a Rewired axis held at VALUE until changed
@@ -122,7 +122,7 @@ namespace Host
         {
             Console.WriteLine("scenes: " + string.Join(", ", EngineLoop.LoadedScenes));
             foreach (Text t in UnityEngine.Object.FindObjectsOfType<Text>())
-                if (t.isActiveAndEnabled && t.text != "" && t.canvasRenderer.GetAlpha() > 0 && Shown(t.transform, false)) Console.WriteLine("  text " + t.name + ": " + t.text);
+                if (t.isActiveAndEnabled && t.text != "" && t.color.a > 0 && t.canvasRenderer.GetAlpha() > 0 && Shown(t.transform, false)) Console.WriteLine("  text " + t.name + ": " + t.text);
             foreach (UILabel l in UnityEngine.Object.FindObjectsOfType<UILabel>())
                 if (l.isActiveAndEnabled && l.text != "") Console.WriteLine("  label " + l.name + ": " + l.text);
         }
