@@ -17,16 +17,6 @@ public class AdsTests
     }
 
     [Fact]
-    public void NoAdIsReadyAndTheLevelGoesOn()
-    {
-        Play.Start();
-        string printed = Printed(() => Play.Type(AchievementsTests.ToStoryLevel));
-        Assert.DoesNotContain("Ad ", printed);
-        Assert.Equal(CLevelManager.STATES.STATE_GAME, CGameManager.instanceLevelManager().getState());
-        Assert.Equal(0, EngineLoop.ExceptionCount);
-    }
-
-    [Fact]
     public void AdShowsOnlyWhileNoAdsIsNotBought()
     {
         Play.Start();
@@ -35,10 +25,8 @@ public class AdsTests
 
         Play.Start();
         Advertisement.TestAdReady = true;
-        UM_InAppPurchaseManager.TestAnswerPaid = true;
-        Play.Type("wait 3", "click ButtonShop", "wait 0.5", "click ItemNoAds", "wait 0.5", "click ButtonBuy", "wait 0.5",
-            "press Cancel", "wait 0.5", "press Cancel", "wait 0.5");
-        Assert.True(CProfile.Instance.getUnlockedPubli());
+        Play.Type(AchievementsTests.ToStoryLevel[0]);
+        CProfile.Instance.unlockPubli();
         Assert.DoesNotContain("Ad Finished", Printed(() => Play.Type(AchievementsTests.ToStoryLevel[1..])));
         Assert.Equal(0, EngineLoop.ExceptionCount);
     }

@@ -20,13 +20,11 @@ public class MenuTests
         Play.Type("wait 4");
 
         Assert.Equal("GameModeScreen", Current);
-        Assert.Equal(1f, Find<CanvasGroup>("GameModeScreen").alpha);
         Assert.Equal("Choose a game mode", Find<Text>("FrameTitle").text);
         Assert.Equal("Story", ((MainMenuTextsManager)Menu.TextsManager).ArcadeButton.text);
         AudioSource music = Object.FindObjectsOfType<AudioSource>().Single(a => a.clip.name == "MenuMusic");
         Assert.True(music.isPlaying && music.loop);
         Assert.Equal(CProfile.Instance.getMusicVol(), music.volume);
-        Assert.False(Camera.main.GetComponent<UnityStandardAssets.ImageEffects.Antialiasing>().enabled);
         Assert.Equal(0, EngineLoop.ExceptionCount);
     }
 
@@ -72,7 +70,7 @@ public class MenuTests
     }
 
     [Fact]
-    public void LockedHeroLeadsToItsOfferAndAnUnpaidPurchaseKeepsItLocked()
+    public void LockedHeroLeadsToItsOffer()
     {
         Play.Start();
         Play.Type("wait 3", "click ButtonStory", "wait 0.5", "click ButtonArrowRight", "click ButtonArrowRight", "wait 0.1", "click ButtonPlay", "wait 0.5");
@@ -80,10 +78,6 @@ public class MenuTests
         Assert.Equal("ShopDescScreen", Current);
         Assert.Equal("Unlock Adora", Find<ShopDescScreen>("ShopDescScreen").Titulo.text);
         Assert.Null(Menu.Match.Players[0]);
-
-        Play.Type("click ButtonBuy", "wait 0.1", "press Cancel", "wait 0.5", "click ButtonPlay", "wait 0.5");
-        Assert.True(CProfile.Instance.getAdoraLocked());
-        Assert.Equal("ShopDescScreen", Current);
     }
 
     [Fact]

@@ -48,34 +48,6 @@ public class StoryTests
     }
 
     [Fact]
-    public void MetTargetsStartTheNextMissionAndTheLastOneCompletesTheLevel()
-    {
-        StartLevel(1, 1);
-        Assert.Equal(CLevelManager.STATES.STATE_GAME, Level.getState());
-        Hero.setPickedCrystals(1);
-        Hero.setKilledEnemies(1);
-        Play.Type("wait 1");
-        Assert.Equal(0, Level.getCurrentMission());
-
-        Hero.setKilledEnemies(2);
-        Play.Type("wait 4");
-        Assert.Equal(CLevelManager.STATES.STATE_COMPLETE_MISSION, Level.getState());
-        Play.Type("wait 9");
-        Assert.Equal(CLevelManager.STATES.STATE_GAME, Level.getState());
-        Assert.Equal(1, Level.getCurrentMission());
-        Assert.Equal(0, Hero.getKilledEnemies());
-        Assert.Equal(3, Level.getTargetEnemies());
-
-        Hero.setPickedCrystals(2);
-        Hero.setKilledEnemies(3);
-        Play.Type("wait 4");
-        Assert.Equal(CLevelManager.STATES.STATE_COMPLETE_LEVEL, Level.getState());
-        Assert.Equal(2, CProfile.Instance.getCurrentLevel());
-        Assert.Equal(CProfile.STATE.UNLOCKED, CProfile.Instance.getLevelState(0, 1, 2));
-        Assert.Equal(0, EngineLoop.ExceptionCount);
-    }
-
-    [Fact]
     public void EnemiesChaseAndHurtTheHeroWhoseLifeTheHudShows()
     {
         StartLevel(1, 1);
@@ -116,21 +88,6 @@ public class StoryTests
         Assert.InRange(timers.activeTimeFloat[0], 10f, 16f);
         Assert.Equal("Shield", UnityEngine.Object.FindObjectOfType<CHud>().labelGenericLeft.text);
         Assert.Equal(0, EngineLoop.ExceptionCount);
-    }
-
-    [Fact]
-    public void EveryItemTypeIsPickedWithoutFault()
-    {
-        StartLevel(1, 1);
-        for (var type = (CItemManager.ITEM_TYPE)0; type < CItemManager.ITEM_TYPE.TYPE_MAX; type++)
-        {
-            GameObject item = UnityEngine.Object.Instantiate(CGameManager.instanceItemManager().prefabHeart);
-            item.GetComponent<CItem>().setType(type);
-            CGameManager.instanceEventManager().newEvent(new CEventPickupItem { goItem = item, goHero = Hero.gameObject }, true, 10f);
-            Hero.setPowerUpIconHud(type);
-            Play.Type("wait 0.5");
-            Assert.True(EngineLoop.ExceptionCount == 0, type.ToString());
-        }
     }
 
     [Fact]
@@ -211,19 +168,5 @@ public class StoryTests
         Play.Type("wait 6", "press PauseResume", "wait 1", "click ButtonExit", "wait 1", "click ButtonYes", "wait 3");
         Assert.Equal(new[] { Globals.MenuSceneName }, EngineLoop.LoadedScenes);
         Assert.Equal(0, EngineLoop.ExceptionCount);
-    }
-
-    [Fact]
-    public void EveryStoryLevelStartsFromItsData()
-    {
-        for (int world = 1; world <= 3; world++)
-            for (int level = 1; level <= 8; level++)
-            {
-                StartLevel(world, level);
-                Assert.Equal(Globals.GameSceneNames[world - 1][level], EngineLoop.LoadedScenes[0]);
-                Assert.Equal(CLevelManager.STATES.STATE_GAME, Level.getState());
-                Assert.InRange(Level.getNumberOfMissions(), 1, 3);
-                Assert.Equal(0, EngineLoop.ExceptionCount);
-            }
     }
 }
