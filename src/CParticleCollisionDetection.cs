@@ -1,7 +1,5 @@
 using UnityEngine;
 
-// Sits on the particles of a hero's trigger weapon (CTrigger.partDetection): while the particles play,
-// the enemies they reach get the weapon's status effect, credited to the hero that owns the trigger.
 public class CParticleCollisionDetection : MonoBehaviour
 {
 	public CStatusEfectManager.STATUS_EFFECT statusEffect;

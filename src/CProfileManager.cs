@@ -3,7 +3,6 @@ using System.IO;
 using System.Xml;
 using System.Xml.Serialization;
 
-// Guarda y carga CProfile.config en PlayerPrefs, como una línea XML
 public class CProfileManager
 {
     public static CProfileManager profileManager = new CProfileManager();

@@ -1,8 +1,5 @@
 using UnityEngine;
 
-// Shapes of the crystal groups: offsets (x, z) of each crystal from the group position.
-// GROUP1 are rings (they turn around their centre), GROUP2 are filled clusters and
-// GROUP3 are rows (turned by the respawner's rotation).
 public class CrystalsGroupData
 {
 	private static Vector2[][][] _groups;

@@ -1,7 +1,5 @@
 using UnityEngine;
 
-// Ice rune of the freeze item effect: ItemEffect enables it when the effect plays;
-// the rune grows from nothing to its size over fDuration, then the component switches itself off.
 public class IceRuneFX : MonoBehaviour
 {
 	public float fDuration = 0.5f;

@@ -1,6 +1,5 @@
 using UnityEngine;
 
-// Leyenda de botones de navegación de una pantalla
 public class NavigationLegend : MonoBehaviour
 {
 }

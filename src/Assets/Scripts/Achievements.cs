@@ -1,4 +1,3 @@
-// Llamadas estáticas a los logros: las lleva a AchievementsManager.Instance
 public static class Achievements
 {
 	public static void AddEnemiesKilled(int Quantity)

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System;
 
-// En la cámara principal: la imagen del juego que se ve detrás de los menús de pausa y puntuación
 public class BackgroundRTProvider : MonoBehaviour
 {
     [NonSerialized] public RenderTexture BGRenderTexture;

@@ -1,7 +1,5 @@
 using UnityEngine;
 
-// Trigger of a mini-dragon's flame attack (active while the dragon breathes fire):
-// burns the heroes inside it every fBetweenDamageTime seconds
 public class FlameTriggerDamage : MonoBehaviour
 {
 	public float fBetweenDamageTime = 0.5f;

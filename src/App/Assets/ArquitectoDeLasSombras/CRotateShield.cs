@@ -1,6 +1,5 @@
 using UnityEngine;
 
-// Turns the shield's mesh around the hero; stops while the shields are paused (CShield sets bPause)
 public class CRotateShield : MonoBehaviour
 {
 	public static bool bPause;

@@ -1,9 +1,5 @@
 using UnityEngine;
 
-//====================================================================
-// Attacks of the enemies other than CEnemyGeneric (the base CAttack only serves CEnemyGeneric).
-// A hit uses the enemy's configuration (iDamage, critical chance) and waits fBetweenAttackTime for the next one.
-
 //ATTACK BIG: the three attacks CBehaviorBig chooses by distance
 public class CAttackBig : CAttack
 {

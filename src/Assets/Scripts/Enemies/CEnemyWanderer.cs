@@ -2,8 +2,7 @@ using UnityEngine;
 
 //====================================================================
 /// <summary>
-///  Enemy that fights nobody: it walks through the scene from one destination to the next (the gnomes).
-///  The base picks random places of the level; CEnemyFinder looks for crystals instead and drops them on release.
+///  Enemy that walks through the scene from one destination to the next
 /// </summary>
 public class CEnemyWanderer : CEnemy
 {

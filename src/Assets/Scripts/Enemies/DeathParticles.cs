@@ -1,6 +1,5 @@
 using UnityEngine;
 
-// Particles an enemy leaves when it dies: blood, or a neutral colour when the profile turns violence off
 public class DeathParticles : MonoBehaviour
 {
 	public Color32 BloodColor = new Color32(200, 0, 0, 255);

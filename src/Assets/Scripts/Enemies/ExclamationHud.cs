@@ -1,6 +1,5 @@
 using UnityEngine;
 
-// Exclamación sobre un enemigo que ha visto al héroe
 public class ExclamationHud : MovableElementHUD
 {
 	public UISprite ExclamationSprite;

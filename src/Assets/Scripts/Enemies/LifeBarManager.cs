@@ -1,6 +1,5 @@
 using UnityEngine;
 
-// Barra de vida que sigue a un enemigo o a una bandera; se ve al recibir daño
 public class LifeBarManager : MovableElementHUD
 {
 	public UIProgressBar LifeBar;

@@ -2,8 +2,6 @@ using UnityEngine;
 using System;
 using System.Xml;
 
-// Behaviour of the twister enemies (CEnemyZoneTwister): they keep to their spawn zone, chase the heroes that
-// come into it and, near enough, spin shooting bullets all around (ST_ATTACK1, run by the enemy itself).
 public class CBehaviorZoneTwister : CBehavior
 {
 	private CEnemyZoneTwister _hEnemy = null;

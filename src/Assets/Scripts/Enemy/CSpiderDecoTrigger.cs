@@ -1,7 +1,5 @@
 using UnityEngine;
 
-// Trigger in front of a spider or mini-dragon: counts the decorations inside it.
-// The enemy only charges when no decoration stands in the way.
 public class CSpiderDecoTrigger : MonoBehaviour
 {
 	[System.NonSerialized]

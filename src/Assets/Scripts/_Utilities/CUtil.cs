@@ -1,6 +1,5 @@
 using UnityEngine;
 
-// Helpers shared by the game scripts: particle effects made of several particle systems, vectors.
 public class CUtil
 {
 	// Places the effect, shows it and plays all its particle systems

@@ -1,7 +1,6 @@
 using UnityEngine;
 using UnityEngine.EventSystems;
 
-// Base de cada recuadro de la pantalla de opciones
 public class OptionsFrameBase : MonoBehaviour
 {
 	public GameObject FrameHighlight;

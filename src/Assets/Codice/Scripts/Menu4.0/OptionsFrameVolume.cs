@@ -2,8 +2,6 @@ using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
 
-// Recuadro de volumen de la pantalla de opciones (música o sonidos): lo cambia en pasos de 0.1 con el eje horizontal
-// mientras está seleccionado, o con sus botones, y lo deja en el perfil (MenuOptionsScreen lo guarda al salir)
 public class OptionsFrameVolume : OptionsFrameBase
 {
 	public bool Music;

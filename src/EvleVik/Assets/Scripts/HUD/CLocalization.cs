@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
 
-// Textos del juego: una línea "clave=texto" por texto en Resources/Data/Texts
 public static class CLocalization
 {
     private const string TEXTS_FILE = "Data/Texts";

@@ -1,7 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
 
-// Imagen negra a pantalla completa: FadeOut oscurece, FadeIn aclara
 public class Fade : MonoBehaviour
 {
     public Image FadeImage;

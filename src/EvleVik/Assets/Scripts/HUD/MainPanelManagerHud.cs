@@ -1,6 +1,5 @@
 using UnityEngine;
 
-// Panel principal del HUD: los contadores y la curva del parpadeo de daño
 public class MainPanelManagerHud : MonoBehaviour
 {
     public GameObject CoinsWidget;

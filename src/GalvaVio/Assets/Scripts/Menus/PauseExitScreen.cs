@@ -1,6 +1,5 @@
 using UnityEngine;
 
-// Pantalla "¿Salir al menú?" del menú de pausa y de la pantalla de puntuación
 public class PauseExitScreen : PauseScreen
 {
 	public GameObject NoButton;

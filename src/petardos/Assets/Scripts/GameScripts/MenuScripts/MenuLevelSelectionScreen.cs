@@ -1,8 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
 
-// Pantalla de niveles (historia y multijugador: botones 1..27, 9 por mundo) o de mundos (supervivencia: botones 1..3).
-// Al elegir, crea la partida del menú y carga el nivel.
 public class MenuLevelSelectionScreen : MenuScreen
 {
     [Header("Difficulty Stars (one per level)")]
