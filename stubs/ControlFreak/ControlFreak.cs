@@ -6,8 +6,8 @@ using UnityEngine;
 public class TouchController : MonoBehaviour
 {
     // The game's prefab carries stick 0 (walk), stick 1 (shoot) and zone 1 (pause).
-    public TouchStick[] sticks = { new TouchStick(), new TouchStick() };
-    public TouchZone[] touchZones = { new TouchZone(), new TouchZone() };
+    TouchStick[] sticks = { new TouchStick(), new TouchStick() };
+    TouchZone[] touchZones = { new TouchZone(), new TouchZone() };
 
     public TouchStick GetStick(int id) { return sticks[id]; }
     public TouchZone GetZone(int id) { return touchZones[id]; }

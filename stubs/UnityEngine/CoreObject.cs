@@ -128,8 +128,7 @@ namespace UnityEngine
                 return m_Transform;
             }
             foreach (RequireComponent r in type.GetCustomAttributes(typeof(RequireComponent), true))
-                foreach (Type need in new[] { r.m_Type0, r.m_Type1, r.m_Type2 })
-                    if (need != null && GetComponent(need) == null) AddComponent(need);
+                if (GetComponent(r.m_Type0) == null) AddComponent(r.m_Type0);
             var c = (Component)Activator.CreateInstance(type, true);
             c.m_GameObject = this;
             components.Add(c);

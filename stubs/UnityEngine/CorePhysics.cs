@@ -44,10 +44,14 @@ namespace UnityEngine
 
         Bounds Box(Vector3 c, Vector3 size)
         {
-            var b = new Bounds(transform.TransformPoint(c), Vector3.zero);
+            Vector3 lo = transform.TransformPoint(c), hi = lo;
             for (int i = 0; i < 8; i++)
-                b.Encapsulate(transform.TransformPoint(c + Vector3.Scale(size * 0.5f, new Vector3((i & 1) == 0 ? -1 : 1, (i & 2) == 0 ? -1 : 1, (i & 4) == 0 ? -1 : 1))));
-            return b;
+            {
+                Vector3 p = transform.TransformPoint(c + Vector3.Scale(size * 0.5f, new Vector3((i & 1) == 0 ? -1 : 1, (i & 2) == 0 ? -1 : 1, (i & 4) == 0 ? -1 : 1)));
+                lo = new Vector3(Math.Min(lo.x, p.x), Math.Min(lo.y, p.y), Math.Min(lo.z, p.z));
+                hi = new Vector3(Math.Max(hi.x, p.x), Math.Max(hi.y, p.y), Math.Max(hi.z, p.z));
+            }
+            return new Bounds((lo + hi) * 0.5f, hi - lo);
         }
 
         internal bool Live => !m_Destroyed && m_Enabled && m_GameObject.IsScene && m_GameObject.activeInHierarchy;
@@ -91,8 +95,6 @@ namespace UnityEngine
         public Vector3 velocity;
         public float mass = 1f;
         public float drag;
-        public bool useGravity = true;
-        public bool isKinematic;
         public RigidbodyConstraints constraints;
         Vector3 acceleration;
 
@@ -110,14 +112,13 @@ namespace UnityEngine
         {
             Vector3 v = velocity + acceleration * dt;
             acceleration = Vector3.zero;
-            if (isKinematic) return;
-            if (useGravity) v += Physics.gravity * dt;
+            v += Physics.gravity * dt;
             v *= Math.Max(0f, 1f - drag * dt);
             if ((constraints & RigidbodyConstraints.FreezePositionX) != 0) v.x = 0;
             if ((constraints & RigidbodyConstraints.FreezePositionY) != 0) v.y = 0;
             if ((constraints & RigidbodyConstraints.FreezePositionZ) != 0) v.z = 0;
             Vector3 p = transform.position, next = p + v * dt;
-            if (useGravity && p.y >= 0f && next.y < 0f) { next.y = 0f; v.y = 0f; }
+            if (p.y >= 0f && next.y < 0f) { next.y = 0f; v.y = 0f; }
             velocity = v;
             if (next != p) transform.position = next;
         }

@@ -101,8 +101,6 @@ namespace UnityEngine
         public Vector3 min => center - extents;
         public Vector3 max => center + extents;
 
-        public void SetMinMax(Vector3 min, Vector3 max) { extents = (max - min) * 0.5f; center = min + extents; }
-
         public bool Contains(Vector3 p)
         {
             Vector3 lo = min, hi = max;
@@ -114,15 +112,6 @@ namespace UnityEngine
             Vector3 lo = min, hi = max, olo = o.min, ohi = o.max;
             return lo.x <= ohi.x && hi.x >= olo.x && lo.y <= ohi.y && hi.y >= olo.y && lo.z <= ohi.z && hi.z >= olo.z;
         }
-
-        public void Encapsulate(Vector3 p)
-        {
-            Vector3 lo = min, hi = max;
-            SetMinMax(new Vector3(Math.Min(lo.x, p.x), Math.Min(lo.y, p.y), Math.Min(lo.z, p.z)),
-                new Vector3(Math.Max(hi.x, p.x), Math.Max(hi.y, p.y), Math.Max(hi.z, p.z)));
-        }
-
-        public void Encapsulate(Bounds b) { Encapsulate(b.min); Encapsulate(b.max); }
 
         public override string ToString() => $"Center: {center}, Extents: {extents}";
     }

@@ -30,9 +30,7 @@ namespace UnityEngine
     {
         public float speed = 3.5f;
         public float acceleration = 8f;
-        public float angularSpeed = 120f;
         public float stoppingDistance;
-        public bool updateRotation = true;
 
         public Vector3 velocity;
         bool isStopped;
@@ -83,11 +81,11 @@ namespace UnityEngine
                 transform.position += velocity * dt;
 
             Vector3 dir = Flat(velocity);
-            if (updateRotation && dir.sqrMagnitude > 1e-6f)
+            if (dir.sqrMagnitude > 1e-6f)
             {
                 Quaternion look = Quaternion.LookRotation(dir);
-                float angle = Quaternion.Angle(transform.rotation, look);
-                transform.rotation = angle <= angularSpeed * dt ? look : Quaternion.Slerp(transform.rotation, look, angularSpeed * dt / angle);
+                float angle = Quaternion.Angle(transform.rotation, look), turn = 120f * dt;   // Unity's default angular speed, degrees a second
+                transform.rotation = angle <= turn ? look : Quaternion.Slerp(transform.rotation, look, turn / angle);
             }
         }
     }
