@@ -115,17 +115,19 @@ public class BossTests
         Assert.Equal(0, EngineLoop.ExceptionCount);
     }
 
-    // A hero who walks up to Sarkon is swiped (melee) and hurt by touching it.
+    // A hero who walks up to Sarkon, once its spawn shield (10 s from the intro's end) is gone, is hurt by touching it and swiped
+    // (melee): the first swipe falls in the 1.5 s a hurt hero can't be hurt again, the next one hits.
     [Fact]
     public void SarkonHitsTheHeroWhoComesClose()
     {
         var sarkon = StartBoss<CEnemySarkon>(1);
         foreach (CEnemySkeletonBarrier b in UnityEngine.Object.FindObjectsOfType<CEnemySkeletonBarrier>()) b.addLife(-999);
+        Play.Type("wait 3");
         int life = Hero.getCurrentLife();
         Hero.transform.position = sarkon.transform.position + sarkon.transform.forward * 2f;
         Play.Type("wait 0.2");
         Assert.Equal(life - 2 * sarkon.viDamageAngryAttack[0], Hero.getCurrentLife());
-        Play.Type("wait 3.5");
+        Play.Type("wait 5");
         Assert.True(Hero.getCurrentLife() <= life - 2 * (sarkon.viDamageAngryAttack[0] + sarkon.viDamageMeleeAttack[0]));
         Assert.Equal(0, EngineLoop.ExceptionCount);
     }
