@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -22,17 +23,27 @@ public class StoryTests
         return dir;
     }
 
+    // The lines of one of the host's command files.
+    static string[] Lines(string name)
+    {
+        string play = AppContext.BaseDirectory;
+        while (!File.Exists(Path.Combine(play, "host/plays", name))) play = Path.GetDirectoryName(play);
+        return File.ReadAllLines(Path.Combine(play, "host/plays", name));
+    }
+
     // A new player runs one of the host's command files.
     static string PlayFile(string name)
     {
         string dir = Play.Start();
-        string play = AppContext.BaseDirectory;
-        while (!File.Exists(Path.Combine(play, "host/plays", name))) play = Path.GetDirectoryName(play);
-        Play.Type(File.ReadAllLines(Path.Combine(play, "host/plays", name)));
+        Play.Type(Lines(name));
         return dir;
     }
 
-    static bool Shown(string screen) => GameObject.Find("PauseHUD").transform.Find(screen).GetComponent<CanvasGroup>().alpha > 0f;
+    static bool Shown(string screen)
+    {
+        Transform t = GameObject.Find("PauseHUD").transform.Find(screen);
+        return t.gameObject.activeInHierarchy && t.GetComponent<CanvasGroup>().alpha > 0f;
+    }
 
     [Fact]
     public void PlayingLevel1OfWorld1CompletesItAndLevel2OpensAfterARestart()
@@ -51,7 +62,7 @@ public class StoryTests
     public void EnemiesChaseAndHurtTheHeroWhoseLifeTheHudShows()
     {
         StartLevel(1, 1);
-        Play.Type("wait 8");
+        Play.Type("wait 14"); // past the shield the hero spawns with
 
         Assert.InRange(Hero.getCurrentLife(), 1, Hero.getMaxLife() - 1);
         HeroHUD hud = UnityEngine.Object.FindObjectOfType<CHud>().heroesHUD[0];
@@ -78,15 +89,26 @@ public class StoryTests
     [Fact]
     public void PickedItemsApplyTheirEffectsAndTheHudCountsTheirTimesDown()
     {
-        PlayFile("story-items.txt");
-
-        Assert.Equal(CLevelManager.STATES.STATE_GAME, Level.getState());
-        Assert.Equal((3, 1, 1), (Hero.getPickedItems(), Hero.getPickedWeapons(), Hero.getPickedShields()));
-        Assert.InRange(Level._fCurrentTime, 70f, 80f); // 95 s less the 37 s played, plus the hourglass's 20 s
+        string[] lines = Lines("story-items.txt");
+        int crystal = Array.FindIndex(lines, l => l.StartsWith("# A crystal")), running = Array.FindIndex(lines, l => l.StartsWith("# He keeps away"));
+        Play.Start();
+        Play.Type(lines[..crystal]);
+        Assert.InRange(Level._fCurrentTime, 70f, 80f); // 95 s less the 40 s played, plus the hourglass's 20 s
         Assert.True(Hero.getKilledEnemies() >= 3);
-        CActivePowerUpsHud timers = UnityEngine.Object.FindObjectOfType<CHud>().heroesHUD[0].ActivePowerUpsHud;
-        Assert.InRange(timers.activeTimeFloat[0], 10f, 16f);
         Assert.Equal("Shield", UnityEngine.Object.FindObjectOfType<CHud>().labelGenericLeft.text);
+
+        // Mission 2: the speed boots run at 12 while their 15 s last, then at 8 again
+        Play.Type(lines[crystal..running]);
+        Assert.Equal(1, Level.getCurrentMission());
+        Assert.Equal((4, 1, 1), (Hero.getPickedItems(), Hero.getPickedWeapons(), Hero.getPickedShields()));
+        NavMeshAgent hero = Hero.GetComponent<NavMeshAgent>();
+        CActivePowerUpsHud timers = UnityEngine.Object.FindObjectOfType<CHud>().heroesHUD[0].ActivePowerUpsHud;
+        Assert.Equal(12f, hero.velocity.magnitude, 3);
+        Assert.InRange(timers.activeTimeFloat[1], 13f, 15f);
+
+        Play.Type(lines[running..]);
+        Assert.Equal(8f, hero.velocity.magnitude, 3);
+        Assert.Equal(0f, timers.activeTimeFloat.Max());
         Assert.Equal(0, EngineLoop.ExceptionCount);
     }
 
@@ -96,15 +118,23 @@ public class StoryTests
         StartLevel(1, 1);
         Level._setCanRespawnEnemies(false);
         CGameManager.instanceEnemyManager().killAllEnemies(null);
-        Play.Type("wait 5");
+        Play.Type("wait 10"); // past the shield the hero spawns with
         int life = Hero.getCurrentLife();
         Hero.CauseDamage(10, null);
         Assert.Equal(life - 20, Hero.getCurrentLife());
 
+        // A shield, as a picked one gives: the hits of its 10 s do nothing, the next hurts
         Play.Type("wait 2");
         Hero.setShield(CShield.SHIELD_TYPE.TYPE_SHIELD1);
+        for (int i = 0; i < 4; i++)
+        {
+            Play.Type("wait 2");
+            Hero.CauseDamage(10, null);
+            Assert.Equal(life - 20, Hero.getCurrentLife());
+        }
+        Play.Type("wait 2.5");
         Hero.CauseDamage(10, null);
-        Assert.Equal(life - 20, Hero.getCurrentLife());
+        Assert.Equal(life - 40, Hero.getCurrentLife());
     }
 
     [Fact]
