@@ -151,11 +151,36 @@ public class MatchTests
     {
         StartMatch(CGameManager.MODES.MODE_FLAG_CAPTURE, 3, 180f);
         Assert.Equal(3, Level.getNumFlags());
-        Hero(1).addFlagPicked(2);
+        Flag flag = CGameManager.instanceItemManager().flags[0];
+
+        // The shield takes 2000 of the bullets' damage; then the flag's owner takes it: one flag, and the flag is born
+        // again, shielded, 16-32 units from its owner
+        flag.onDamage(-1990);
+        Assert.Equal(Flag.STATE.BORN, flag.getState());
+        flag.onDamage(-10);
+        Hero(0).transform.position = flag.getPosition();
+        Play.Type("wait 0.2");
+        Assert.Equal(1, Hero(0).getPickedFlags());
+        Assert.Equal(Flag.STATE.BORN, flag.getState());
+        Assert.Equal(3, Level.getNumFlags());
+        Assert.InRange(Vector3.Distance(flag.getPosition(), Hero(0).transform.position), 16f, 32f);
+
+        // Another player taking it only sends it back; its owner takes it again: two
+        flag.onDamage(-2000);
+        Hero(1).transform.position = flag.getPosition();
+        Play.Type("wait 0.2");
+        Assert.Equal(0, Hero(1).getPickedFlags());
+        Assert.Equal(Flag.STATE.BORN, flag.getState());
+        flag.onDamage(-2000);
+        Hero(0).transform.position = flag.getPosition();
+        Play.Type("wait 0.2");
+        Assert.Equal(2, Hero(0).getPickedFlags());
+        Assert.Equal(0, EngineLoop.ExceptionCount);
+
         Hero(2).addFlagPicked(1);
-        EndsAtTime(() => new FlagCaptureGame(Heroes, Level), L, W, L);
+        EndsAtTime(() => new FlagCaptureGame(Heroes, Level), W, L, L);
         Hero(2).addFlagPicked(1);
-        EndsAtTime(() => new FlagCaptureGame(Heroes, Level), L, W, W);
+        EndsAtTime(() => new FlagCaptureGame(Heroes, Level), W, L, W);
     }
 
     [Fact]
