@@ -115,8 +115,7 @@ public class BossTests
         Assert.Equal(0, EngineLoop.ExceptionCount);
     }
 
-    // A hero who walks up to Sarkon, once its spawn shield (10 s from the intro's end) is gone, is hurt by touching it and swiped
-    // (melee): the first swipe falls in the 1.5 s a hurt hero can't be hurt again, the next one hits.
+    // A hero who walks up to Sarkon once its spawn shield is gone is swiped (melee) and hurt by touching it.
     [Fact]
     public void SarkonHitsTheHeroWhoComesClose()
     {

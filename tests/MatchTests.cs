@@ -153,8 +153,7 @@ public class MatchTests
         Assert.Equal(3, Level.getNumFlags());
         Flag flag = CGameManager.instanceItemManager().flags[0];
 
-        // The shield takes 2000 of the bullets' damage; then the flag's owner takes it: one flag, and the flag is born
-        // again, shielded, 16-32 units from its owner
+        // The shield takes 2000 damage; the owner takes the flag: one, and it is born again 16-32 units from its owner
         flag.onDamage(-1990);
         Assert.Equal(Flag.STATE.BORN, flag.getState());
         flag.onDamage(-10);
