@@ -30,7 +30,7 @@ namespace Host
             ["prefabZombieTwister"] = typeof(CEnemyZoneTwister), ["prefabGoblinTwister"] = typeof(CEnemyZoneTwister),
             ["prefabServantTwister"] = typeof(CEnemyZoneTwister), ["prefabJokerTwister"] = typeof(CEnemyZoneTwister),
             ["prefabGhost"] = typeof(CEnemyGhost), ["prefabFatRollingZombie"] = typeof(CEnemyFatRollingZombie),
-            ["prefabBigBat"] = typeof(CEnemyGenericBigBat), ["prefabBigBat2"] = typeof(CEnemyGenericBigBat),
+            ["prefabBigBat"] = typeof(CEnemyGenericBigBat), ["prefabBigBat2"] = typeof(CEnemyGenericBigBat), ["prefabGhostShooter2"] = typeof(CEnemyGenericBigBat),
             ["prefabSpider"] = typeof(CEnemyGenericSpider), ["prefabBigTroll"] = typeof(CEnemyGenericBig),
             ["prefabMiniDragon"] = typeof(CEnemyGenericMiniDragon), ["prefabMiniDragonFlame"] = typeof(CEnemyGenericMiniDragon),
             ["prefabGnome"] = typeof(CEnemyFinder), ["prefabGnomeWanderer"] = typeof(CEnemyWanderer),
@@ -45,7 +45,7 @@ namespace Host
         public static readonly List<(string, float)> EnemyClips = new List<(string, float)>
         {
             ("Spawn", 1f), ("Walk", 1f), ("WalkB", 1f), ("Idle", 1f), ("Attack1", 0.8f), ("Attack2", 0.8f),
-            ("DeadA", 1f), ("DeadB", 1f), ("DeadC", 1f),
+            ("DeadA", 1f), ("DeadB", 1f), ("DeadC", 1f), ("Dead", 1f), ("Immolation", 1.1f), ("Inmolation", 1.1f), ("Twister", 1f), ("Jump3Spins", 1f),
         };
         static readonly (string, float)[] HeroClips =
         {
@@ -318,8 +318,33 @@ namespace Host
             e.AddComponent<CapsuleCollider>();
             e.AddComponent<AudioSource>();
             Clips(e, EnemyClips);
-            if (e.GetComponent<CEnemyGeneric>() is CEnemyGeneric g) g.fIADistance = 150f;
+            // the AI runs within fIADistance of its target; shooters fire pooled copies of _goBullet at _fBulletSpeed
+            CEnemy c = e.GetComponent<CEnemy>();
+            c.GetType().GetField("fIADistance")?.SetValue(c, 150f);
+            if (c.GetType().GetField("_goBullet") is FieldInfo bullet)
+            {
+                bullet.SetValue(c, EnemyBullet(e.name));
+                c.GetType().GetField("_fBulletSpeed")?.SetValue(c, 12f);
+            }
+            // the blast the zone enemies, bats and fat zombies play and the fat zombies' exploded model (the scripts know
+            // the scene's fat zombie prefabs by their names, P_FatZombie and P_FatZombie2)
+            bool fat = e.name.StartsWith("FatZombie");
+            if (fat) e.name = "P_" + e.name;
+            if (fat || c is CEnemyGenericZone || c is CEnemyGenericBigBat) Child(e.transform, "BlastBombExplosion").AddComponent<ParticleSystem>();
+            if (fat || c is CEnemyFatRollingZombie) Child(Child(e.transform, "FatZombieExplosion").transform, "CH_FatZombieExplosion").AddComponent<MeshRenderer>();
+            if (c is CEnemyGhost ghost) ghost.fMass = 1f;
             return e;
+        }
+
+        // An enemy's bullet: it spins its mesh (child 0), hurts the hero it touches and is gone after 3 s.
+        static GameObject EnemyBullet(string enemy)
+        {
+            var b = Prefab<CBulletBone>(enemy + "Bullet");
+            b.GetComponent<CBulletBone>().fDuration = 3f;
+            b.AddComponent<Rigidbody>();
+            b.AddComponent<SphereCollider>().isTrigger = true;
+            Child(b.transform, "Mesh").AddComponent<MeshRenderer>();
+            return b;
         }
 
         // Every GameObject field of a manager that names a prefab gets one carrying its script from the table.
