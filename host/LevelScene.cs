@@ -34,6 +34,9 @@ namespace Host
             ["prefabSpider"] = typeof(CEnemyGenericSpider), ["prefabBigTroll"] = typeof(CEnemyGenericBig),
             ["prefabMiniDragon"] = typeof(CEnemyGenericMiniDragon), ["prefabMiniDragonFlame"] = typeof(CEnemyGenericMiniDragon),
             ["prefabGnome"] = typeof(CEnemyFinder), ["prefabGnomeWanderer"] = typeof(CEnemyWanderer),
+            // the armor fights as the big troll (LevelConfig's Big behaviour); the mini dragon shooters' bursts are the big
+            // bats' (numberOfShots, timeBetweenBullets and bulletAngle are read only there)
+            ["prefabArmor"] = typeof(CEnemyGenericBig), ["prefabMiniDragonShooter"] = typeof(CEnemyGenericBigBat), ["prefabMiniDragonShooter2"] = typeof(CEnemyGenericBigBat),
             ["prefabOrnak"] = null, ["prefabGhoros"] = null,
         };
         // The script on each CItemManager prefab field (CItem when not listed).
@@ -313,13 +316,48 @@ namespace Host
 
         static GameObject Enemy(GameObject e)
         {
+            // Spiders and mini dragons charge: still for 0.5 s, then a 6 m hop 1 m high in 0.5 s that hits within 2 m (+2); their
+            // trigger counts the decorations in the way. The flame dragon burns the heroes in the trigger before its mouth.
+            // The big ones' third attack.
+            foreach (CEnemy charger in new CEnemy[] { e.GetComponent<CEnemyGenericSpider>(), e.GetComponent<CEnemyGenericMiniDragon>() })
+                if (charger != null)
+                    foreach (var (f, v) in new (string, object)[] { ("timeFirstStop", 0.5f), ("chargeTime", 0.5f), ("distanceJump", 6f), ("hopHeight", 1f),
+                        ("AttackRadius", 2f), ("decoTrigger", Add<CSpiderDecoTrigger>(Child(e.transform, "DecoTrigger"))) })
+                        charger.GetType().GetField(f).SetValue(charger, v);
+            if (e.GetComponent<CEnemyGenericMiniDragon>() is CEnemyGenericMiniDragon flame && e.name == "MiniDragonFlame")
+            {
+                flame.bFlameAttack = true;
+                flame.flameTriggerDamage = Add<FlameTriggerDamage>(Child(e.transform, "FlameTrigger")).gameObject;
+                flame.flameTriggerDamage.transform.localPosition = new Vector3(0, 0, 2f);
+                var burn = flame.flameTriggerDamage.AddComponent<SphereCollider>();
+                (burn.isTrigger, burn.radius) = (true, 2f);
+            }
+            if (e.GetComponent<CEnemyGenericBig>() != null) Clips(e, new[] { ("Attack3", 0.8f) });
             e.AddComponent<NavMeshAgent>().stoppingDistance = 1.5f;
             e.AddComponent<Rigidbody>();
             e.AddComponent<CapsuleCollider>();
             e.AddComponent<AudioSource>();
             Clips(e, EnemyClips);
-            if (e.GetComponent<CEnemyGeneric>() is CEnemyGeneric g) g.fIADistance = 150f;
+            // the AI runs within fIADistance of its target; shooters fire pooled copies of _goBullet at _fBulletSpeed
+            CEnemy c = e.GetComponent<CEnemy>();
+            c.GetType().GetField("fIADistance")?.SetValue(c, 150f);
+            if (c.GetType().GetField("_goBullet") is FieldInfo bullet)
+            {
+                bullet.SetValue(c, EnemyBullet(e.name));
+                c.GetType().GetField("_fBulletSpeed")?.SetValue(c, 12f);
+            }
             return e;
+        }
+
+        // An enemy's bullet: it spins its mesh (child 0), hurts the hero it touches and is gone after 3 s.
+        static GameObject EnemyBullet(string enemy)
+        {
+            var b = Prefab<CBulletBone>(enemy + "Bullet");
+            b.GetComponent<CBulletBone>().fDuration = 3f;
+            b.AddComponent<Rigidbody>();
+            b.AddComponent<SphereCollider>().isTrigger = true;
+            Child(b.transform, "Mesh").AddComponent<MeshRenderer>();
+            return b;
         }
 
         // Every GameObject field of a manager that names a prefab gets one carrying its script from the table.

@@ -249,7 +249,8 @@ namespace UnityEngine
         static void Deactivate(GameObject g)
         {
             foreach (Component c in g.components.ToArray())
-                if (c is MonoBehaviour b && b.m_Awoken)
+                if (c is NavMeshAgent agent) agent.LeaveMesh();
+                else if (c is MonoBehaviour b && b.m_Awoken)
                 {
                     if (b.enabled) Call(b, "OnDisable");
                     coroutines.RemoveAll(co => co.owner == b);

@@ -278,6 +278,7 @@ namespace UnityEngine
                 if (m_Enabled == value) return;
                 m_Enabled = value;
                 if (this is MonoBehaviour mb) EngineLoop.EnabledChanged(mb);
+                if (!value && this is NavMeshAgent agent) agent.LeaveMesh();
             }
         }
 
