@@ -12,7 +12,7 @@ public class StoryTests
     static CHero Hero => CGameManager.instanceHeroManager().getHero(0);
 
     // A story level started as the menu's level choice does, run until the intro is over.
-    static string StartLevel(int world, int level)
+    internal static string StartLevel(int world, int level)
     {
         string dir = Play.Start();
         CoreSingleton.CreateMatch(CGameManager.MODES.MODE_ARCADE, new[] { new PlayerConfiguration(CHeroManager.HERO_TYPES.TYPE_ANARA, CHeroManager.HERO_COLORS.COLOR_BLUE, 0, 0) }, 0);

@@ -1,0 +1,51 @@
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+using static CEnemyManager.ENEMY_TYPE;
+
+// The enemy kinds the story levels' data bring besides the skeletons, zombies, trolls, goblins, servants and vampire zombies.
+public class EnemiesTests
+{
+    // Each kind of the level spawns, comes at the hero as its behaviour says (an attack: the big ones' swing or slam, the
+    // spiders' and dragons' leap; the flame dragon's flame; a bullet of its own at the hero; the gnomes wander off), then
+    // dies from the hero's fire, which turns to the nearest enemy of those kinds once its kind has come at the hero (the
+    // hero steps back from it within 4 m: its shots start 2 m out).
+    [Theory]
+    [InlineData(2, 3, TYPE_TROLL2, TYPE_JOKER)]
+    [InlineData(2, 5, TYPE_BIGTROLL, TYPE_ARMOR)]
+    [InlineData(2, 6, TYPE_MINIDRAGON, TYPE_MINIDRAGON_FLAME)]
+    [InlineData(2, 7, TYPE_MINIDRAGONSHOOTER, TYPE_MINIDRAGON_SHOOTER_2)]
+    [InlineData(3, 3, TYPE_SPIDER, TYPE_MINISPIDER)]
+    [InlineData(3, 5, TYPE_GNOME, TYPE_GNOME_WANDERER)]
+    public void EachKindComesAtTheHeroAndDiesFromItsFire(int world, int level, params CEnemyManager.ENEMY_TYPE[] kinds)
+    {
+        StoryTests.StartLevel(world, level);
+        Transform hero = CGameManager.instanceHeroManager().getHero(0).transform;
+        var acted = new HashSet<CEnemyManager.ENEMY_TYPE>();
+        var died = new HashSet<CEnemyManager.ENEMY_TYPE>();
+        var born = new Dictionary<CEnemy, Vector3>();
+        for (float t = 0; t < 30 && !kinds.All(died.Contains); t += 0.1f)
+        {
+            CEnemy[] enemies = Object.FindObjectsOfType<CEnemy>().Where(e => kinds.Contains(e.getType())).ToArray();
+            GameObject[] shots = Object.FindObjectsOfType<CBulletBone>().Where(b => Vector3.Distance(b.transform.position, hero.position) < 3).Select(b => b.gameObject).ToArray();
+            foreach (CEnemy e in enemies)
+            {
+                if (!e.isAlive()) { if (acted.Contains(e.getType()) && e.Health <= 0 && hero.GetComponent<CHero>().getCurrentLife() > 0) died.Add(e.getType()); continue; }
+                if (!born.ContainsKey(e)) born[e] = e.transform.position;
+                if (e.getState() >= CEnemyManager.ENEMY_STATE.ST_ATTACK1 && e.getState() <= CEnemyManager.ENEMY_STATE.ST_ATTACK3
+                    || e is CEnemyGenericMiniDragon { bFlameAttack: true } dragon && dragon.flameTriggerDamage.activeSelf
+                    || shots.Any(s => s.name.StartsWith(e.name.Replace("(Clone)", "Bullet")))
+                    || e is CEnemyWanderer && Vector3.Distance(born[e], e.transform.position) > 3) acted.Add(e.getType());
+            }
+            CEnemy target = enemies.Where(e => e.isAlive() && acted.Contains(e.getType())).OrderBy(e => Vector3.Distance(e.transform.position, hero.position)).FirstOrDefault();
+            Vector3 aim = target ? (target.transform.position - hero.position).normalized : Vector3.zero;
+            Vector3 run = target && Vector3.Distance(target.transform.position, hero.position) < 4 ? -aim : Vector3.zero;
+            Play.Type($"axis Fire Horizontal {aim.x}", $"axis Fire Vertical {aim.z}", $"axis Move Horizontal {run.x}", $"axis Move Vertical {run.z}", "wait 0.1");
+        }
+
+        Assert.Equal(kinds, kinds.Where(acted.Contains));
+        Assert.Equal(kinds, kinds.Where(died.Contains));
+        Assert.Equal(0, EngineLoop.ExceptionCount);
+    }
+}
