@@ -53,8 +53,8 @@ namespace UnityEngine
 
         public void Stop() { isStopped = true; velocity = Vector3.zero; }
 
-        // Disabled, or its object made inactive: the agent leaves the NavMesh; enabled again it comes back without a path, not stopped.
-        internal void LeaveMesh() { isStopped = path = false; velocity = Vector3.zero; }
+        // Disabled, or its object made inactive: the agent leaves the NavMesh and comes back not stopped (a pooled enemy walks again).
+        internal void LeaveMesh() { isStopped = false; velocity = Vector3.zero; }
         public void Resume() { isStopped = false; }
 
         public bool Raycast(Vector3 targetPosition, out NavMeshHit hit)
