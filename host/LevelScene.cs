@@ -30,10 +30,15 @@ namespace Host
             ["prefabZombieTwister"] = typeof(CEnemyZoneTwister), ["prefabGoblinTwister"] = typeof(CEnemyZoneTwister),
             ["prefabServantTwister"] = typeof(CEnemyZoneTwister), ["prefabJokerTwister"] = typeof(CEnemyZoneTwister),
             ["prefabGhost"] = typeof(CEnemyGhost), ["prefabFatRollingZombie"] = typeof(CEnemyFatRollingZombie),
-            ["prefabBigBat"] = typeof(CEnemyGenericBigBat), ["prefabBigBat2"] = typeof(CEnemyGenericBigBat), ["prefabGhostShooter2"] = typeof(CEnemyGenericBigBat),
+            ["prefabBigBat"] = typeof(CEnemyGenericBigBat), ["prefabBigBat2"] = typeof(CEnemyGenericBigBat),
             ["prefabSpider"] = typeof(CEnemyGenericSpider), ["prefabBigTroll"] = typeof(CEnemyGenericBig),
             ["prefabMiniDragon"] = typeof(CEnemyGenericMiniDragon), ["prefabMiniDragonFlame"] = typeof(CEnemyGenericMiniDragon),
             ["prefabGnome"] = typeof(CEnemyFinder), ["prefabGnomeWanderer"] = typeof(CEnemyWanderer),
+            // the gravekeeper and the armor fight as the big troll (LevelConfig's Big behaviour); the ghost and mini dragon
+            // shooters' bursts are the big bats' (numberOfShots, timeBetweenBullets and bulletAngle are read only there)
+            ["prefabGravekeeper"] = typeof(CEnemyGenericBig), ["prefabArmor"] = typeof(CEnemyGenericBig),
+            ["prefabGhostShooter"] = typeof(CEnemyGenericBigBat), ["prefabGhostShooter2"] = typeof(CEnemyGenericBigBat),
+            ["prefabMiniDragonShooter"] = typeof(CEnemyGenericBigBat), ["prefabMiniDragonShooter2"] = typeof(CEnemyGenericBigBat),
             ["prefabOrnak"] = null, ["prefabGhoros"] = null,
         };
         // The script on each CItemManager prefab field (CItem when not listed).
@@ -313,6 +318,23 @@ namespace Host
 
         static GameObject Enemy(GameObject e)
         {
+            // Spiders and mini dragons charge: still for 0.5 s, then a 6 m hop 1 m high in 0.5 s that hits within 2 m (+2); their
+            // trigger counts the decorations in the way. The flame dragon burns the heroes in the trigger before its mouth.
+            // The big ones' third attack.
+            foreach (CEnemy charger in new CEnemy[] { e.GetComponent<CEnemyGenericSpider>(), e.GetComponent<CEnemyGenericMiniDragon>() })
+                if (charger != null)
+                    foreach (var (f, v) in new (string, object)[] { ("timeFirstStop", 0.5f), ("chargeTime", 0.5f), ("distanceJump", 6f), ("hopHeight", 1f),
+                        ("AttackRadius", 2f), ("decoTrigger", Add<CSpiderDecoTrigger>(Child(e.transform, "DecoTrigger"))) })
+                        charger.GetType().GetField(f).SetValue(charger, v);
+            if (e.GetComponent<CEnemyGenericMiniDragon>() is CEnemyGenericMiniDragon flame && e.name == "MiniDragonFlame")
+            {
+                flame.bFlameAttack = true;
+                flame.flameTriggerDamage = Add<FlameTriggerDamage>(Child(e.transform, "FlameTrigger")).gameObject;
+                flame.flameTriggerDamage.transform.localPosition = new Vector3(0, 0, 2f);
+                var burn = flame.flameTriggerDamage.AddComponent<SphereCollider>();
+                (burn.isTrigger, burn.radius) = (true, 2f);
+            }
+            if (e.GetComponent<CEnemyGenericBig>() != null) Clips(e, new[] { ("Attack3", 0.8f) });
             e.AddComponent<NavMeshAgent>().stoppingDistance = 1.5f;
             e.AddComponent<Rigidbody>();
             e.AddComponent<CapsuleCollider>();

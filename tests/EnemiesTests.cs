@@ -2,72 +2,70 @@ using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using Xunit;
-using static CEnemyManager;
+using static CEnemyManager.ENEMY_TYPE;
+using static CItemManager.REWARD_TYPE;
 
-// The enemy kinds of the level data: they spawn, come at the hero or fire at it as their behaviours say, die from the
-// hero's fire and drop coins that the hero picks.
+// The enemy kinds the story levels' data bring besides the skeletons, zombies, trolls, goblins, servants and vampire zombies,
+// and the coins they drop.
 public class EnemiesTests
 {
-    static CHero Hero => CGameManager.instanceHeroManager().getHero(0);
+    // Each kind of the level spawns, comes at the hero as its behaviour says (an attack: the big ones' swing or slam, the
+    // spiders' and dragons' leap; the flame dragon's flame; a bullet of its own at the hero; the gnomes wander off), then
+    // dies from the hero's fire, which turns to the nearest enemy of those kinds once its kind has come at the hero (the
+    // hero steps back from it within 4 m: its shots start 2 m out).
+    [Theory]
+    [InlineData(1, 3, TYPE_SKELETON_ZONE, TYPE_GHOST, TYPE_BIG_BAT, TYPE_ZOMBIE_TWISTER, TYPE_FATROLLINGZOMBIE)]
+    [InlineData(1, 4, TYPE_SKELETON_SHOOTER, TYPE_GRAVEKEEPER, TYPE_GHOST_SHOOTER)]
+    [InlineData(1, 5, TYPE_FATZOMBIE)]
+    [InlineData(2, 3, TYPE_TROLL2, TYPE_JOKER)]
+    [InlineData(2, 5, TYPE_BIGTROLL, TYPE_ARMOR)]
+    [InlineData(2, 6, TYPE_MINIDRAGON, TYPE_MINIDRAGON_FLAME)]
+    [InlineData(2, 7, TYPE_MINIDRAGONSHOOTER, TYPE_MINIDRAGON_SHOOTER_2)]
+    [InlineData(3, 3, TYPE_SPIDER, TYPE_MINISPIDER)]
+    [InlineData(3, 5, TYPE_GNOME, TYPE_GNOME_WANDERER)]
+    public void EachKindComesAtTheHeroAndDiesFromItsFire(int world, int level, params CEnemyManager.ENEMY_TYPE[] kinds)
+    {
+        StoryTests.StartLevel(world, level);
+        Transform hero = CGameManager.instanceHeroManager().getHero(0).transform;
+        var acted = new HashSet<CEnemyManager.ENEMY_TYPE>();
+        var died = new HashSet<CEnemyManager.ENEMY_TYPE>();
+        var born = new Dictionary<CEnemy, Vector3>();
+        for (float t = 0; t < 30 && !kinds.All(died.Contains); t += 0.1f)
+        {
+            CEnemy[] enemies = Object.FindObjectsOfType<CEnemy>().Where(e => kinds.Contains(e.getType())).ToArray();
+            GameObject[] shots = Object.FindObjectsOfType<CBulletBone>().Where(b => Vector3.Distance(b.transform.position, hero.position) < 3).Select(b => b.gameObject).ToArray();
+            foreach (CEnemy e in enemies)
+            {
+                if (!e.isAlive()) { if (acted.Contains(e.getType()) && e.Health <= 0 && hero.GetComponent<CHero>().getCurrentLife() > 0) died.Add(e.getType()); continue; }
+                if (!born.ContainsKey(e)) born[e] = e.transform.position;
+                if (e.getState() >= CEnemyManager.ENEMY_STATE.ST_ATTACK1 && e.getState() <= CEnemyManager.ENEMY_STATE.ST_ATTACK3
+                    || e is CEnemyGenericMiniDragon { bFlameAttack: true } dragon && dragon.flameTriggerDamage.activeSelf
+                    || shots.Any(s => s.name.StartsWith(e.name.Replace("(Clone)", "Bullet")))
+                    || e is CEnemyWanderer && Vector3.Distance(born[e], e.transform.position) > 3) acted.Add(e.getType());
+            }
+            CEnemy target = enemies.Where(e => e.isAlive() && acted.Contains(e.getType())).OrderBy(e => Vector3.Distance(e.transform.position, hero.position)).FirstOrDefault();
+            Vector3 aim = target ? (target.transform.position - hero.position).normalized : Vector3.zero;
+            Vector3 run = target && Vector3.Distance(target.transform.position, hero.position) < 4 ? -aim : Vector3.zero;
+            Play.Type($"axis Fire Horizontal {aim.x}", $"axis Fire Vertical {aim.z}", $"axis Move Horizontal {run.x}", $"axis Move Vertical {run.z}", "wait 0.1");
+        }
+
+        Assert.Equal(kinds, kinds.Where(acted.Contains));
+        Assert.Equal(kinds, kinds.Where(died.Contains));
+        Assert.Equal(0, EngineLoop.ExceptionCount);
+    }
 
     static IEnumerable<CEnemy> Alive() => Object.FindObjectsOfType<CEnemy>().Where(e => e.gameObject.activeInHierarchy && e.isAlive());
 
-    // The states each kind goes through and the kinds whose bullets fly (the bullets carry their enemy's prefab name).
-    static (Dictionary<ENEMY_TYPE, HashSet<ENEMY_STATE>>, HashSet<string>) Watch(float seconds)
+    // The hero aims at the enemy until it dies.
+    static void FireAt(CEnemy e)
     {
-        var states = new Dictionary<ENEMY_TYPE, HashSet<ENEMY_STATE>>();
-        var shots = new HashSet<string>();
-        for (float t = 0; t < seconds; t += 0.1f)
+        Transform hero = CGameManager.instanceHeroManager().getHero(0).transform;
+        for (float t = 0; t < 10 && e.isAlive(); t += 0.1f)
         {
-            Play.Type("wait 0.1");
-            foreach (CEnemy e in Alive())
-            {
-                if (!states.ContainsKey(e.getType())) states[e.getType()] = new HashSet<ENEMY_STATE>();
-                states[e.getType()].Add(e.getState());
-            }
-            foreach (CBulletBone b in Object.FindObjectsOfType<CBulletBone>().Where(b => b.gameObject.activeInHierarchy)) shots.Add(b.name);
-        }
-        return (states, shots);
-    }
-
-    // The hero aims at the enemy until it dies (or the time runs out).
-    static void FireAt(CEnemy e, float seconds = 10f)
-    {
-        for (float t = 0; t < seconds && e.isAlive(); t += 0.1f)
-        {
-            Vector3 to = (e.transform.position - Hero.transform.position).normalized;
+            Vector3 to = (e.transform.position - hero.position).normalized;
             Play.Type("axis Fire Horizontal " + to.x, "axis Fire Vertical " + to.z, "wait 0.1");
         }
         Play.Type("axis Fire Horizontal 0", "axis Fire Vertical 0");
-    }
-
-    [Fact]
-    public void GraveyardKindsComeAtTheHeroFireAndDieFromItsFire()
-    {
-        StoryTests.StartLevel(1, 3);
-        var (states, shots) = Watch(10f);
-
-        Assert.Contains(ENEMY_STATE.ST_ATTACK1, states[ENEMY_TYPE.TYPE_SKELETON_ZONE]);      // immolates beside the hero
-        Assert.True(states[ENEMY_TYPE.TYPE_GHOST].Overlaps(new[] { ENEMY_STATE.ST_ATTACK1, ENEMY_STATE.ST_ATTACK2 }));
-        Assert.Contains(ENEMY_STATE.ST_WALK, states[ENEMY_TYPE.TYPE_GHOST]);                  // circles between its dashes
-        Assert.Contains("BigBatBullet(Clone)", shots);
-        Assert.Contains(ENEMY_STATE.ST_ATTACK1, states[ENEMY_TYPE.TYPE_ZOMBIE_TWISTER]);      // spins firing
-        Assert.Contains("ZombieTwisterBullet(Clone)", shots);
-        Assert.Contains(ENEMY_STATE.ST_ATTACK1, states[ENEMY_TYPE.TYPE_FATROLLINGZOMBIE]);    // rolls at the hero
-        Assert.True(Hero.getCurrentLife() < Hero.getMaxLife());
-
-        // the hero fires at the nearest enemy until one of each kind has fallen to its fire (not to its own immolation)
-        var kinds = new HashSet<ENEMY_TYPE> { ENEMY_TYPE.TYPE_SKELETON_ZONE, ENEMY_TYPE.TYPE_GHOST, ENEMY_TYPE.TYPE_BIG_BAT, ENEMY_TYPE.TYPE_ZOMBIE_TWISTER, ENEMY_TYPE.TYPE_FATROLLINGZOMBIE };
-        var fallen = new HashSet<ENEMY_TYPE>();
-        for (float t = 0; t < 60f && !fallen.IsSupersetOf(kinds); t += 0.1f)
-        {
-            var alive = Alive().ToList();
-            if (alive.Count > 0) FireAt(alive.OrderBy(x => (x.transform.position - Hero.transform.position).sqrMagnitude).First(), 0.1f);
-            else Play.Type("wait 0.1");
-            foreach (CEnemy e in alive.Where(x => !x.isAlive() && x.Health <= 0)) fallen.Add(e.getType());
-        }
-        Assert.Superset(kinds, fallen);
-        Assert.Equal(0, EngineLoop.ExceptionCount);
     }
 
     // A killed enemy drops a coin when its draw falls under the data's percentage; the hero picks it.
@@ -76,15 +74,15 @@ public class EnemiesTests
     {
         StoryTests.StartLevel(1, 1);
         CLevelManager.STRREWARDCONFIG[] rewards = CGameManager.instanceLevelManager().getRewardConf();
-        Assert.Equal(30f, rewards[(int)CItemManager.REWARD_TYPE.TYPE_COIN].fChance);
+        Assert.Equal(30f, rewards[(int)TYPE_COIN].fChance);
 
-        rewards[(int)CItemManager.REWARD_TYPE.TYPE_COIN].fChance = 0f;
+        rewards[(int)TYPE_COIN].fChance = 0f;
         FireAt(Alive().First());
         Play.Type("wait 3");
         Assert.Equal(0, CProfile.getCoins());
 
         // the enemy falls beside the hero, which stands on its coin
-        rewards[(int)CItemManager.REWARD_TYPE.TYPE_COIN].fChance = 100f;
+        rewards[(int)TYPE_COIN].fChance = 100f;
         FireAt(Alive().First());
         Play.Type("wait 3");
         Assert.InRange(CProfile.getCoins(), 1, 3);   // minValue..maxValue
