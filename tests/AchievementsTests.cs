@@ -41,4 +41,19 @@ public class AchievementsTests
         Assert.Equal(100f, Progress("achievement_use_all_the_weapons"));
         Assert.Equal(0, EngineLoop.ExceptionCount);
     }
+
+    // The hero's kill of a ghost, a spider and an armor counts in each kind's achievement (the bullet's call).
+    [Fact]
+    public void KillsOfGhostsSpidersAndArmorsCountByKind()
+    {
+        foreach (var (world, level, type, key) in new[] { (1, 3, CEnemyManager.ENEMY_TYPE.TYPE_GHOST, "GhostsKilled"),
+            (3, 3, CEnemyManager.ENEMY_TYPE.TYPE_SPIDER, "SpidersKilled"), (2, 5, CEnemyManager.ENEMY_TYPE.TYPE_ARMOR, "ArmorsKilled") })
+        {
+            StoryTests.StartLevel(world, level);
+            CEnemy enemy = System.Linq.Enumerable.First(Object.FindObjectsOfType<CEnemy>(), e => e.getType() == type && e.isAlive());
+            Assert.True(enemy.CauseDamage(enemy.Health, CGameManager.instanceHeroManager().getHero(0)));
+            Assert.Equal(1, PlayerPrefs.GetInt(key));
+        }
+        Assert.Equal(0, EngineLoop.ExceptionCount);
+    }
 }
