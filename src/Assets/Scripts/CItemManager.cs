@@ -405,7 +405,7 @@ public class CItemManager  : MonoBehaviour {
         int i               = 0;
         int iType           = (int)type;
         CReward item        = null;
-        while (b == false && i < _iPredictMaxRewards[iType]){
+        while (b == false && i < _goRewards[iType].Count){
             item          = _goRewards[iType][i].GetComponent<CReward>();
             if (item.getState() == REWARD_STATE.ST_RELEASE
             || (int)item.getState() == 0){
