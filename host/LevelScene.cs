@@ -142,7 +142,8 @@ namespace Host
             Clips(power.sacredDragon = Prefab<CSacredDragon>("SacredDragon"), new[] { ("Spawn", 1f), ("Walk", 1f), ("Attack1", 0.8f) });
             power.sacredDragon.AddComponent<Rigidbody>();
             var dragon = power.sacredDragon.GetComponent<CSacredDragon>();
-            dragon.sacredDamage = 50; dragon.startChargeDistance = 3f; dragon.distanceJump = 4f; dragon.chargeTime = 0.5f;
+            // each charge carries it 5 units past its target, out of its charge distance, so it chases and charges again
+            dragon.sacredDamage = 50; dragon.startChargeDistance = 3f; dragon.distanceJump = 8f; dragon.chargeTime = 0.5f;
             foreach (var hook in LevelHooks) hook(m);
             FillAll();
         }
@@ -256,21 +257,53 @@ namespace Host
                 var shield = (w.goShields[i] = Prefab<CShield>("Shield" + i)).GetComponent<CShield>();
                 shield.type = (CShield.SHIELD_TYPE)i;
                 shield.fDuration = 10f;
+                // an enemy touching the shield dies
+                var touch = shield.gameObject.AddComponent<SphereCollider>();
+                (touch.isTrigger, touch.radius) = (true, 1.5f);
             }
             w.goBlasts = new[] { Prefab<CBlast>("BlastBomb") };
             w.goBlasts[0].AddComponent<SphereCollider>().isTrigger = true;
+            // The freezer, flamethrower and lightning wave: a trigger reaching 6 units ahead of the weapon (on while it fires),
+            // and on its particles the same reach giving the status effect of its kind.
             w.goTriggers = new GameObject[3];
-            for (int i = 0; i < 3; i++) (w.goTriggers[i] = Prefab<CTrigger>("Trigger" + i)).GetComponent<CTrigger>().type = (CTrigger.TRIGGER_TYPE)i;
+            var effects = new[] { CStatusEfectManager.STATUS_EFFECT.STATUS_EFFECT_FREEZE, CStatusEfectManager.STATUS_EFFECT.STATUS_EFFECT_FLAMETHROWER, CStatusEfectManager.STATUS_EFFECT.STATUS_EFFECT_LIGHTNINGWAVE };
+            for (int i = 0; i < 3; i++)
+            {
+                var trigger = (w.goTriggers[i] = Prefab<CTrigger>("Trigger" + i)).GetComponent<CTrigger>();
+                trigger.type = (CTrigger.TRIGGER_TYPE)i;
+                trigger.TriggerParticles = Child(trigger.transform, "TriggerParticles").AddComponent<ParticleSystem>();
+                foreach (GameObject g in new[] { trigger.gameObject, trigger.TriggerParticles.gameObject })
+                {
+                    var reach = g.AddComponent<BoxCollider>();
+                    (reach.isTrigger, reach.size, reach.center) = (true, new Vector3(2f, 2f, 6f), new Vector3(0f, 0f, 3f));
+                }
+                trigger.TriggerCollider = trigger.GetComponent<BoxCollider>();
+                trigger.TriggerCollider.enabled = false;
+                trigger.partDetection = Add<CParticleCollisionDetection>(trigger.TriggerParticles.gameObject);
+                trigger.partDetection.statusEffect = effects[i];
+            }
         }
 
-        // A weapon with its bullet prefab: 10 damage, 5 shots a second, bullets at 30 units/s for 1.5 s.
+        // A weapon with its bullet prefab (and bullet B for the two that fire a pair): 10 damage, 5 shots a second, bullets at
+        // 30 units/s for 1.5 s; 20 s of use, 10 s for the bomb, meat, energy ball and dynamites (the HUD's count).
         static CWeapon Weapon(GameObject go, CBullet.BULLET_TYPE type)
         {
+            // A bullet: a trigger that hits what it flies into, 10 damage (the blast weapons take theirs from it), a body (the
+            // meat's heavy enough that the throw's impulse of 150 lands it 5 units away, within its range).
+            GameObject Bullet(CBullet.BULLET_TYPE t)
+            {
+                var b = Prefab<CBullet>("Bullet" + t);
+                (b.GetComponent<CBullet>().type, b.GetComponent<CBullet>()._iDamage) = (t, 10);
+                b.AddComponent<Rigidbody>().mass = t == CBullet.BULLET_TYPE.TYPE_MEAT ? 30f : 1f;
+                b.AddComponent<SphereCollider>().isTrigger = true;
+                return b;
+            }
             var c = go.GetComponent<CWeapon>() ?? Add<CWeapon>(go);
-            c.goBullet = Prefab<CBullet>("Bullet" + type);
-            c.goBullet.GetComponent<CBullet>().type = type;
-            c.goBullet.AddComponent<Rigidbody>();
-            c.iDamage = 10; c.fBetweenShootTime = 0.2f; c.fRage = 30f; c.fBulletDuration = 1.5f; c.fBulletSpeed = 30f; c.fDuration = 20f; c.fBetweenDamageTime = 0.2f;
+            c.goBullet = Bullet(type);
+            if (type == CBullet.BULLET_TYPE.TYPE_SHOOT16 || type == CBullet.BULLET_TYPE.TYPE_SHOOT18)
+                c.goBullet_B = Bullet(type == CBullet.BULLET_TYPE.TYPE_SHOOT16 ? CBullet.BULLET_TYPE.TYPE_SHOOT16B : CBullet.BULLET_TYPE.TYPE_SHOOT18B);
+            c.iDamage = 10; c.fBetweenShootTime = 0.2f; c.fRage = 30f; c.fBulletDuration = 1.5f; c.fBulletSpeed = 30f; c.fBetweenDamageTime = 0.2f;
+            c.fDuration = type >= CBullet.BULLET_TYPE.TYPE_BOMB && type <= CBullet.BULLET_TYPE.TYPE_DYNAMITE2 ? 10f : 20f;
             return c;
         }
 

@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -100,7 +101,7 @@ public class StoryTests
         // Mission 2: the speed boots run at 12 while their 15 s last, then at 8 again
         Play.Type(lines[crystal..running]);
         Assert.Equal(1, Level.getCurrentMission());
-        Assert.Equal((4, 1, 1), (Hero.getPickedItems(), Hero.getPickedWeapons(), Hero.getPickedShields()));
+        Assert.Equal((5, 1, 1), (Hero.getPickedItems(), Hero.getPickedWeapons(), Hero.getPickedShields()));
         NavMeshAgent hero = Hero.GetComponent<NavMeshAgent>();
         CActivePowerUpsHud timers = UnityEngine.Object.FindObjectOfType<CHud>().heroesHUD[0].ActivePowerUpsHud;
         Assert.Equal(12f, hero.velocity.magnitude, 3);
@@ -112,13 +113,69 @@ public class StoryTests
         Assert.Equal(0, EngineLoop.ExceptionCount);
     }
 
+    // An item of the level's data, brought out by the item manager and touched by the hero: the game's own pickup.
+    static void Pick(CItemManager.ITEM_TYPE type)
+    {
+        CGameManager.instanceItemManager().respawnItem(type, new CLevelManager.STRITEMCONFIG { fLifeTime = 30 }, UnityEngine.Object.FindObjectOfType<CSpawnZone>(), Vector3.zero, 0, 0);
+        Play.Type("wait 1.5");
+        UnityEngine.Object.FindObjectsOfType<CItem>().First(i => i.getType() == type).transform.position = Hero.transform.position;
+        Play.Type("wait 0.1");
+    }
+
+    // Each kind of weapon, picked on a level whose data lists it, fired at the nearest enemy for 5 s (the bomb away from
+    // it, its bombs fall behind the hero): the flamethrower (a trigger) burns, weapon 9's bullets and the bombs' blasts
+    // hurt, the thrown meat lands and draws the enemies, weapon 16 fires its pair of bullets.
+    [Fact]
+    public void PickedWeaponsOfEachKindHurtOrLureTheEnemies()
+    {
+        FieldInfo target = typeof(CEnemy).GetField("goTarget", BindingFlags.NonPublic | BindingFlags.Instance);
+        var meat = CItemManager.ITEM_TYPE.TYPE_MEAT;
+        var pair = CItemManager.ITEM_TYPE.TYPE_SHOOT16;
+        foreach (var (world, level, item) in new[] { (3, 1, CItemManager.ITEM_TYPE.TYPE_SHOOT12), (2, 1, CItemManager.ITEM_TYPE.TYPE_SHOOT9), (1, 2, CItemManager.ITEM_TYPE.TYPE_BOMB), (2, 2, meat), (3, 5, pair) })
+        {
+            StartLevel(world, level);
+            Play.Type("wait 10"); // past the spawn shield
+            int kills = Hero.getKilledEnemies();
+            Pick(item);
+            bool lured = false, paired = false;
+            for (int i = 0; i < 25; i++)
+            {
+                CEnemy[] enemies = UnityEngine.Object.FindObjectsOfType<CEnemy>();
+                Vector3 d = enemies.Where(e => e.isAlive()).Select(e => e.transform.position - Hero.transform.position).OrderBy(v => v.sqrMagnitude).FirstOrDefault().normalized;
+                if (item == CItemManager.ITEM_TYPE.TYPE_BOMB) d = -d;
+                Play.Type($"axis Fire Horizontal {d.x}", $"axis Fire Vertical {d.z}", "wait 0.2");
+                lured |= enemies.Any(e => target.GetValue(e) is GameObject g && g.GetComponent<CBullet>()?.type == CBullet.BULLET_TYPE.TYPE_MEAT
+                    && g.transform.position.y < 2f && (g.transform.position - Hero.transform.position).magnitude > 0.5f); // thrown, in reach
+                paired |= Level.getBullets().Any(b => !b.isFree() && b.type == Bullet.BULLET_TYPE.TYPE_SHOOT16B);
+            }
+            bool hurt = Hero.getKilledEnemies() > kills || UnityEngine.Object.FindObjectsOfType<CEnemy>().Any(e => e.Health < e.iMaxLife);
+            Assert.True(item == meat ? lured : item == pair ? paired : hurt, item.ToString());
+        }
+        Assert.Equal(0, EngineLoop.ExceptionCount);
+    }
+
+    // The sacred dragon, picked on its level (the hero doesn't fire), charges an enemy and then the next: two kills.
+    [Fact]
+    public void TheSacredDragonChargesEnemyAfterEnemy()
+    {
+        StartLevel(2, 8);
+        Play.Type("wait 10"); // past the spawn shield
+        int kills = Hero.getKilledEnemies();
+        Pick(CItemManager.ITEM_TYPE.TYPE_SACREDDRAGON);
+        Play.Type("wait 15");
+        Assert.True(Hero.getKilledEnemies() >= kills + 2);
+    }
+
     [Fact]
     public void AShieldTakesTheDamageThatHurtsTheHeroWithoutIt()
     {
         StartLevel(1, 1);
+        // the skeletons that reach the hero (he doesn't fire) die on the shield he spawns with
+        Play.Type("wait 6");
+        Assert.Equal(2, Hero.getKilledEnemies());
         Level._setCanRespawnEnemies(false);
         CGameManager.instanceEnemyManager().killAllEnemies(null);
-        Play.Type("wait 10"); // past the shield the hero spawns with
+        Play.Type("wait 4"); // past the shield the hero spawns with
         int life = Hero.getCurrentLife();
         Hero.CauseDamage(10, null);
         Assert.Equal(life - 20, Hero.getCurrentLife());
