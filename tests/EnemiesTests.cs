@@ -81,11 +81,19 @@ public class EnemiesTests
         Play.Type("wait 3");
         Assert.Equal(0, CProfile.getCoins());
 
-        // the enemy falls beside the hero, which stands on its coin
+        // every death drops a coin now; the hero walks onto those it does not stand on
         rewards[(int)TYPE_COIN].fChance = 100f;
         FireAt(Alive().First());
         Play.Type("wait 3");
-        Assert.InRange(CProfile.getCoins(), 1, 3);   // minValue..maxValue
+        Transform hero = CGameManager.instanceHeroManager().getHero(0).transform;
+        foreach (CReward coin in Object.FindObjectsOfType<CReward>().Where(r => r.gameObject.activeInHierarchy))
+        {
+            Vector3 to = coin.transform.position - hero.position;
+            to.y = 0;
+            Play.Type("axis Move Horizontal " + to.normalized.x, "axis Move Vertical " + to.normalized.z, "wait " + to.magnitude / 8f,
+                "axis Move Horizontal 0", "axis Move Vertical 0", "wait 0.2");
+        }
+        Assert.True(CProfile.getCoins() >= 1);
         Assert.Equal(CProfile.getCoins().ToString(), Object.FindObjectOfType<CHud>().LabelCoinsCount.text);
         Assert.Equal(0, EngineLoop.ExceptionCount);
     }
