@@ -1603,6 +1603,9 @@ public abstract class CLevelManager : MonoBehaviour
       int numCrystals = lCrystals.Count;
       int index = Random.Range (0, numCrystals);
       
+      if (!lCrystals.Exists (c => Vector3.Distance (actualPosition, c.getPosition ()) >= 20 && c.isPickable ()))
+         return GetRandomPosition ();   // no crystal far enough: the loop below would never end
+      
       while(Vector3.Distance (actualPosition, lCrystals[index].getPosition ()) < 20 || !lCrystals[index].isPickable())
       {
          index = Random.Range (0, numCrystals);

@@ -54,6 +54,16 @@ public class EnemiesTests
         Assert.Equal(0, EngineLoop.ExceptionCount);
     }
 
+    // A gnome that looks for a crystal far from it when none is left goes to a place of the level instead of looking forever.
+    [Fact]
+    public void AGnomeFindsWhereToGoWhenNoCrystalIsLeft()
+    {
+        StoryTests.StartLevel(3, 5);
+        foreach (Crystal c in CGameManager.instanceItemManager().getCrystals().Where(c => c.isPickable())) c.pickUp();
+        var search = System.Threading.Tasks.Task.Run(() => CGameManager.instanceLevelManager().getNearCrystalPosition(Vector3.zero));
+        Assert.True(search.Wait(5000));
+    }
+
     static IEnumerable<CEnemy> Alive() => Object.FindObjectsOfType<CEnemy>().Where(e => e.gameObject.activeInHierarchy && e.isAlive());
 
     // The hero aims at the enemy until it dies.
