@@ -1603,8 +1603,12 @@ public abstract class CLevelManager : MonoBehaviour
       int numCrystals = lCrystals.Count;
       int index = Random.Range (0, numCrystals);
       
-      if (!lCrystals.Exists (c => Vector3.Distance (actualPosition, c.getPosition ()) >= 20 && c.isPickable ()))
-         return GetRandomPosition ();   // no crystal far enough: the loop below would never end
+      // no pickable crystal far enough: a random place of the level (the loop below would never end)
+      bool bFarCrystal = false;
+      for (int i = 0; i < numCrystals; ++i)
+         bFarCrystal |= Vector3.Distance (actualPosition, lCrystals[i].getPosition ()) >= 20 && lCrystals[i].isPickable();
+      if (!bFarCrystal)
+         return GetRandomPosition ();
       
       while(Vector3.Distance (actualPosition, lCrystals[index].getPosition ()) < 20 || !lCrystals[index].isPickable())
       {
