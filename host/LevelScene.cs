@@ -289,8 +289,9 @@ namespace Host
             }
         }
 
-        // A weapon with its bullet prefab (and bullet B for the two that fire a pair): 10 damage, 5 shots a second, bullets at
-        // 30 units/s for 1.5 s; 20 s of use, 10 s for the bomb, meat, energy ball and dynamites (the HUD's count).
+        // A weapon with its bullet prefab (and bullet B for the two that fire a pair): 10 damage and 1 more a level (the
+        // hero's or the weapon's), 5 shots a second, bullets at 30 units/s for 1.5 s; 20 s of use, 10 s for the bomb, meat,
+        // energy ball and dynamites (the HUD's count).
         static CWeapon Weapon(GameObject go, CBullet.BULLET_TYPE type)
         {
             // A bullet: a trigger that hits what it flies into, 10 damage (the blast weapons take theirs from it), a body (the
@@ -307,7 +308,7 @@ namespace Host
             c.goBullet = Bullet(type);
             if (type == CBullet.BULLET_TYPE.TYPE_SHOOT16 || type == CBullet.BULLET_TYPE.TYPE_SHOOT18)
                 c.goBullet_B = Bullet(type == CBullet.BULLET_TYPE.TYPE_SHOOT16 ? CBullet.BULLET_TYPE.TYPE_SHOOT16B : CBullet.BULLET_TYPE.TYPE_SHOOT18B);
-            c.iDamage = 10; c.fBetweenShootTime = 0.2f; c.fRage = 30f; c.fBulletDuration = 1.5f; c.fBulletSpeed = 30f; c.fBetweenDamageTime = 0.2f;
+            c.iDamage = 10; c.damagePlusLevel = 1; c.fBetweenShootTime = 0.2f; c.fRage = 30f; c.fBulletDuration = 1.5f; c.fBulletSpeed = 30f; c.fBetweenDamageTime = 0.2f;
             c.fDuration = type >= CBullet.BULLET_TYPE.TYPE_BOMB && type <= CBullet.BULLET_TYPE.TYPE_DYNAMITE2 ? 10f : 20f;
             return c;
         }
