@@ -13,12 +13,13 @@ public class StoryTests
     static CHero Hero => CGameManager.instanceHeroManager().getHero(0);
 
     // A story level started as the menu's level choice does, run until the intro is over.
-    internal static string StartLevel(int world, int level)
+    internal static string StartLevel(int world, int level, int heroLevel = 1)
     {
         string dir = Play.Start();
         CoreSingleton.CreateMatch(CGameManager.MODES.MODE_ARCADE, new[] { new PlayerConfiguration(CHeroManager.HERO_TYPES.TYPE_ANARA, CHeroManager.HERO_COLORS.COLOR_BLUE, 0, 0) }, 0);
         CProfile.Instance.setCurrentWorld(world);
         CProfile.Instance.setCurrentLevel(level);
+        CProfile.config.heroLevel[(int)CHeroManager.HERO_TYPES.TYPE_ANARA] = heroLevel;
         Loading.LoadLevel(world - 1, level);
         Play.Type("wait 9");
         return dir;
@@ -152,6 +153,30 @@ public class StoryTests
             Assert.True(item == meat ? lured : item == pair ? paired : hurt, item.ToString());
         }
         Assert.Equal(0, EngineLoop.ExceptionCount);
+    }
+
+    // The hero's level adds to his shots' damage: fired at the nearest enemy, a shot of a level-5 hero takes 4 more life
+    // off it than one of a level-1 hero.
+    [Fact]
+    public void AHeroOfAHigherLevelTakesMoreLifeOffAnEnemyAShot()
+    {
+        int LifeTakenByAShot(int heroLevel)
+        {
+            StartLevel(1, 1, heroLevel);
+            Play.Type("wait 10"); // past the spawn shield
+            CEnemy enemy = UnityEngine.Object.FindObjectsOfType<CEnemy>().Where(e => e.isAlive()).OrderBy(e => (e.transform.position - Hero.transform.position).sqrMagnitude).First();
+            int life = enemy.Health;
+            for (int i = 0; i < 50 && enemy.Health == life; i++)
+            {
+                Vector3 d = (enemy.transform.position - Hero.transform.position).normalized;
+                Play.Type($"axis Fire Horizontal {d.x}", $"axis Fire Vertical {d.z}", "wait 0.05");
+            }
+            return life - enemy.Health;
+        }
+
+        int low = LifeTakenByAShot(1);
+        Assert.True(low > 0);
+        Assert.Equal(low + 4, LifeTakenByAShot(5));
     }
 
     // The sacred dragon, picked on its level (the hero doesn't fire), charges an enemy and then the next: two kills.
