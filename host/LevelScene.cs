@@ -509,7 +509,7 @@ namespace Host
             {
                 var g = Child(parent, name);
                 foreach (Type c in Carry.TryGetValue(name, out Type[] carry) ? carry : deep ? HudCarry : Type.EmptyTypes)
-                    if (g.AddComponent(c) is Component added && c.Assembly == Game) Fill(added, deep, depth - 1);
+                    if (g.AddComponent(c) is Component added && c.Assembly == Game && depth > 0) Fill(added, deep, depth - 1);
                 return g;
             }
             if (t == typeof(Material)) return new Material((Shader)null) { name = name };
