@@ -66,7 +66,7 @@ public class CBlast : MonoBehaviour
         _CHeroOwner = goOwner.GetComponent<CHero>();
     }
     
-    void OnTriggerStay(Collider collider1)
+    void OnTriggerEnter(Collider collider1)
     {
         _testCollision(collider1);
     }
@@ -77,7 +77,7 @@ public class CBlast : MonoBehaviour
         if (Receiver is CHero)
         {
             CHero Target = (CHero)Receiver;
-            if (Target.getTeam() != _CHeroOwner.getTeam())
+            if (_CHeroOwner == null || Target.getTeam() != _CHeroOwner.getTeam())
             {
                 int iDamage = _iDamage;
                 if (UnityEngine.Random.value < _fCriticalChance)
