@@ -51,13 +51,13 @@ public class CShield : MonoBehaviour
 
 	public void reset()
 	{
+        _fCurrentTime = fDuration;
         if (!firstTime && CProfile.Instance.getItemTimex2())
         {
             Debug.Log("Duracion antes " + fDuration);
-            fDuration *= 2;
-            Debug.Log("Duracion despues " + fDuration);
+            _fCurrentTime = fDuration * 2;
+            Debug.Log("Duracion despues " + _fCurrentTime);
         }
-        _fCurrentTime = fDuration;
 		setState(SHIELD_STATE.ST_ACTIVE);
 		_bPause = false;
         firstTime = false;
