@@ -769,6 +769,10 @@ public class CEnemyGenericZone : CEnemy {
         if (!_bMultipleShoots)
         {
             StartCoroutine(ResumeMultipleShots(_ftimeBetweenBulletsLeft));
+            if (_state == CEnemyManager.ENEMY_STATE.ST_ATTACK1)
+            {
+                StartCoroutine(waitInmolate());
+            }
         }
         if (!_bFrozen)
             behavior.ResumeNavigation();
