@@ -239,7 +239,7 @@ public class CBehaviorSpider : CBehavior
 	{
         float desiredAngle = 20;
 
-        if (Vector3.Angle(_hEnemy.gameObject.transform.forward, goTarget.transform.position - _hEnemy.gameObject.transform.position) < desiredAngle)
+        if (goTarget && Vector3.Angle(_hEnemy.gameObject.transform.forward, goTarget.transform.position - _hEnemy.gameObject.transform.position) < desiredAngle)
         {
             canCharge = true;
         }
