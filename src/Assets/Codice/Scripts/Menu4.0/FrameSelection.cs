@@ -97,7 +97,7 @@ public class FrameSelectionAnimManager : MonoBehaviour
 			}
 			if (auxImages.Length > 0) {
 				for (int i = 0; i < auxImages.Length; i++) {
-					auxImages[i].CrossFadeColor(SelectedColor, 0.25f,false,false);
+					auxImages[i].CrossFadeColor(DeselectedColor, 0.25f,false,false);
 				}
 			}
 			if (frame.Length > 0) 
@@ -105,7 +105,7 @@ public class FrameSelectionAnimManager : MonoBehaviour
 				StopCoroutine (FrameColorAnim ());
 			}
 			for (int i = 0; i < frame.Length; i++) {
-				frame[i].CrossFadeColor(SelectedColor, 0.5f,false,false);
+				frame[i].CrossFadeColor(DeselectedColor, 0.5f,false,false);
 			}
 		}
 		
