@@ -46,6 +46,7 @@ namespace UnityEngine
 
     public static class Debug
     {
+        public static bool isDebugBuild => false;
         public static void Log(object message) => Console.WriteLine(message?.ToString() ?? "Null");
         public static void LogWarning(object message, Object context = null) => Console.WriteLine("Warning: " + (message ?? "Null"));
         public static void LogError(object message) => Console.WriteLine("Error: " + (message ?? "Null"));

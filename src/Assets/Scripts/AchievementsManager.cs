@@ -33,13 +33,13 @@ public class AchievementsManager : BaseAchievements
 	void Update ()
 	{
 				
-		if(Input.GetKeyDown(KeyCode.E))
+		if(Debug.isDebugBuild && Input.GetKeyDown(KeyCode.E))
 		{
 			// reset all achievemnts
 			gsm_current.ResetAchievements();
 		}
 		
-		if(Input.GetKeyDown(KeyCode.R))
+		if(Debug.isDebugBuild && Input.GetKeyDown(KeyCode.R))
 		{
 			gsm_current.ShowAchievementsUI();
 			gsm_current.UnlockAchievement("achievement_defeat_500_enemies");
