@@ -191,7 +191,9 @@ public class CDecoration : MonoBehaviour, IDamageable {
 
   private void Destroy() {
     NormalGO[0].SetActive(false);
-    RuinedGO.SetActive(true);
+    if (RuinedGO != null) {
+      RuinedGO.SetActive(true);
+    }
     if (NormalGO.Length > 1) {
       for (int i = 1; i < NormalGO.Length; ++i) {
         if (NormalGO[i] != null) {
