@@ -41,7 +41,7 @@ public class CEnemySkeletonBarrier : CEnemy
         // Comprobar estados
         if (_state == CEnemyManager.ENEMY_STATE.ST_EXPLODE)
         {
-            if (AnimationComponent.IsPlaying("Dead"))
+            if (AnimationComponent.IsPlaying("DeadA") || AnimationComponent.IsPlaying("DeadB") || AnimationComponent.IsPlaying("DeadC"))
             {
                 return;
             }
@@ -179,6 +179,10 @@ public class CEnemySkeletonBarrier : CEnemy
                 AnimationComponent["Idle"].wrapMode = WrapMode.Loop;
                 playAnimation("Idle");
                 goTarget = levelManager.getTarget(true,false,EnemyTransform.position);
+                if (goTarget != null)
+                {
+                    TargetTransform = goTarget.transform;
+                }
                 break;
             case CEnemyManager.ENEMY_STATE.ST_EXPLODE:
                 EnableCollider(false);
