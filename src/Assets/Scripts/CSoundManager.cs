@@ -242,10 +242,7 @@ public class CSoundManager : MonoBehaviour {
 
 		if(soundToStop != null)
 		{
-			while(soundToStop.volume > 0.0f)
-			{
-				soundToStop.volume -= Time.deltaTime;
-			}
+			soundToStop.volume = 0.0f;
 			
 			soundToStop.Stop();
             Destroy(soundToStop.gameObject);
@@ -264,10 +261,7 @@ public class CSoundManager : MonoBehaviour {
 				if(MusicAudioSource == soundToPause && IgnoreMusic) //No parar la música si se indica
 					continue;
 				
-				while(soundToPause.volume > 0.0f)
-				{
-					soundToPause.volume -= Time.deltaTime;
-				}
+				soundToPause.volume = 0.0f;
 				soundToPause.Stop();
 			}
 		}
