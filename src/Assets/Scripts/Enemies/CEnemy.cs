@@ -245,6 +245,10 @@ public abstract class CEnemy : CCharacter
 		_bAnimStopped = false;
 		_bPause = false;
 		_bFrozen = false;
+		if (giant)
+		{
+			transform.localScale = preLocalScale;
+		}
 		giant = false;
 	}
 
