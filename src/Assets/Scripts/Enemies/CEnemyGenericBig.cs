@@ -701,6 +701,7 @@ public class CEnemyGenericBig : CEnemy
 		//- Increment
 		_iMaxLife += (int)((matchConfiguration.getNumPlayers()-1)*LifeMultiplierByNumberOfPlayers*_iMaxLife);
         iMaxLife = _iMaxLife;
+        Health = _iMaxLife;
         
         fRotationSpeed = this.strEnemyConfig.fRotationSpeed;
 		
