@@ -306,6 +306,7 @@ public class CEnemyWanderer : CEnemy
 		_iMaxLife = Health;
 		_iMaxLife += (int)((matchConfiguration.getNumPlayers() - 1) * LifeMultiplierByNumberOfPlayers * _iMaxLife);
 		iMaxLife = _iMaxLife;
+		Health = _iMaxLife;
 	}
 
 	public override void setZone(CSpawnZone hZone)
