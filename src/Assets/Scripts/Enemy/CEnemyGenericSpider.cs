@@ -385,7 +385,7 @@ public class CEnemyGenericSpider : CEnemy {
         {
             setState(CEnemyManager.ENEMY_STATE.ST_EXPLODE);
         }
-        if (!_bFrozen && !_bPause)
+        else if (!_bFrozen && !_bPause)
         {
             behavior.ResumeNavigation();
             setState(CEnemyManager.ENEMY_STATE.ST_WALK);
@@ -604,7 +604,7 @@ public class CEnemyGenericSpider : CEnemy {
             }
            
         }
-        _iMaxLife = _iMaxLife + (int)(((matchConfiguration.getNumPlayers() - 1) * LifeMultiplierByNumberOfPlayers) * _iMaxLife);
+        _iMaxLife = Health = _iMaxLife + (int)(((matchConfiguration.getNumPlayers() - 1) * LifeMultiplierByNumberOfPlayers) * _iMaxLife);
 		iMaxLife = _iMaxLife;
 		_fTimeBetweenShots = strEnemyConfig.fBetweenShots;
 		scaleIndex = strEnemyConfig.fScaleIndex;
