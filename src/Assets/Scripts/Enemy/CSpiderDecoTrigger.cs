@@ -1,18 +1,22 @@
 using UnityEngine;
+using System.Collections.Generic;
 
 public class CSpiderDecoTrigger : MonoBehaviour
 {
 	[System.NonSerialized]
 	public int decorationCount;
 
+	private readonly HashSet<Collider> decorations = new HashSet<Collider>();
+
 	public bool canCharge()
 	{
+		decorationCount -= decorations.RemoveWhere(d => d == null || !d.enabled || !d.gameObject.activeInHierarchy);
 		return decorationCount <= 0;
 	}
 
 	void OnTriggerEnter(Collider c)
 	{
-		if (isDecoration(c))
+		if (isDecoration(c) && decorations.Add(c))
 		{
 			decorationCount++;
 		}
@@ -20,7 +24,7 @@ public class CSpiderDecoTrigger : MonoBehaviour
 
 	void OnTriggerExit(Collider c)
 	{
-		if (isDecoration(c) && decorationCount > 0)
+		if (decorations.Remove(c) && decorationCount > 0)
 		{
 			decorationCount--;
 		}
