@@ -1,6 +1,7 @@
 using UnityEngine;
 using System.Collections;
 using System.Xml;
+using System.Globalization;
 
 public class CEnemyOrnak : CCharacter
 {
@@ -603,8 +604,10 @@ public class CEnemyOrnak : CCharacter
     IEnumerator endClueless(float wait)
     {
         yield return new WaitForSeconds(wait);
-        switchMainState();
         bClueless = true;
+        if (_state != ORNAK_STATE.STATE_CLUELESS)
+            yield break;
+        switchMainState();
         setState(ORNAK_STATE.STATE_STANDBY);
     }
 
@@ -1037,6 +1040,7 @@ public class CEnemyOrnak : CCharacter
             case ORNAK_STATE.STATE_CHANGEPHASE:
                 _goCrushEnemiesTrigger.SetActive(false);
                 StopAllCoroutines();
+                bClueless = true;
                 StopNavigation();
 
                 _currentRenderer.material.color = OriginalColor;
@@ -1369,7 +1373,7 @@ public class CEnemyOrnak : CCharacter
             int ind = 0;
             foreach (XmlNode timestuned in behavior.SelectSingleNode("timeStuned"))
             {
-                timeStuned[ind] = float.Parse(timestuned.InnerText); ind++;
+                timeStuned[ind] = float.Parse(timestuned.InnerText, CultureInfo.InvariantCulture); ind++;
             }
             ind = 0;
             foreach (XmlNode num_rock in behavior.SelectSingleNode("numberRocks")) {
@@ -1377,32 +1381,32 @@ public class CEnemyOrnak : CCharacter
             }
             ind = 0;
             foreach (XmlNode vol_speed in behavior.SelectSingleNode("volcanoShotSpeed")) {
-                volcanoShotSpeed[ind] = float.Parse(vol_speed.InnerText); ind++;
+                volcanoShotSpeed[ind] = float.Parse(vol_speed.InnerText, CultureInfo.InvariantCulture); ind++;
             }
             ind = 0;
             foreach (XmlNode area in behavior.SelectSingleNode("areaGroundMeleeRadius"))
             {
-                areaGroundMeleeRadius[ind] = float.Parse(area.InnerText); ind++;
+                areaGroundMeleeRadius[ind] = float.Parse(area.InnerText, CultureInfo.InvariantCulture); ind++;
             }
             ind = 0;
             foreach (XmlNode normal in behavior.SelectSingleNode("timeNormal"))
             {
-                timeNormal[ind] = float.Parse(normal.InnerText); ind++;
+                timeNormal[ind] = float.Parse(normal.InnerText, CultureInfo.InvariantCulture); ind++;
             }
             ind = 0;
             foreach (XmlNode clueless in behavior.SelectSingleNode("timeInClueless"))
             {
-                timeInClueless[ind] = float.Parse(clueless.InnerText); ind++;
+                timeInClueless[ind] = float.Parse(clueless.InnerText, CultureInfo.InvariantCulture); ind++;
             }
             ind = 0;
             foreach (XmlNode extasy in behavior.SelectSingleNode("timeInExtasy"))
             {
-                timeInExtasy[ind] = float.Parse(extasy.InnerText); ind++;
+                timeInExtasy[ind] = float.Parse(extasy.InnerText, CultureInfo.InvariantCulture); ind++;
             }
             ind = 0;
             foreach (XmlNode atckRadius in behavior.SelectSingleNode("fAttackRadius"))
             {
-                _fAttackRadius[ind] = float.Parse(atckRadius.InnerText); ind++;
+                _fAttackRadius[ind] = float.Parse(atckRadius.InnerText, CultureInfo.InvariantCulture); ind++;
             }
             ind = 0;
             foreach (XmlNode atckmDamage in behavior.SelectSingleNode("viDamageMeleeAttack"))
