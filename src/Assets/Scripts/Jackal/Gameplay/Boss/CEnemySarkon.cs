@@ -2,6 +2,7 @@ using System;
 using UnityEngine;
 using System.Collections;
 using System.Xml;
+using System.Globalization;
 using Random = UnityEngine.Random;
 
 /*******************************************************************************
@@ -182,15 +183,15 @@ public class CEnemySarkon : CCharacter
 		
 		// behavior
 		XmlNode behaviour = sarkon.SelectSingleNode("behavior");
-		fCrawlTime = Single.Parse(behaviour.SelectSingleNode("crawlTime").InnerText);
-		fRadiusMeleeAttack = Single.Parse(behaviour.SelectSingleNode("radiusMeleeAttack").InnerText);
-		fVelRangeAttack = Single.Parse(behaviour.SelectSingleNode("velRangeAttack").InnerText);
-		fRadiusAngryAttack = Single.Parse(behaviour.SelectSingleNode("radiusAngryAttack").InnerText);
+		fCrawlTime = Single.Parse(behaviour.SelectSingleNode("crawlTime").InnerText, CultureInfo.InvariantCulture);
+		fRadiusMeleeAttack = Single.Parse(behaviour.SelectSingleNode("radiusMeleeAttack").InnerText, CultureInfo.InvariantCulture);
+		fVelRangeAttack = Single.Parse(behaviour.SelectSingleNode("velRangeAttack").InnerText, CultureInfo.InvariantCulture);
+		fRadiusAngryAttack = Single.Parse(behaviour.SelectSingleNode("radiusAngryAttack").InnerText, CultureInfo.InvariantCulture);
 		
 		// skeleton barrier
 		XmlNode skeletonBarrier = sarkon.SelectSingleNode("skeletonBarrier");	
 		strBarrierConfig = new CLevelManager.STRENEMYCONFIG();
-		strBarrierConfig.fRotationSpeed = Single.Parse(skeletonBarrier.SelectSingleNode("rotationSpeed").InnerText);
+		strBarrierConfig.fRotationSpeed = Single.Parse(skeletonBarrier.SelectSingleNode("rotationSpeed").InnerText, CultureInfo.InvariantCulture);
 		int i = 0;
 		foreach( XmlNode typeLife in skeletonBarrier.SelectSingleNode("skeletonLife") )
 		{
@@ -203,14 +204,14 @@ public class CEnemySarkon : CCharacter
 		i = 0;
 		foreach( XmlNode node in behaviour.SelectSingleNode("changeHoleTime") )
 		{
-			vfChangeHoleTime[i] = Single.Parse(node.InnerText);
+			vfChangeHoleTime[i] = Single.Parse(node.InnerText, CultureInfo.InvariantCulture);
 			++ i;
 		}
 		// regenerate barrier time
 		i = 0;
 		foreach( XmlNode node in behaviour.SelectSingleNode("regenerateBarrierTime") )
 		{
-			vfRegenerateBarrierTime[i] = Single.Parse(node.InnerText);
+			vfRegenerateBarrierTime[i] = Single.Parse(node.InnerText, CultureInfo.InvariantCulture);
 			++ i;
 		}
 		// melee attack
@@ -242,14 +243,14 @@ public class CEnemySarkon : CCharacter
 		i = 0;
 		foreach( XmlNode node in behaviour.SelectSingleNode("betweenMeleeAttackTime") )
 		{
-			vfBetweenAttackMeleeTime[i] = Single.Parse(node.InnerText);
+			vfBetweenAttackMeleeTime[i] = Single.Parse(node.InnerText, CultureInfo.InvariantCulture);
 			++ i;
 		}
 		// between range attack time
 		i = 0;
 		foreach( XmlNode node in behaviour.SelectSingleNode("betweenRangeAttackTime") )
 		{
-			vfBetweenAttackRangeTime[i] = Single.Parse(node.InnerText);
+			vfBetweenAttackRangeTime[i] = Single.Parse(node.InnerText, CultureInfo.InvariantCulture);
 			++ i;
 		}
 	}
