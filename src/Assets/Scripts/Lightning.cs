@@ -74,7 +74,7 @@ public class Lightning : MonoBehaviour
         if (LightningLightmap != null)
         {
             // Creating arrays
-            NormalLightmapData    = new LightmapData[1];
+            NormalLightmapData    = LightmapSettings.lightmaps;
             LightningLightmapData = new LightmapData[1];
 
             NormalLightmapData[0] = new LightmapData();
