@@ -81,8 +81,8 @@ public class MainMenuUI4 : MonoBehaviour
 			if(_iCurrentPanel < Panels.Length - 1)
 			{
 				SetCurrentPanel(_iCurrentPanel);
+				_bChangingPanels = true;
 			}
-			_bChangingPanels = true;
 		}
 		
 		if(Input.GetButtonDown("Cancel") && !_bChangingPanels)
@@ -90,9 +90,8 @@ public class MainMenuUI4 : MonoBehaviour
 			if(_iCurrentPanel > 1)
 			{
 				SetCurrentPanel(_iCurrentPanel,true);
+				_bChangingPanels = true;
 			}
-			
-			_bChangingPanels = true;
 		}
 	}
 	
@@ -107,8 +106,9 @@ public class MainMenuUI4 : MonoBehaviour
 	{
 		yield return new WaitForSeconds(1.5f);
 		
-		while(_bTextTilting)
+		while(true)
 		{
+			if(!_bTextTilting) { yield return null; continue; }
 			InstTextGraph.CrossFadeAlpha(1f,0.25f,false);
 			yield return new WaitForSeconds(1.5f);
 			InstTextGraph.CrossFadeAlpha(0f,0.25f,false);
@@ -174,6 +174,7 @@ public class MainMenuUI4 : MonoBehaviour
 				StartCoroutine(ChangePanelCrossFade(_iCurrentPanel,_iCurrentPanel + 1));
 				break;
 			case 2:
+				StartCoroutine(ChangePanelCrossFade(_iCurrentPanel, back ? _iCurrentPanel - 1 : _iCurrentPanel + 1));
 				break;
 			default:
 				break;
