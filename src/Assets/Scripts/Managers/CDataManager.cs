@@ -238,7 +238,7 @@ public class CDataManager {
 			enemyConf[iType].inumStart = System.Convert.ToInt32(enemyNode.SelectSingleNode("numStart").InnerText);
 			enemyConf[iType].iNumEnemies =0;
 			enemyConf[iType].fWait =0.0f;
-			enemyConf[iType].fStartTime = float.Parse(enemyNode.SelectSingleNode("startTime").InnerText);
+			enemyConf[iType].fStartTime = float.Parse(enemyNode.SelectSingleNode("startTime").InnerText, System.Globalization.CultureInfo.InvariantCulture);
 			enemyConf[iType].fMaxA = float.Parse(enemyNode.SelectSingleNode("maxeEnemiesA").InnerText);
 			enemyConf[iType].fMaxB = float.Parse(enemyNode.SelectSingleNode("maxeEnemiesB").InnerText);
 			enemyConf[iType].fMaxC = float.Parse(enemyNode.SelectSingleNode("maxeEnemiesC").InnerText);
@@ -897,7 +897,7 @@ public class CDataManager {
 			mathConfig.iTargetEnemies[iType] = System.Convert.ToInt32(matchLevelNode.SelectSingleNode("enemiesTarget").InnerText);
 			
 			
-			int iNumSubZones = 1;
+			int iNumSubZones = matchLevelNode.SelectNodes("zones/zone").Count;
 			
 			mathConfig.zoneData[iType] = new CLevelManager.STRZONECONFIG[iNumSubZones];
 			int j=0;
