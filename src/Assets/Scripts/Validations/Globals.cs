@@ -30,7 +30,7 @@ public static class Globals
 		{
 			if (Time.frameCount != OldFrameCount)
 			{
-				CachedUnscaledDeltaTime = Time.timeScale == 0f ? Time.deltaTime : Time.deltaTime / Time.timeScale;
+				CachedUnscaledDeltaTime = Time.unscaledDeltaTime;
 				OldFrameCount = Time.frameCount;
 			}
 
