@@ -54,15 +54,6 @@ public class CActivePowerUpsHud : MonoBehaviour
 
 	public void setPowerUpIcon(CItemManager.ITEM_TYPE itemType, float duration, bool isPrimaryWeapon = false, bool isSecondaryWeapon = false)
 	{
-		for (int j = 0; j < typePowerUp.Length; j++)
-		{
-			if (itemType == typePowerUp[j])					// Refresca la duracion del efecto
-			{
-				activeTimeFloat[j] = duration;
-				return;
-			}
-		}
-
 		if (goProfile.getItemTimex2())			// Multiplicador x2 por item
 		{
 			if (itemType == CItemManager.ITEM_TYPE.TYPE_BULLETTIME ||
@@ -78,6 +69,16 @@ public class CActivePowerUpsHud : MonoBehaviour
 				Debug.Log("Duracion del efecto: " + duration);
 			}
 		}
+		for (int j = 0; j < typePowerUp.Length; j++)
+		{
+			if (itemType == typePowerUp[j])					// Refresca la duracion del efecto
+			{
+				activeTimeFloat[j] = duration;
+				activeTimeFix[j] = (int)activeTimeFloat[j];
+				return;
+			}
+		}
+
 		for (int i = 0; i < slot.Length; i++)				// Asigna nuevo icono
 		{
 			if (activeTimeFloat[i] <= 0)
