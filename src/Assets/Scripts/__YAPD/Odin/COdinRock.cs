@@ -51,6 +51,7 @@ public class COdinRock : MonoBehaviour
 	public void reset()
 	{
 		_state = STATE.STATE_NORMAL;
+		_iCurrentLife = iMaxLife;
 
 		this.gameObject.SetActive(true);
 
