@@ -659,7 +659,10 @@ public class CEnemyGhostTreeNew : CCharacter
 		}
 		lightningEffect.gameObject.SetActive(true);
 
-		CauseDamage(iMaxLife, this);
+		if (CauseDamage(iMaxLife, this))
+		{
+			_hHeroManager.addEnemyKilled(HeroIndex, 1, transform, iMaxLife, CEnemyManager.ENEMY_TYPE.TYPE_MAX);
+		}
 
 		StartCoroutine(lightningwaveOff(0.3f));
 	}
