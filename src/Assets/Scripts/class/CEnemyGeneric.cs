@@ -134,6 +134,7 @@ public class CEnemyGeneric : CEnemy
 			_explosion.SetActive(false);
 		
 		bFindTarget = true;
+		_bMultipleShoots = bMultipleShoots;
 		EnableCollider(false);
 	}
 	bool _bFlameFadeOut;
@@ -864,6 +865,8 @@ public class CEnemyGeneric : CEnemy
 			yield return new WaitForSeconds(fTimeBetweenMultipleShoots);
 			shoot(enemyPosition, shootTarget);
 		}
+		_fTimeBetweenShots = strEnemyConfig.fBetweenShots + UnityEngine.Random.Range (-1.0f, 1.0f);
+		_bMultipleShoots = true;
 	}
 	
 	
