@@ -296,7 +296,7 @@ public class CEnemyManager : MonoBehaviour {
 						CEnemyGhostTreeNew enemyCTreeStar = _goEnemiesDecoration [i].GetComponentInChildren<CEnemyGhostTreeNew> () as CEnemyGhostTreeNew;
 						if (enemyCTree != null && enemyCTree.isAlive ())
 								iEnemiesAlive++;
-						if (enemyCTreeStar != null && enemyCTreeStar.isAlive ())
+						if (enemyCTreeStar != null && enemyCTreeStar != enemyCTree && enemyCTreeStar.isAlive ())
 								iEnemiesAlive++;
 				}
 
@@ -343,8 +343,8 @@ public class CEnemyManager : MonoBehaviour {
 				for (int i = 0; i < _goEnemiesDecoration.Length; i++) {
 						if (_goEnemiesDecoration [i].GetComponent<CEnemyGhostTreeNew> () != null) {
 								if (heroC != null) {
-										_goEnemiesDecoration [i].GetComponent<CEnemyGhostTreeNew> ().CauseDamage (int.MaxValue, heroC);
-										_heroManager.addEnemyKilled (heroC.identifier, 1, _goEnemiesDecoration [i].transform, _goEnemiesDecoration [i].GetComponent<CEnemyGhostTreeNew> ().iMaxLife, ENEMY_TYPE.TYPE_MAX);
+										if (_goEnemiesDecoration [i].GetComponent<CEnemyGhostTreeNew> ().CauseDamage (int.MaxValue, heroC))
+												_heroManager.addEnemyKilled (heroC.identifier, 1, _goEnemiesDecoration [i].transform, _goEnemiesDecoration [i].GetComponent<CEnemyGhostTreeNew> ().iMaxLife, ENEMY_TYPE.TYPE_MAX);
 								}
 						}
 						CEnemyGhostTreeNew treeDestroy = _goEnemiesDecoration [i].GetComponentInChildren<CEnemyGhostTreeNew> () as CEnemyGhostTreeNew;
@@ -394,6 +394,7 @@ public class CEnemyManager : MonoBehaviour {
 												_hLevelManager.addCrystal (Crystal.TYPE.ONLY, _CEnemies [i] [x].EnemyTransform.position.x, 0.0f, _CEnemies [i] [x].EnemyTransform.position.z);
 										}
 								}
+						} // End FOR
 
 								// Decoration
 								foreach (GameObject decoration in _goSpawnDecorations) {
@@ -421,7 +422,6 @@ public class CEnemyManager : MonoBehaviour {
 												_heroManager.addEnemyKilled (hHero.identifier, 1, decoration.transform, treeDestroy.iMaxLife, ENEMY_TYPE.TYPE_MAX);
 										}
 								}
-						} // End FOR
 						yield return new WaitForSeconds (.5f);
 				} // End FOR
 
@@ -618,6 +618,7 @@ public class CEnemyManager : MonoBehaviour {
 										}
 								}
 						}
+				}
 
 						for (int z = 0; z < _goSpawnDecorations.Count; z++) {
 								float fDistance = Vector3.Distance (goOwner.transform.position, _goSpawnDecorations [z].transform.position);
@@ -630,7 +631,6 @@ public class CEnemyManager : MonoBehaviour {
 										}
 								}
 						}
-				}
 
 		} // End addDamageAllEnemiesInArea
 
