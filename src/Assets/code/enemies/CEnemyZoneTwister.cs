@@ -777,7 +777,8 @@ public class CEnemyZoneTwister : CEnemy
 	{
 		// Si hay target lo miraremos
 		if(goTarget){
-			if(!_bPause && !_bFrozen && !_bPauseWave && !heroManager.getHero(0).GetComponent<CHero>().isStatusEffectActivate(CStatusEfectManager.STATUS_EFFECT.STATUS_EFFECT_DEATH))
+			CHero hTargetHero = goTarget.GetComponent<CHero>();
+			if(!_bPause && !_bFrozen && !_bPauseWave && (hTargetHero == null || !hTargetHero.isStatusEffectActivate(CStatusEfectManager.STATUS_EFFECT.STATUS_EFFECT_DEATH)))
 			{
 				if(fAttackTime > 0)
 				{
