@@ -263,7 +263,10 @@ public class CEnemyFatRollingZombie : CEnemy
                     case CEnemyManager.ENEMY_STATE.ST_ATTACK1:
                     case CEnemyManager.ENEMY_STATE.ST_ATTACK2:
                     case CEnemyManager.ENEMY_STATE.ST_ATTACK3:
-                        if (!heroManager.getHero(0).GetComponent<CHero>().isStatusEffectActivate(CStatusEfectManager.STATUS_EFFECT.STATUS_EFFECT_DEATH) && !_bFrozen && !_bPause)
+                        CHero targetHero = goTarget.GetComponent<CHero>();
+                        if (targetHero == null)
+                            targetHero = heroManager.getHero(0).GetComponent<CHero>();
+                        if (!targetHero.isStatusEffectActivate(CStatusEfectManager.STATUS_EFFECT.STATUS_EFFECT_DEATH) && !_bFrozen && !_bPause)
                         {
                             behavior.updateAttack1(goTarget);
                         }
@@ -517,6 +520,7 @@ public class CEnemyFatRollingZombie : CEnemy
 
         //EXTRA NUMPLAYERS
         _iMaxLife += (int)((matchConfiguration.getNumPlayers() - 1) * LifeMultiplierByNumberOfPlayers * _iMaxLife);
+        Health = _iMaxLife;
 
         //NEW UI. State send iMaxLife
         iMaxLife = _iMaxLife;
