@@ -38,13 +38,13 @@ public class CollisionMapManager : MonoBehaviour
             for (float x = StartX; x < EndX; x += PointDistance)
             {
                 // Generate random position
-                x += Random.Range(-Margin, Margin);
-                z += Random.Range(-Margin, Margin);
+                float px = x + Random.Range(-Margin, Margin);
+                float pz = z + Random.Range(-Margin, Margin);
 
                 // At this point we have a random 2D position for the actual tile position
                 // Cast a ray facing down to find a suitable position
                 Vector3 Result;
-                if (CheckIfPointIsValid(new Vector3(x, 0f, z), out Result))
+                if (CheckIfPointIsValid(new Vector3(px, 0f, pz), out Result))
                 {
                     // Save it
                     CollisionMapPositions.Add(Result);
@@ -74,6 +74,9 @@ public class CollisionMapManager : MonoBehaviour
         if (IsInitialized)
         {
             int index = 0;
+
+            if (CollisionMapPositions.Count == 0)
+                return new RandomPositionInfo(0, Vector3.zero);
 
             if (ForceFreePosition)
             {
