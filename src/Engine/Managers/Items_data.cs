@@ -55,7 +55,7 @@ public static class ItemsData
                             case "AspectRatio":
                                 if (reader.Read())
                                 {
-                                    Items[ItemId].AspectRatio = Convert.ToSingle(reader.Value);
+                                    Items[ItemId].AspectRatio = Convert.ToSingle(reader.Value, System.Globalization.CultureInfo.InvariantCulture);
                                 }
                                 break;
 
