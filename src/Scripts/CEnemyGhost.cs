@@ -1,5 +1,6 @@
 using UnityEngine;
 using System.Collections;
+using System.Globalization;
 using ProgressBar;
 using ControllerTypes;
 
@@ -310,6 +311,7 @@ public class CEnemyGhost : CEnemy
 
         // Implement defense and generic formula for enemies
         _iMaxLife += (int)((matchConfiguration.getNumPlayers() - 1) * LifeMultiplierByNumberOfPlayers * _iMaxLife);
+        Health = _iMaxLife;
         iMaxLife = _iMaxLife;
 
         _fRotationSpeed = _strEnemyConfig.fRotationSpeed;
@@ -322,16 +324,16 @@ public class CEnemyGhost : CEnemy
 
 
             // Behavior
-            _fMaxChaseSpeed = float.Parse(_strEnemyConfig.behaviorNode.SelectSingleNode("maxChaseSpeed").InnerText);
-            _fMaxChaseAceleration = float.Parse(_strEnemyConfig.behaviorNode.SelectSingleNode("maxChaseAceleration").InnerText);
-            _fMaxWalkSpeed = float.Parse(_strEnemyConfig.behaviorNode.SelectSingleNode("maxWalkSpeed").InnerText);
-            _fBeginAttackRadius = float.Parse(_strEnemyConfig.behaviorNode.SelectSingleNode("beginAttackRadius").InnerText);
-            _fWalkingRadius = float.Parse(_strEnemyConfig.behaviorNode.SelectSingleNode("walkingRadius").InnerText);
-            _fWalkingTime = float.Parse(_strEnemyConfig.behaviorNode.SelectSingleNode("walkingTime").InnerText);
+            _fMaxChaseSpeed = float.Parse(_strEnemyConfig.behaviorNode.SelectSingleNode("maxChaseSpeed").InnerText, CultureInfo.InvariantCulture);
+            _fMaxChaseAceleration = float.Parse(_strEnemyConfig.behaviorNode.SelectSingleNode("maxChaseAceleration").InnerText, CultureInfo.InvariantCulture);
+            _fMaxWalkSpeed = float.Parse(_strEnemyConfig.behaviorNode.SelectSingleNode("maxWalkSpeed").InnerText, CultureInfo.InvariantCulture);
+            _fBeginAttackRadius = float.Parse(_strEnemyConfig.behaviorNode.SelectSingleNode("beginAttackRadius").InnerText, CultureInfo.InvariantCulture);
+            _fWalkingRadius = float.Parse(_strEnemyConfig.behaviorNode.SelectSingleNode("walkingRadius").InnerText, CultureInfo.InvariantCulture);
+            _fWalkingTime = float.Parse(_strEnemyConfig.behaviorNode.SelectSingleNode("walkingTime").InnerText, CultureInfo.InvariantCulture);
 
             _fWalkingTime = UnityEngine.Random.Range(_fWalkingTime - 3f, _fWalkingTime + 3f);
 
-            _fAttackingTime = float.Parse(_strEnemyConfig.behaviorNode.SelectSingleNode("attackingTime").InnerText);
+            _fAttackingTime = float.Parse(_strEnemyConfig.behaviorNode.SelectSingleNode("attackingTime").InnerText, CultureInfo.InvariantCulture);
         }
 
         _fRealWalkingRadius = UnityEngine.Random.Range(_fWalkingRadius - _fRandomRadiusFactor, _fWalkingRadius + _fRandomRadiusFactor);
