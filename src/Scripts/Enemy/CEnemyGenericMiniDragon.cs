@@ -398,7 +398,7 @@ public class CEnemyGenericMiniDragon : CEnemy
 				
 				_navAgent.enabled = false;
 				
-				GetComponent<Rigidbody>().MovePosition (Vector3.Lerp(_position, _targetpos, fracJourney) + Vector3.down * height);
+				GetComponent<Rigidbody>().MovePosition (Vector3.Lerp(_position, _targetpos, fracJourney) + Vector3.up * height);
 				
 				if(fracJourney >= 1.0f)
 				{	
@@ -417,7 +417,7 @@ public class CEnemyGenericMiniDragon : CEnemy
 		{
 			setState(CEnemyManager.ENEMY_STATE.ST_EXPLODE);
 		}
-		if(!_bFrozen && !_bPause)
+		else if(!_bFrozen && !_bPause)
 		{
 			behavior.ResumeNavigation();
 			setState(CEnemyManager.ENEMY_STATE.ST_WALK);
