@@ -615,7 +615,7 @@ public class CBehaviorFatRollingZombie : CBehavior
                 if (timeRandomPos <= 0 || NavigationAgent.remainingDistance <= NavigationAgent.stoppingDistance)
                 {
                     Vector3 randomdestination = randomPos(false, new Vector3(), 0);
-                    MovePos = randomdestination;
+                    MovePos = _hEnemy.EnemyTransform.position + randomdestination;
                     SetDestination(MovePos, true);
                     timeRandomPos = UnityEngine.Random.Range(1.8f, 2.4f);
                 }
