@@ -611,6 +611,15 @@ public class CEnemyGenericBigBat : CEnemy
         scaleIndex = strEnemyConfig.fScaleIndex;
         scaleIndexB = strEnemyConfig.fScaleIndexB;
 
+        if (_goBullets != null)
+        {
+            for (int i = 0; i < _goBullets.Length; i++)
+            {
+                if (_goBullets[i] != null)
+                    Destroy(_goBullets[i]);
+            }
+        }
+
         if (_iNumberOfShoots == 1)
         {
             _goBullets = new GameObject[10];
