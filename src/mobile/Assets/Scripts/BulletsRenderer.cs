@@ -41,7 +41,7 @@ public class BulletsRenderer : MonoBehaviour
 		bulletsTex = new Vector2[41];
 
 		bulletsTex[(int)Bullet.BULLET_TYPE.TYPE_SHOOT0] = GetTexCoords(0, 0);
-		bulletsTex[(int)Bullet.BULLET_TYPE.TYPE_SHOOT0] = GetTexCoords(0, 0);
+		bulletsTex[(int)Bullet.BULLET_TYPE.TYPE_SHOOT7] = GetTexCoords(1, 4);
 		bulletsTex[(int)Bullet.BULLET_TYPE.TYPE_SHOOT0] = GetTexCoords(0, 0);
 		bulletsTex[(int)Bullet.BULLET_TYPE.TYPE_SHOOT0] = GetTexCoords(0, 0);
 		
