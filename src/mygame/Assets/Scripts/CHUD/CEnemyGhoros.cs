@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using System;
 using System.Xml;
+using System.Globalization;
 
 public class CEnemyGhoros : CCharacter
 {
@@ -316,7 +317,7 @@ public class CEnemyGhoros : CCharacter
     {
 		if (Health < fPhase2Percent * iMaxLife && Health >= fPhase3Percent * iMaxLife && _mainState != GHOROS_MAINSTATE.MAINSTATE2) {
 			setMainState(GHOROS_MAINSTATE.MAINSTATE2);
-		} else if (Health < fPhase3Percent * iMaxLife && _mainState != GHOROS_MAINSTATE.MAINSTATE3) {
+		} else if (Health < fPhase3Percent * iMaxLife && Health > 0 && _mainState != GHOROS_MAINSTATE.MAINSTATE3) {
 			setMainState(GHOROS_MAINSTATE.MAINSTATE3);
             if (!_bPhase3)
             {
@@ -574,6 +575,7 @@ public class CEnemyGhoros : CCharacter
                 break;
 				
 			case GHOROS_STATE.STATE_DEATH:
+                    StopAllCoroutines();
                     // Add Achievement
                     Achievements.UnlockKillGhorosAchievement();
 
@@ -1396,7 +1398,7 @@ public class CEnemyGhoros : CCharacter
         int i = 0;
         foreach (XmlNode iterator in behavior.SelectSingleNode("timeBetweenFireBalls"))
         {
-            timeBetweenFireBalls[i] = float.Parse(iterator.InnerText);
+            timeBetweenFireBalls[i] = float.Parse(iterator.InnerText, CultureInfo.InvariantCulture);
             i++;
         }
         i = 0;
@@ -1420,31 +1422,31 @@ public class CEnemyGhoros : CCharacter
         i = 0;
         foreach (XmlNode iterator in behavior.SelectSingleNode("fVelRangeAttack"))
         {
-            fVelRangeAttack[i] = float.Parse(iterator.InnerText);
+            fVelRangeAttack[i] = float.Parse(iterator.InnerText, CultureInfo.InvariantCulture);
             i++;
         }
         i = 0;
         foreach (XmlNode iterator in behavior.SelectSingleNode("timeOutGoing"))
         {
-            timeOutGoing[i] = float.Parse(iterator.InnerText);
+            timeOutGoing[i] = float.Parse(iterator.InnerText, CultureInfo.InvariantCulture);
             i++;
         }
         i = 0;
         foreach (XmlNode iterator in behavior.SelectSingleNode("timeInFlames"))
         {
-            timeInFlames[i] = float.Parse(iterator.InnerText);
+            timeInFlames[i] = float.Parse(iterator.InnerText, CultureInfo.InvariantCulture);
             i++;
         }
         i = 0;
         foreach (XmlNode iterator in behavior.SelectSingleNode("timeInFireBall"))
         {
-            timeInFireBall[i] = float.Parse(iterator.InnerText);
+            timeInFireBall[i] = float.Parse(iterator.InnerText, CultureInfo.InvariantCulture);
             i++;
         }
         i = 0;
         foreach (XmlNode iterator in behavior.SelectSingleNode("timeInAirAttack"))
         {
-            timeInAirAttack[i] = float.Parse(iterator.InnerText);
+            timeInAirAttack[i] = float.Parse(iterator.InnerText, CultureInfo.InvariantCulture);
             i++;
         }
 
