@@ -143,6 +143,7 @@ public class CEnemySkeletonBarrier : CEnemy
         _strEnemyConfig = strConf;
         _iMaxLife = Health = _strEnemyConfig.iLife;
         _iMaxLife += (int)((matchConfiguration.getNumPlayers() - 1) * LifeMultiplierByNumberOfPlayers * _iMaxLife);
+        Health = _iMaxLife;
         _fRotationSpeed = _strEnemyConfig.fRotationSpeed;
     }    
     private void _updateBornToKill()

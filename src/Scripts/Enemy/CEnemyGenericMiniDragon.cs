@@ -670,6 +670,7 @@ public class CEnemyGenericMiniDragon : CEnemy
 		}
 
 		_iMaxLife += (int)((matchConfiguration.getNumPlayers() - 1) * LifeMultiplierByNumberOfPlayers * _iMaxLife);
+		Health = _iMaxLife;
 		iMaxLife = _iMaxLife; //get the final enemy life to show it in the life bar
 
 		_fTimeBetweenShots = strEnemyConfig.fBetweenShots;

@@ -644,6 +644,7 @@ public class CEnemyGeneric : CEnemy
 		}
 		
 		_iMaxLife += (int)((matchConfiguration.getNumPlayers() - 1) * LifeMultiplierByNumberOfPlayers * _iMaxLife);
+		Health = _iMaxLife;
 		iMaxLife = _iMaxLife;
 		
 		_fTimeBetweenShots = strEnemyConfig.fBetweenShots + UnityEngine.Random.Range (-1.0f, 1.0f);

@@ -601,6 +601,7 @@ public class CEnemyGenericBigBat : CEnemy
             }
         }
         _iMaxLife += (int)(((matchConfiguration.getNumPlayers() - 1)*LifeMultiplierByNumberOfPlayers)*_iMaxLife);
+        Health = _iMaxLife;
 		iMaxLife = _iMaxLife;
         _fTimeBetweenShots = strEnemyConfig.fBetweenShots + UnityEngine.Random.Range(-1f, 1f);
         fRotationSpeed = strEnemyConfig.fRotationSpeed;

@@ -665,6 +665,7 @@ public class CEnemyGenericZone : CEnemy {
             }
         }
         _iMaxLife += (int)((matchConfiguration.getNumPlayers() - 1) * LifeMultiplierByNumberOfPlayers * _iMaxLife);
+        Health = _iMaxLife;
         iMaxLife = _iMaxLife;
 
         _fTimeBetweenShots = strEnemyConfig.fBetweenShots + Random.Range(-1.0f, 3.0f);
