@@ -263,10 +263,7 @@ public class CEnemyFatRollingZombie : CEnemy
                     case CEnemyManager.ENEMY_STATE.ST_ATTACK1:
                     case CEnemyManager.ENEMY_STATE.ST_ATTACK2:
                     case CEnemyManager.ENEMY_STATE.ST_ATTACK3:
-                        CHero targetHero = goTarget.GetComponent<CHero>();
-                        if (targetHero == null)
-                            targetHero = heroManager.getHero(0).GetComponent<CHero>();
-                        if (!targetHero.isStatusEffectActivate(CStatusEfectManager.STATUS_EFFECT.STATUS_EFFECT_DEATH) && !_bFrozen && !_bPause)
+                        if (!isTargetDead() && !_bFrozen && !_bPause)
                         {
                             behavior.updateAttack1(goTarget);
                         }

@@ -233,6 +233,12 @@ public abstract class CEnemy : CCharacter
 		return EnemyColliders[0].enabled;
 	}
 
+	protected bool isTargetDead()
+	{
+		CHero hTargetHero = goTarget ? goTarget.GetComponent<CHero>() : null;
+		return hTargetHero != null && hTargetHero.isStatusEffectActivate(CStatusEfectManager.STATUS_EFFECT.STATUS_EFFECT_DEATH);
+	}
+
 	public virtual void reset()
 	{
 		ResetMaterials();

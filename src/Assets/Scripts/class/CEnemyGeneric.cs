@@ -268,7 +268,7 @@ public class CEnemyGeneric : CEnemy
 			   || _type == CEnemyManager.ENEMY_TYPE.TYPE_MINIDRAGONSHOOTER || _type == CEnemyManager.ENEMY_TYPE.TYPE_GHOST_SHOOTER
 			   || _type == CEnemyManager.ENEMY_TYPE.TYPE_TROLL2)
 			{
-				if(_fTimeBetweenShots <= 0f  && !_bPause && !_bFrozen && !_bPauseWave && !heroManager.getHero(0).GetComponent<CHero>().isStatusEffectActivate(CStatusEfectManager.STATUS_EFFECT.STATUS_EFFECT_DEATH) && !giant)
+				if(_fTimeBetweenShots <= 0f  && !_bPause && !_bFrozen && !_bPauseWave && !isTargetDead() && !giant)
 				{
 					_updateShoot();
 				}
@@ -345,7 +345,7 @@ public class CEnemyGeneric : CEnemy
 				case CEnemyManager.ENEMY_STATE.ST_ATTACK1:
 				case CEnemyManager.ENEMY_STATE.ST_ATTACK2:
 				case CEnemyManager.ENEMY_STATE.ST_ATTACK3:
-					if(!heroManager.getHero(0).GetComponent<CHero>().isStatusEffectActivate(CStatusEfectManager.STATUS_EFFECT.STATUS_EFFECT_DEATH) &&//if hero is alive, that is
+					if(!isTargetDead() &&//if hero is alive, that is
 					    !_bFrozen && !_bPause &&
                         _type != CEnemyManager.ENEMY_TYPE.TYPE_FATZOMBIE && _type != CEnemyManager.ENEMY_TYPE.TYPE_FATZOMBIE2 )
 				    {

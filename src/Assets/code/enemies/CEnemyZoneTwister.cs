@@ -777,8 +777,7 @@ public class CEnemyZoneTwister : CEnemy
 	{
 		// Si hay target lo miraremos
 		if(goTarget){
-			CHero hTargetHero = goTarget.GetComponent<CHero>();
-			if(!_bPause && !_bFrozen && !_bPauseWave && (hTargetHero == null || !hTargetHero.isStatusEffectActivate(CStatusEfectManager.STATUS_EFFECT.STATUS_EFFECT_DEATH)))
+			if(!_bPause && !_bFrozen && !_bPauseWave && !isTargetDead())
 			{
 				if(fAttackTime > 0)
 				{

@@ -266,7 +266,7 @@ public class CEnemyGenericBigBat : CEnemy
             if (_type == CEnemyManager.ENEMY_TYPE.TYPE_BIG_BAT || _type == CEnemyManager.ENEMY_TYPE.TYPE_BIG_BAT_2 || _type == CEnemyManager.ENEMY_TYPE.TYPE_MINIDRAGONSHOOTER || _type == CEnemyManager.ENEMY_TYPE.TYPE_MINIDRAGON_SHOOTER_2
                 || _type == CEnemyManager.ENEMY_TYPE.TYPE_GHOST_SHOOTER || _type == CEnemyManager.ENEMY_TYPE.TYPE_GHOST_SHOOTER2)
             {
-                if (_fTimeBetweenShots <= 0.0f && !_bPause && !_bFrozen && !_bPauseWave && !heroManager.getHero(0).GetComponent<CHero>().isStatusEffectActivate(CStatusEfectManager.STATUS_EFFECT.STATUS_EFFECT_DEATH))
+                if (_fTimeBetweenShots <= 0.0f && !_bPause && !_bFrozen && !_bPauseWave && !isTargetDead())
                 {
                     _updateShoot();
                 }
@@ -334,7 +334,7 @@ public class CEnemyGenericBigBat : CEnemy
 				case CEnemyManager.ENEMY_STATE.ST_ATTACK1:
 				case CEnemyManager.ENEMY_STATE.ST_ATTACK2:
 				case CEnemyManager.ENEMY_STATE.ST_ATTACK3:
-					if (!heroManager.getHero(0).GetComponent<CHero>().isStatusEffectActivate(CStatusEfectManager.STATUS_EFFECT.STATUS_EFFECT_DEATH) && !_bFrozen && !_bPause)
+					if (!isTargetDead() && !_bFrozen && !_bPause)
 						behavior.updateAttack1(goTarget);
 					break;
             }

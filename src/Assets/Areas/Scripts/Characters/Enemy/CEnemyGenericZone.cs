@@ -257,7 +257,7 @@ public class CEnemyGenericZone : CEnemy {
                 _fTimeBetweenShots -= Time.deltaTime;
             }
 
-            if ((_fTimeBetweenShots <= 0) && !_bPause && !_bFrozen && !_bPauseWave && !heroManager.getHero(0).GetComponent<CHero>().isStatusEffectActivate(CStatusEfectManager.STATUS_EFFECT.STATUS_EFFECT_DEATH))
+            if ((_fTimeBetweenShots <= 0) && !_bPause && !_bFrozen && !_bPauseWave && !isTargetDead())
             {
                 if (TargetDistance <= _fZoneShootingRadius)
                 {
