@@ -1,5 +1,6 @@
 using System;
 using System.Xml;
+using System.Globalization;
 using UnityEngine;
 using Rewired;
 
@@ -27,22 +28,22 @@ public class CBehaviorBig : CBehavior
             //---Asignamos LOS COMPONENTES--
             NavigationAgent = _hEnemy.GetComponent<NavMeshAgent>();
             //---Asignamos atributos desde XML---
-            float iMinSpeed = float.Parse(behavior.SelectSingleNode("minMoveSpeed").InnerText);
-            float iMaxSpeed = float.Parse(behavior.SelectSingleNode("maxMoveSpeed").InnerText);
+            float iMinSpeed = float.Parse(behavior.SelectSingleNode("minMoveSpeed").InnerText, CultureInfo.InvariantCulture);
+            float iMaxSpeed = float.Parse(behavior.SelectSingleNode("maxMoveSpeed").InnerText, CultureInfo.InvariantCulture);
             _fMoveSpeed = UnityEngine.Random.Range(iMinSpeed, iMaxSpeed);
-            _fMaxMoveAceleration = float.Parse(behavior.SelectSingleNode("maxMoveAceleration").InnerText);
-            _fAttack1Radius = float.Parse(_hEnemy.strEnemyConfig.behaviorNode.SelectSingleNode("attack1Radius").InnerText);
-            _fAttack2Radius = float.Parse(_hEnemy.strEnemyConfig.behaviorNode.SelectSingleNode("attack2Radius").InnerText);
-            _fAttack3Radius = float.Parse(_hEnemy.strEnemyConfig.behaviorNode.SelectSingleNode("attack3Radius").InnerText);
+            _fMaxMoveAceleration = float.Parse(behavior.SelectSingleNode("maxMoveAceleration").InnerText, CultureInfo.InvariantCulture);
+            _fAttack1Radius = float.Parse(_hEnemy.strEnemyConfig.behaviorNode.SelectSingleNode("attack1Radius").InnerText, CultureInfo.InvariantCulture);
+            _fAttack2Radius = float.Parse(_hEnemy.strEnemyConfig.behaviorNode.SelectSingleNode("attack2Radius").InnerText, CultureInfo.InvariantCulture);
+            _fAttack3Radius = float.Parse(_hEnemy.strEnemyConfig.behaviorNode.SelectSingleNode("attack3Radius").InnerText, CultureInfo.InvariantCulture);
 
-            _fTimeMinBetweenAttack2 = float.Parse(_hEnemy.strEnemyConfig.behaviorNode.SelectSingleNode("tMinBetweenAttack2").InnerText);
-            _fTimeMaxBetweenAttack2 = float.Parse(_hEnemy.strEnemyConfig.behaviorNode.SelectSingleNode("tMaxBetweenAttack2").InnerText);
-            _fTimeMinBetweenAttack3 = float.Parse(_hEnemy.strEnemyConfig.behaviorNode.SelectSingleNode("tMinBetweenAttack3").InnerText);
-            _fTimeMaxBetweenAttack3 = float.Parse(_hEnemy.strEnemyConfig.behaviorNode.SelectSingleNode("tMaxBetweenAttack3").InnerText);
-            _fDamageAttack2 = float.Parse(_hEnemy.strEnemyConfig.behaviorNode.SelectSingleNode("damageAttack2").InnerText);
-            _fDamageAttack3 = float.Parse(_hEnemy.strEnemyConfig.behaviorNode.SelectSingleNode("damageAttack3").InnerText);
+            _fTimeMinBetweenAttack2 = float.Parse(_hEnemy.strEnemyConfig.behaviorNode.SelectSingleNode("tMinBetweenAttack2").InnerText, CultureInfo.InvariantCulture);
+            _fTimeMaxBetweenAttack2 = float.Parse(_hEnemy.strEnemyConfig.behaviorNode.SelectSingleNode("tMaxBetweenAttack2").InnerText, CultureInfo.InvariantCulture);
+            _fTimeMinBetweenAttack3 = float.Parse(_hEnemy.strEnemyConfig.behaviorNode.SelectSingleNode("tMinBetweenAttack3").InnerText, CultureInfo.InvariantCulture);
+            _fTimeMaxBetweenAttack3 = float.Parse(_hEnemy.strEnemyConfig.behaviorNode.SelectSingleNode("tMaxBetweenAttack3").InnerText, CultureInfo.InvariantCulture);
+            _fDamageAttack2 = float.Parse(_hEnemy.strEnemyConfig.behaviorNode.SelectSingleNode("damageAttack2").InnerText, CultureInfo.InvariantCulture);
+            _fDamageAttack3 = float.Parse(_hEnemy.strEnemyConfig.behaviorNode.SelectSingleNode("damageAttack3").InnerText, CultureInfo.InvariantCulture);
 
-            _fRangeAttack2 = float.Parse(_hEnemy.strEnemyConfig.behaviorNode.SelectSingleNode("rangeDamageAttack2").InnerText);
+            _fRangeAttack2 = float.Parse(_hEnemy.strEnemyConfig.behaviorNode.SelectSingleNode("rangeDamageAttack2").InnerText, CultureInfo.InvariantCulture);
 
             _hEnemy._fAttack1Radius = _fAttack1Radius;
             _hEnemy._fAttack2Radius = _fAttack2Radius;
@@ -224,11 +225,11 @@ public class CBehaviorBigBat : CBehavior
             //---Asignamos LOS COMPONENTES--
             NavigationAgent = _hEnemy.GetComponent<NavMeshAgent>();
             //---Asignamos atributos desde XML---
-            _fAttackRadius = float.Parse(behavior.SelectSingleNode("attackRadius").InnerText);
-            float iMinSpeed = float.Parse(behavior.SelectSingleNode("minMoveSpeed").InnerText);
-            float iMaxSpeed = float.Parse(behavior.SelectSingleNode("maxMoveSpeed").InnerText);
+            _fAttackRadius = float.Parse(behavior.SelectSingleNode("attackRadius").InnerText, CultureInfo.InvariantCulture);
+            float iMinSpeed = float.Parse(behavior.SelectSingleNode("minMoveSpeed").InnerText, CultureInfo.InvariantCulture);
+            float iMaxSpeed = float.Parse(behavior.SelectSingleNode("maxMoveSpeed").InnerText, CultureInfo.InvariantCulture);
             _fMoveSpeed = UnityEngine.Random.Range(iMinSpeed, iMaxSpeed);
-            _fMaxMoveAceleration = float.Parse(behavior.SelectSingleNode("maxMoveAceleration").InnerText);
+            _fMaxMoveAceleration = float.Parse(behavior.SelectSingleNode("maxMoveAceleration").InnerText, CultureInfo.InvariantCulture);
             //---Configuramos LOS ELEMENTOS---
             NavigationAgent.speed = _fMoveSpeed;
             NavigationAgent.acceleration = _fMaxMoveAceleration;
@@ -409,13 +410,13 @@ public class CBehaviorIA1 : CBehavior
             if (behavior.SelectSingleNode("specialAttackChance") != null)
             {
                 _bHasSpecialAttack = true;
-                _fSpecialAttackChance = float.Parse(behavior.SelectSingleNode("specialAttackChance").InnerText);
+                _fSpecialAttackChance = float.Parse(behavior.SelectSingleNode("specialAttackChance").InnerText, CultureInfo.InvariantCulture);
             }
-            _fAttackRadius = float.Parse(behavior.SelectSingleNode("attackRadius").InnerText);
-            float iMinSpeed = float.Parse(behavior.SelectSingleNode("minMoveSpeed").InnerText);
-            float iMaxSpeed = float.Parse(behavior.SelectSingleNode("maxMoveSpeed").InnerText);
+            _fAttackRadius = float.Parse(behavior.SelectSingleNode("attackRadius").InnerText, CultureInfo.InvariantCulture);
+            float iMinSpeed = float.Parse(behavior.SelectSingleNode("minMoveSpeed").InnerText, CultureInfo.InvariantCulture);
+            float iMaxSpeed = float.Parse(behavior.SelectSingleNode("maxMoveSpeed").InnerText, CultureInfo.InvariantCulture);
             _fMoveSpeed = UnityEngine.Random.Range(iMinSpeed, iMaxSpeed);
-            _fMaxMoveAceleration = float.Parse(behavior.SelectSingleNode("maxMoveAceleration").InnerText);
+            _fMaxMoveAceleration = float.Parse(behavior.SelectSingleNode("maxMoveAceleration").InnerText, CultureInfo.InvariantCulture);
             //---Configuramos LOS ELEMENTOS---
             NavigationAgent.speed = _fMoveSpeed;
             NavigationAgent.acceleration = _fMaxMoveAceleration;
@@ -567,12 +568,12 @@ public class CBehaviorFatRollingZombie : CBehavior
             //---Asignamos LOS COMPONENTES--
             NavigationAgent = _hEnemy.GetComponent<NavMeshAgent>();
             //---Asignamos atributos desde XML---
-            _fAttackRadius = float.Parse(behavior.SelectSingleNode("attackRadius").InnerText);
-            float iMinSpeed = float.Parse(behavior.SelectSingleNode("minMoveSpeed").InnerText);
-            float iMaxSpeed = float.Parse(behavior.SelectSingleNode("maxMoveSpeed").InnerText);
+            _fAttackRadius = float.Parse(behavior.SelectSingleNode("attackRadius").InnerText, CultureInfo.InvariantCulture);
+            float iMinSpeed = float.Parse(behavior.SelectSingleNode("minMoveSpeed").InnerText, CultureInfo.InvariantCulture);
+            float iMaxSpeed = float.Parse(behavior.SelectSingleNode("maxMoveSpeed").InnerText, CultureInfo.InvariantCulture);
             _fMoveSpeed = UnityEngine.Random.Range(iMinSpeed, iMaxSpeed);
-            _fMaxMoveAceleration = float.Parse(behavior.SelectSingleNode("maxMoveAceleration").InnerText);
-            RollingSpeed = float.Parse(behavior.SelectSingleNode("rollingSpeed").InnerText);
+            _fMaxMoveAceleration = float.Parse(behavior.SelectSingleNode("maxMoveAceleration").InnerText, CultureInfo.InvariantCulture);
+            RollingSpeed = float.Parse(behavior.SelectSingleNode("rollingSpeed").InnerText, CultureInfo.InvariantCulture);
             //---Configuramos LOS ELEMENTOS---
             NavigationAgent.speed = _fMoveSpeed;
             NavigationAgent.acceleration = _fMaxMoveAceleration;

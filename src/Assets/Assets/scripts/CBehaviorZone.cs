@@ -1,6 +1,7 @@
 using UnityEngine;
 using System;
 using System.Xml;
+using System.Globalization;
 
 public class CBehaviorZone : CBehavior
 {
@@ -22,14 +23,14 @@ public class CBehaviorZone : CBehavior
 
             NavigationAgent = _hEnemy.GetComponent<NavMeshAgent> ();
 
-			_fAttackRadius = float.Parse (behavior.SelectSingleNode ("attackRadius").InnerText);
-            _fImmolationRadius = float.Parse(behavior.SelectSingleNode("ImmolationRadius").InnerText);
+			_fAttackRadius = float.Parse (behavior.SelectSingleNode ("attackRadius").InnerText, CultureInfo.InvariantCulture);
+            _fImmolationRadius = float.Parse(behavior.SelectSingleNode("ImmolationRadius").InnerText, CultureInfo.InvariantCulture);
 
-            float fMinMoveSpeed = float.Parse (behavior.SelectSingleNode ("minMoveSpeed").InnerText);
-			float fMaxMoveSpeed = float.Parse (behavior.SelectSingleNode ("maxMoveSpeed").InnerText);
+            float fMinMoveSpeed = float.Parse (behavior.SelectSingleNode ("minMoveSpeed").InnerText, CultureInfo.InvariantCulture);
+			float fMaxMoveSpeed = float.Parse (behavior.SelectSingleNode ("maxMoveSpeed").InnerText, CultureInfo.InvariantCulture);
 			_fMoveSpeed = UnityEngine.Random.Range (fMinMoveSpeed, fMaxMoveSpeed);
 
-			_fMaxMoveAceleration = float.Parse (behavior.SelectSingleNode ("maxMoveAceleration").InnerText);
+			_fMaxMoveAceleration = float.Parse (behavior.SelectSingleNode ("maxMoveAceleration").InnerText, CultureInfo.InvariantCulture);
 			NavigationAgent.speed = _fMoveSpeed;
 			NavigationAgent.acceleration = _fMaxMoveAceleration;
 

@@ -1,6 +1,7 @@
 using UnityEngine;
 using System;
 using System.Xml;
+using System.Globalization;
 
 public class CBehaviorZoneTwister : CBehavior
 {
@@ -23,7 +24,7 @@ public class CBehaviorZoneTwister : CBehavior
 
 			NavigationAgent = _hEnemy.GetComponent<NavMeshAgent> ();
 
-			Func<string, float> value = name => float.Parse(behavior.SelectSingleNode(name).InnerText);
+			Func<string, float> value = name => float.Parse(behavior.SelectSingleNode(name).InnerText, CultureInfo.InvariantCulture);
 
 			_fAttackRadius = value("attackRadius");
 			_fMoveSpeed = UnityEngine.Random.Range(value("minMoveSpeed"), value("maxMoveSpeed"));

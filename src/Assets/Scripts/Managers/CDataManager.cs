@@ -3,6 +3,7 @@ using System;
 using System.Runtime.Serialization.Formatters.Binary;
 
 using System.Xml;
+using System.Globalization;
 
 public class CDataManager {
 	private const uint BinaryFormatVersion = 1u;
@@ -45,25 +46,25 @@ public class CDataManager {
 			else if(s.Equals("enemySkeleton2"))
 			{
 				iType = 1;
-				enemyConf[iType].fBetweenShots = float.Parse(enemyNode.SelectSingleNode("timeBetweenShots").InnerText);
+				enemyConf[iType].fBetweenShots = float.Parse(enemyNode.SelectSingleNode("timeBetweenShots").InnerText, CultureInfo.InvariantCulture);
 			}
 			else if(s.Equals("enemySkeletonZone"))
 			{
 				iType = 2;
-				enemyConf[iType].fBetweenShots = float.Parse(enemyNode.SelectSingleNode("timeBetweenShots").InnerText);
+				enemyConf[iType].fBetweenShots = float.Parse(enemyNode.SelectSingleNode("timeBetweenShots").InnerText, CultureInfo.InvariantCulture);
 				enemyConf[iType].iNumberOfShoots = int.Parse(enemyNode.SelectSingleNode("numberOfShots").InnerText);
-				enemyConf[iType].fBetweenBullets = float.Parse(enemyNode.SelectSingleNode("timeBetweenBullets").InnerText);
-				enemyConf[iType].fZoneShootingRadius = float.Parse(enemyNode.SelectSingleNode("shootingRadius").InnerText);
+				enemyConf[iType].fBetweenBullets = float.Parse(enemyNode.SelectSingleNode("timeBetweenBullets").InnerText, CultureInfo.InvariantCulture);
+				enemyConf[iType].fZoneShootingRadius = float.Parse(enemyNode.SelectSingleNode("shootingRadius").InnerText, CultureInfo.InvariantCulture);
 			}
 
 			else if(s.Equals("enemySkeletonZone2"))
 			{
 				iType = 3;
-				enemyConf[iType].fBetweenShots = float.Parse(enemyNode.SelectSingleNode("timeBetweenShots").InnerText);
+				enemyConf[iType].fBetweenShots = float.Parse(enemyNode.SelectSingleNode("timeBetweenShots").InnerText, CultureInfo.InvariantCulture);
 				enemyConf[iType].iNumberOfShoots = int.Parse(enemyNode.SelectSingleNode("numberOfShots").InnerText);
-				enemyConf[iType].fBetweenBullets = float.Parse(enemyNode.SelectSingleNode("timeBetweenBullets").InnerText);
-				enemyConf[iType].fBulletAngle = float.Parse(enemyNode.SelectSingleNode("bulletAngle").InnerText);
-				enemyConf[iType].fZoneShootingRadius = float.Parse(enemyNode.SelectSingleNode("shootingRadius").InnerText);
+				enemyConf[iType].fBetweenBullets = float.Parse(enemyNode.SelectSingleNode("timeBetweenBullets").InnerText, CultureInfo.InvariantCulture);
+				enemyConf[iType].fBulletAngle = float.Parse(enemyNode.SelectSingleNode("bulletAngle").InnerText, CultureInfo.InvariantCulture);
+				enemyConf[iType].fZoneShootingRadius = float.Parse(enemyNode.SelectSingleNode("shootingRadius").InnerText, CultureInfo.InvariantCulture);
 			}
 
 
@@ -72,102 +73,102 @@ public class CDataManager {
 			else if(s.Equals("enemyZombieTwister"))
 			{
 				iType = 6;
-				enemyConf[iType].fBetweenBullets = float.Parse(enemyNode.SelectSingleNode("timeBetweenBullets").InnerText);
-				enemyConf[iType].fAttackTime = float.Parse(enemyNode.SelectSingleNode("attackTime").InnerText);
-				enemyConf[iType].fTwisterSpeed = float.Parse(enemyNode.SelectSingleNode("twisterSpeed").InnerText);
+				enemyConf[iType].fBetweenBullets = float.Parse(enemyNode.SelectSingleNode("timeBetweenBullets").InnerText, CultureInfo.InvariantCulture);
+				enemyConf[iType].fAttackTime = float.Parse(enemyNode.SelectSingleNode("attackTime").InnerText, CultureInfo.InvariantCulture);
+				enemyConf[iType].fTwisterSpeed = float.Parse(enemyNode.SelectSingleNode("twisterSpeed").InnerText, CultureInfo.InvariantCulture);
 			}
 
 			else if(s.Equals("enemyBigBat"))
 			{
 				iType = 7;
-				enemyConf[iType].fBetweenShots = float.Parse(enemyNode.SelectSingleNode("timeBetweenShots").InnerText);
+				enemyConf[iType].fBetweenShots = float.Parse(enemyNode.SelectSingleNode("timeBetweenShots").InnerText, CultureInfo.InvariantCulture);
 				enemyConf[iType].iNumberOfShoots = int.Parse(enemyNode.SelectSingleNode("numberOfShots").InnerText);
-				enemyConf[iType].fBetweenBullets = float.Parse(enemyNode.SelectSingleNode("timeBetweenBullets").InnerText);
+				enemyConf[iType].fBetweenBullets = float.Parse(enemyNode.SelectSingleNode("timeBetweenBullets").InnerText, CultureInfo.InvariantCulture);
 			}
 			else if(s.Equals("enemyBigBat2"))
 			{
 				iType = 8;
-				enemyConf[iType].fBetweenShots = float.Parse(enemyNode.SelectSingleNode("timeBetweenShots").InnerText);
+				enemyConf[iType].fBetweenShots = float.Parse(enemyNode.SelectSingleNode("timeBetweenShots").InnerText, CultureInfo.InvariantCulture);
 				enemyConf[iType].iNumberOfShoots = int.Parse(enemyNode.SelectSingleNode("numberOfShots").InnerText);
-				enemyConf[iType].fBetweenBullets = float.Parse(enemyNode.SelectSingleNode("timeBetweenBullets").InnerText);
-				enemyConf[iType].fBulletAngle = float.Parse(enemyNode.SelectSingleNode("bulletAngle").InnerText);
+				enemyConf[iType].fBetweenBullets = float.Parse(enemyNode.SelectSingleNode("timeBetweenBullets").InnerText, CultureInfo.InvariantCulture);
+				enemyConf[iType].fBulletAngle = float.Parse(enemyNode.SelectSingleNode("bulletAngle").InnerText, CultureInfo.InvariantCulture);
 			}
 
 			else if(s.Equals("enemyMinidragonShooter"))
 			{
 				iType = 32;
-				enemyConf[iType].fBetweenShots = float.Parse(enemyNode.SelectSingleNode("timeBetweenShots").InnerText);
+				enemyConf[iType].fBetweenShots = float.Parse(enemyNode.SelectSingleNode("timeBetweenShots").InnerText, CultureInfo.InvariantCulture);
 				enemyConf[iType].iNumberOfShoots = int.Parse(enemyNode.SelectSingleNode("numberOfShots").InnerText);
-				enemyConf[iType].fBetweenBullets = float.Parse(enemyNode.SelectSingleNode("timeBetweenBullets").InnerText);
+				enemyConf[iType].fBetweenBullets = float.Parse(enemyNode.SelectSingleNode("timeBetweenBullets").InnerText, CultureInfo.InvariantCulture);
 			}
 			else if(s.Equals("enemyMinidragonShooter2"))
 			{
 				iType = 33;
-				enemyConf[iType].fBetweenShots = float.Parse(enemyNode.SelectSingleNode("timeBetweenShots").InnerText);
+				enemyConf[iType].fBetweenShots = float.Parse(enemyNode.SelectSingleNode("timeBetweenShots").InnerText, CultureInfo.InvariantCulture);
 				enemyConf[iType].iNumberOfShoots = int.Parse(enemyNode.SelectSingleNode("numberOfShots").InnerText);
-				enemyConf[iType].fBetweenBullets = float.Parse(enemyNode.SelectSingleNode("timeBetweenBullets").InnerText);
-				enemyConf[iType].fBulletAngle = float.Parse(enemyNode.SelectSingleNode("bulletAngle").InnerText);
+				enemyConf[iType].fBetweenBullets = float.Parse(enemyNode.SelectSingleNode("timeBetweenBullets").InnerText, CultureInfo.InvariantCulture);
+				enemyConf[iType].fBulletAngle = float.Parse(enemyNode.SelectSingleNode("bulletAngle").InnerText, CultureInfo.InvariantCulture);
 			}
 
 			else if(s.Equals("enemyGhostShooter"))
 			{
 				iType = 11;
-				enemyConf[iType].fBetweenShots = float.Parse(enemyNode.SelectSingleNode("timeBetweenShots").InnerText);
+				enemyConf[iType].fBetweenShots = float.Parse(enemyNode.SelectSingleNode("timeBetweenShots").InnerText, CultureInfo.InvariantCulture);
 				enemyConf[iType].iNumberOfShoots = int.Parse(enemyNode.SelectSingleNode("numberOfShots").InnerText);
-				enemyConf[iType].fBetweenBullets = float.Parse(enemyNode.SelectSingleNode("timeBetweenBullets").InnerText);
+				enemyConf[iType].fBetweenBullets = float.Parse(enemyNode.SelectSingleNode("timeBetweenBullets").InnerText, CultureInfo.InvariantCulture);
 			}
 			else if(s.Equals("enemyGhostShooter2"))
 			{
 				iType = 12;
-				enemyConf[iType].fBetweenShots = float.Parse(enemyNode.SelectSingleNode("timeBetweenShots").InnerText);
+				enemyConf[iType].fBetweenShots = float.Parse(enemyNode.SelectSingleNode("timeBetweenShots").InnerText, CultureInfo.InvariantCulture);
 				enemyConf[iType].iNumberOfShoots = int.Parse(enemyNode.SelectSingleNode("numberOfShots").InnerText);
-				enemyConf[iType].fBetweenBullets = float.Parse(enemyNode.SelectSingleNode("timeBetweenBullets").InnerText);
-				enemyConf[iType].fBulletAngle = float.Parse(enemyNode.SelectSingleNode("bulletAngle").InnerText);
+				enemyConf[iType].fBetweenBullets = float.Parse(enemyNode.SelectSingleNode("timeBetweenBullets").InnerText, CultureInfo.InvariantCulture);
+				enemyConf[iType].fBulletAngle = float.Parse(enemyNode.SelectSingleNode("bulletAngle").InnerText, CultureInfo.InvariantCulture);
 			}
 
 			else if(s.Equals("enemyTrollShooter"))
 			{
 				iType = 17;
-				enemyConf[iType].fBetweenShots = float.Parse(enemyNode.SelectSingleNode("timeBetweenShots").InnerText);
+				enemyConf[iType].fBetweenShots = float.Parse(enemyNode.SelectSingleNode("timeBetweenShots").InnerText, CultureInfo.InvariantCulture);
 			}
 			
 			else if(s.Equals("enemyTrollZone"))
 			{
 				iType = 18;
-				enemyConf[iType].fBetweenShots = float.Parse(enemyNode.SelectSingleNode("timeBetweenShots").InnerText);
+				enemyConf[iType].fBetweenShots = float.Parse(enemyNode.SelectSingleNode("timeBetweenShots").InnerText, CultureInfo.InvariantCulture);
 				enemyConf[iType].iNumberOfShoots = int.Parse(enemyNode.SelectSingleNode("numberOfShots").InnerText);
-				enemyConf[iType].fBetweenBullets = float.Parse(enemyNode.SelectSingleNode("timeBetweenBullets").InnerText);
-				enemyConf[iType].fZoneShootingRadius = float.Parse(enemyNode.SelectSingleNode("shootingRadius").InnerText);
+				enemyConf[iType].fBetweenBullets = float.Parse(enemyNode.SelectSingleNode("timeBetweenBullets").InnerText, CultureInfo.InvariantCulture);
+				enemyConf[iType].fZoneShootingRadius = float.Parse(enemyNode.SelectSingleNode("shootingRadius").InnerText, CultureInfo.InvariantCulture);
 			}
 
 			else if(s.Equals("enemyTrollZone2"))
 			{
 				iType = 19;
-				enemyConf[iType].fBetweenShots = float.Parse(enemyNode.SelectSingleNode("timeBetweenShots").InnerText);
+				enemyConf[iType].fBetweenShots = float.Parse(enemyNode.SelectSingleNode("timeBetweenShots").InnerText, CultureInfo.InvariantCulture);
 				enemyConf[iType].iNumberOfShoots = int.Parse(enemyNode.SelectSingleNode("numberOfShots").InnerText);
-				enemyConf[iType].fBetweenBullets = float.Parse(enemyNode.SelectSingleNode("timeBetweenBullets").InnerText);
-				enemyConf[iType].fBulletAngle = float.Parse(enemyNode.SelectSingleNode("bulletAngle").InnerText);
-				enemyConf[iType].fZoneShootingRadius = float.Parse(enemyNode.SelectSingleNode("shootingRadius").InnerText);
+				enemyConf[iType].fBetweenBullets = float.Parse(enemyNode.SelectSingleNode("timeBetweenBullets").InnerText, CultureInfo.InvariantCulture);
+				enemyConf[iType].fBulletAngle = float.Parse(enemyNode.SelectSingleNode("bulletAngle").InnerText, CultureInfo.InvariantCulture);
+				enemyConf[iType].fZoneShootingRadius = float.Parse(enemyNode.SelectSingleNode("shootingRadius").InnerText, CultureInfo.InvariantCulture);
 			}
 
 
 			else if(s.Equals("enemyVampireZombieZone"))
 			{
 				iType = 29;
-				enemyConf[iType].fBetweenShots = float.Parse(enemyNode.SelectSingleNode("timeBetweenShots").InnerText);
+				enemyConf[iType].fBetweenShots = float.Parse(enemyNode.SelectSingleNode("timeBetweenShots").InnerText, CultureInfo.InvariantCulture);
 				enemyConf[iType].iNumberOfShoots = int.Parse(enemyNode.SelectSingleNode("numberOfShots").InnerText);
-				enemyConf[iType].fBetweenBullets = float.Parse(enemyNode.SelectSingleNode("timeBetweenBullets").InnerText);
-				enemyConf[iType].fZoneShootingRadius = float.Parse(enemyNode.SelectSingleNode("shootingRadius").InnerText);
+				enemyConf[iType].fBetweenBullets = float.Parse(enemyNode.SelectSingleNode("timeBetweenBullets").InnerText, CultureInfo.InvariantCulture);
+				enemyConf[iType].fZoneShootingRadius = float.Parse(enemyNode.SelectSingleNode("shootingRadius").InnerText, CultureInfo.InvariantCulture);
 			}
 			
 			else if(s.Equals("enemyVampireZombieZone2"))
 			{
 				iType = 30;
-				enemyConf[iType].fBetweenShots = float.Parse(enemyNode.SelectSingleNode("timeBetweenShots").InnerText);
+				enemyConf[iType].fBetweenShots = float.Parse(enemyNode.SelectSingleNode("timeBetweenShots").InnerText, CultureInfo.InvariantCulture);
 				enemyConf[iType].iNumberOfShoots = int.Parse(enemyNode.SelectSingleNode("numberOfShots").InnerText);
-				enemyConf[iType].fBetweenBullets = float.Parse(enemyNode.SelectSingleNode("timeBetweenBullets").InnerText);
-				enemyConf[iType].fBulletAngle = float.Parse(enemyNode.SelectSingleNode("bulletAngle").InnerText);
-				enemyConf[iType].fZoneShootingRadius = float.Parse(enemyNode.SelectSingleNode("shootingRadius").InnerText);
+				enemyConf[iType].fBetweenBullets = float.Parse(enemyNode.SelectSingleNode("timeBetweenBullets").InnerText, CultureInfo.InvariantCulture);
+				enemyConf[iType].fBulletAngle = float.Parse(enemyNode.SelectSingleNode("bulletAngle").InnerText, CultureInfo.InvariantCulture);
+				enemyConf[iType].fZoneShootingRadius = float.Parse(enemyNode.SelectSingleNode("shootingRadius").InnerText, CultureInfo.InvariantCulture);
 			}
 			
 			else if(s.Equals("enemyFatZombie"))
@@ -187,9 +188,9 @@ public class CDataManager {
 			else if(s.Equals("enemyGoblinTwister"))
 			{
 				iType = 21;
-				enemyConf[iType].fBetweenBullets = float.Parse(enemyNode.SelectSingleNode("timeBetweenBullets").InnerText);
-				enemyConf[iType].fAttackTime = float.Parse(enemyNode.SelectSingleNode("attackTime").InnerText);
-				enemyConf[iType].fTwisterSpeed = float.Parse(enemyNode.SelectSingleNode("twisterSpeed").InnerText);
+				enemyConf[iType].fBetweenBullets = float.Parse(enemyNode.SelectSingleNode("timeBetweenBullets").InnerText, CultureInfo.InvariantCulture);
+				enemyConf[iType].fAttackTime = float.Parse(enemyNode.SelectSingleNode("attackTime").InnerText, CultureInfo.InvariantCulture);
+				enemyConf[iType].fTwisterSpeed = float.Parse(enemyNode.SelectSingleNode("twisterSpeed").InnerText, CultureInfo.InvariantCulture);
 			}
 			else if(s.Equals("enemySpider"))
 				iType = 22;
@@ -200,9 +201,9 @@ public class CDataManager {
 			else if(s.Equals("enemyServantTwister"))
 			{
 				iType = 27;
-				enemyConf[iType].fBetweenBullets = float.Parse(enemyNode.SelectSingleNode("timeBetweenBullets").InnerText);
-				enemyConf[iType].fAttackTime = float.Parse(enemyNode.SelectSingleNode("attackTime").InnerText);
-				enemyConf[iType].fTwisterSpeed = float.Parse(enemyNode.SelectSingleNode("twisterSpeed").InnerText);
+				enemyConf[iType].fBetweenBullets = float.Parse(enemyNode.SelectSingleNode("timeBetweenBullets").InnerText, CultureInfo.InvariantCulture);
+				enemyConf[iType].fAttackTime = float.Parse(enemyNode.SelectSingleNode("attackTime").InnerText, CultureInfo.InvariantCulture);
+				enemyConf[iType].fTwisterSpeed = float.Parse(enemyNode.SelectSingleNode("twisterSpeed").InnerText, CultureInfo.InvariantCulture);
 			}
 			else if(s.Equals("enemyVampireZombie"))
 				iType = 28;
@@ -222,15 +223,15 @@ public class CDataManager {
 			else if(s.Equals("enemyJoker"))
 			{
 				iType = 36;
-				enemyConf[iType].fBetweenShots = float.Parse(enemyNode.SelectSingleNode("timeBetweenShots").InnerText);
+				enemyConf[iType].fBetweenShots = float.Parse(enemyNode.SelectSingleNode("timeBetweenShots").InnerText, CultureInfo.InvariantCulture);
 			}
 			
 			else if(s.Equals("enemyJokerTwister"))
 			{
 				iType = 37;
-				enemyConf[iType].fBetweenBullets = float.Parse(enemyNode.SelectSingleNode("timeBetweenBullets").InnerText);
-				enemyConf[iType].fAttackTime = float.Parse(enemyNode.SelectSingleNode("attackTime").InnerText);
-				enemyConf[iType].fTwisterSpeed = float.Parse(enemyNode.SelectSingleNode("twisterSpeed").InnerText);
+				enemyConf[iType].fBetweenBullets = float.Parse(enemyNode.SelectSingleNode("timeBetweenBullets").InnerText, CultureInfo.InvariantCulture);
+				enemyConf[iType].fAttackTime = float.Parse(enemyNode.SelectSingleNode("attackTime").InnerText, CultureInfo.InvariantCulture);
+				enemyConf[iType].fTwisterSpeed = float.Parse(enemyNode.SelectSingleNode("twisterSpeed").InnerText, CultureInfo.InvariantCulture);
 			}
 			else if(s.Equals("enemyMiniSpider"))
 				iType = 38;
@@ -238,23 +239,23 @@ public class CDataManager {
 			enemyConf[iType].inumStart = System.Convert.ToInt32(enemyNode.SelectSingleNode("numStart").InnerText);
 			enemyConf[iType].iNumEnemies =0;
 			enemyConf[iType].fWait =0.0f;
-			enemyConf[iType].fStartTime = float.Parse(enemyNode.SelectSingleNode("startTime").InnerText, System.Globalization.CultureInfo.InvariantCulture);
-			enemyConf[iType].fMaxA = float.Parse(enemyNode.SelectSingleNode("maxeEnemiesA").InnerText);
-			enemyConf[iType].fMaxB = float.Parse(enemyNode.SelectSingleNode("maxeEnemiesB").InnerText);
-			enemyConf[iType].fMaxC = float.Parse(enemyNode.SelectSingleNode("maxeEnemiesC").InnerText);
-			enemyConf[iType].fRespawnTimeA = float.Parse(enemyNode.SelectSingleNode("respawnEnemiesA").InnerText);
-			enemyConf[iType].fRespawnTimeB = float.Parse(enemyNode.SelectSingleNode("respawnEnemiesB").InnerText);
-			enemyConf[iType].fRespawnTimeC = float.Parse(enemyNode.SelectSingleNode("respawnEnemiesC").InnerText);
+			enemyConf[iType].fStartTime = float.Parse(enemyNode.SelectSingleNode("startTime").InnerText, CultureInfo.InvariantCulture);
+			enemyConf[iType].fMaxA = float.Parse(enemyNode.SelectSingleNode("maxeEnemiesA").InnerText, CultureInfo.InvariantCulture);
+			enemyConf[iType].fMaxB = float.Parse(enemyNode.SelectSingleNode("maxeEnemiesB").InnerText, CultureInfo.InvariantCulture);
+			enemyConf[iType].fMaxC = float.Parse(enemyNode.SelectSingleNode("maxeEnemiesC").InnerText, CultureInfo.InvariantCulture);
+			enemyConf[iType].fRespawnTimeA = float.Parse(enemyNode.SelectSingleNode("respawnEnemiesA").InnerText, CultureInfo.InvariantCulture);
+			enemyConf[iType].fRespawnTimeB = float.Parse(enemyNode.SelectSingleNode("respawnEnemiesB").InnerText, CultureInfo.InvariantCulture);
+			enemyConf[iType].fRespawnTimeC = float.Parse(enemyNode.SelectSingleNode("respawnEnemiesC").InnerText, CultureInfo.InvariantCulture);
 			enemyConf[iType].iLife = System.Convert.ToInt32(enemyNode.SelectSingleNode("life").InnerText);
 			enemyConf[iType].iDamage = System.Convert.ToInt32(enemyNode.SelectSingleNode("damage").InnerText);
-			enemyConf[iType].fRotationSpeed = float.Parse(enemyNode.SelectSingleNode("rotationSpeed").InnerText);
-			enemyConf[iType].fBetweenAttackTime =float.Parse(enemyNode.SelectSingleNode("betweenAttackTime").InnerText);
+			enemyConf[iType].fRotationSpeed = float.Parse(enemyNode.SelectSingleNode("rotationSpeed").InnerText, CultureInfo.InvariantCulture);
+			enemyConf[iType].fBetweenAttackTime =float.Parse(enemyNode.SelectSingleNode("betweenAttackTime").InnerText, CultureInfo.InvariantCulture);
 			
-			enemyConf[iType].fCriticalDamageMin = float.Parse(enemyNode.SelectSingleNode("criticalDamageMin").InnerText);
-			enemyConf[iType].fCriticalDamageMax =float.Parse(enemyNode.SelectSingleNode("criticalDamageMax").InnerText);
-			enemyConf[iType].fCriticalChance =float.Parse(enemyNode.SelectSingleNode("criticalChance").InnerText);
-			enemyConf[iType].fScaleIndex =float.Parse(enemyNode.SelectSingleNode("scaleIndex").InnerText);
-			enemyConf[iType].fScaleIndexB =float.Parse(enemyNode.SelectSingleNode("scaleIndexB").InnerText);
+			enemyConf[iType].fCriticalDamageMin = float.Parse(enemyNode.SelectSingleNode("criticalDamageMin").InnerText, CultureInfo.InvariantCulture);
+			enemyConf[iType].fCriticalDamageMax =float.Parse(enemyNode.SelectSingleNode("criticalDamageMax").InnerText, CultureInfo.InvariantCulture);
+			enemyConf[iType].fCriticalChance =float.Parse(enemyNode.SelectSingleNode("criticalChance").InnerText, CultureInfo.InvariantCulture);
+			enemyConf[iType].fScaleIndex =float.Parse(enemyNode.SelectSingleNode("scaleIndex").InnerText, CultureInfo.InvariantCulture);
+			enemyConf[iType].fScaleIndexB =float.Parse(enemyNode.SelectSingleNode("scaleIndexB").InnerText, CultureInfo.InvariantCulture);
 
 			enemyConf[iType].behaviorNode = enemyNode.SelectSingleNode("behavior");
 			if(enemyNode.SelectSingleNode("respawnType")!=null)
@@ -274,8 +275,8 @@ public class CDataManager {
 		
 		
 	
-		decorConf.timeBetweenWaves = float.Parse(node.SelectSingleNode("timeBetweenWaves").InnerText);
-		decorConf.cadenceNpc = float.Parse(node.SelectSingleNode("cadenceNpc").InnerText);
+		decorConf.timeBetweenWaves = float.Parse(node.SelectSingleNode("timeBetweenWaves").InnerText, CultureInfo.InvariantCulture);
+		decorConf.cadenceNpc = float.Parse(node.SelectSingleNode("cadenceNpc").InnerText, CultureInfo.InvariantCulture);
 		decorConf.numNpcs = System.Convert.ToInt32(node.SelectSingleNode("numNpcs").InnerText);
 		decorConf.numWaves = System.Convert.ToInt32(node.SelectSingleNode("numWaves").InnerText);
 		
@@ -300,25 +301,25 @@ public class CDataManager {
 			else if(s.Equals("enemySkeleton2"))
 			{
 				iType = 1;
-				enemyConf.fBetweenShots = float.Parse(enemyNode.SelectSingleNode("timeBetweenShots").InnerText);
+				enemyConf.fBetweenShots = float.Parse(enemyNode.SelectSingleNode("timeBetweenShots").InnerText, CultureInfo.InvariantCulture);
 			}
 			else if(s.Equals("enemySkeletonZone"))
 			{
 				iType = 2;
-				enemyConf.fBetweenShots = float.Parse(enemyNode.SelectSingleNode("timeBetweenShots").InnerText);
+				enemyConf.fBetweenShots = float.Parse(enemyNode.SelectSingleNode("timeBetweenShots").InnerText, CultureInfo.InvariantCulture);
 				enemyConf.iNumberOfShoots = int.Parse(enemyNode.SelectSingleNode("numberOfShots").InnerText);
-				enemyConf.fBetweenBullets = float.Parse(enemyNode.SelectSingleNode("timeBetweenBullets").InnerText);
-				enemyConf.fZoneShootingRadius = float.Parse(enemyNode.SelectSingleNode("shootingRadius").InnerText);
+				enemyConf.fBetweenBullets = float.Parse(enemyNode.SelectSingleNode("timeBetweenBullets").InnerText, CultureInfo.InvariantCulture);
+				enemyConf.fZoneShootingRadius = float.Parse(enemyNode.SelectSingleNode("shootingRadius").InnerText, CultureInfo.InvariantCulture);
 			}
 			
 			else if(s.Equals("enemySkeletonZone2"))
 			{
 				iType = 3;
-				enemyConf.fBetweenShots = float.Parse(enemyNode.SelectSingleNode("timeBetweenShots").InnerText);
+				enemyConf.fBetweenShots = float.Parse(enemyNode.SelectSingleNode("timeBetweenShots").InnerText, CultureInfo.InvariantCulture);
 				enemyConf.iNumberOfShoots = int.Parse(enemyNode.SelectSingleNode("numberOfShots").InnerText);
-				enemyConf.fBetweenBullets = float.Parse(enemyNode.SelectSingleNode("timeBetweenBullets").InnerText);
-				enemyConf.fBulletAngle = float.Parse(enemyNode.SelectSingleNode("bulletAngle").InnerText);
-				enemyConf.fZoneShootingRadius = float.Parse(enemyNode.SelectSingleNode("shootingRadius").InnerText);
+				enemyConf.fBetweenBullets = float.Parse(enemyNode.SelectSingleNode("timeBetweenBullets").InnerText, CultureInfo.InvariantCulture);
+				enemyConf.fBulletAngle = float.Parse(enemyNode.SelectSingleNode("bulletAngle").InnerText, CultureInfo.InvariantCulture);
+				enemyConf.fZoneShootingRadius = float.Parse(enemyNode.SelectSingleNode("shootingRadius").InnerText, CultureInfo.InvariantCulture);
 			}
 			
 			
@@ -328,103 +329,103 @@ public class CDataManager {
 			else if(s.Equals("enemyZombieTwister"))
 			{
 				iType = 6;
-				enemyConf.fBetweenBullets = float.Parse(enemyNode.SelectSingleNode("timeBetweenBullets").InnerText);
-				enemyConf.fAttackTime = float.Parse(enemyNode.SelectSingleNode("attackTime").InnerText);
-				enemyConf.fTwisterSpeed = float.Parse(enemyNode.SelectSingleNode("twisterSpeed").InnerText);
+				enemyConf.fBetweenBullets = float.Parse(enemyNode.SelectSingleNode("timeBetweenBullets").InnerText, CultureInfo.InvariantCulture);
+				enemyConf.fAttackTime = float.Parse(enemyNode.SelectSingleNode("attackTime").InnerText, CultureInfo.InvariantCulture);
+				enemyConf.fTwisterSpeed = float.Parse(enemyNode.SelectSingleNode("twisterSpeed").InnerText, CultureInfo.InvariantCulture);
 			}
 
 			else if(s.Equals("enemyBigBat"))
 			{
 				iType = 7;
-				enemyConf.fBetweenShots = float.Parse(enemyNode.SelectSingleNode("timeBetweenShots").InnerText);
+				enemyConf.fBetweenShots = float.Parse(enemyNode.SelectSingleNode("timeBetweenShots").InnerText, CultureInfo.InvariantCulture);
 				enemyConf.iNumberOfShoots = int.Parse(enemyNode.SelectSingleNode("numberOfShots").InnerText);
-				enemyConf.fBetweenBullets = float.Parse(enemyNode.SelectSingleNode("timeBetweenBullets").InnerText);
+				enemyConf.fBetweenBullets = float.Parse(enemyNode.SelectSingleNode("timeBetweenBullets").InnerText, CultureInfo.InvariantCulture);
 			}
 			else if(s.Equals("enemyBigBat2"))
 			{
 				iType = 8;
-				enemyConf.fBetweenShots = float.Parse(enemyNode.SelectSingleNode("timeBetweenShots").InnerText);
+				enemyConf.fBetweenShots = float.Parse(enemyNode.SelectSingleNode("timeBetweenShots").InnerText, CultureInfo.InvariantCulture);
 				enemyConf.iNumberOfShoots = int.Parse(enemyNode.SelectSingleNode("numberOfShots").InnerText);
-				enemyConf.fBetweenBullets = float.Parse(enemyNode.SelectSingleNode("timeBetweenBullets").InnerText);
-				enemyConf.fBulletAngle = float.Parse(enemyNode.SelectSingleNode("bulletAngle").InnerText);
+				enemyConf.fBetweenBullets = float.Parse(enemyNode.SelectSingleNode("timeBetweenBullets").InnerText, CultureInfo.InvariantCulture);
+				enemyConf.fBulletAngle = float.Parse(enemyNode.SelectSingleNode("bulletAngle").InnerText, CultureInfo.InvariantCulture);
 			}
 
 			
 			else if(s.Equals("enemyMinidragonShooter"))
 			{
 				iType = 32;
-				enemyConf.fBetweenShots = float.Parse(enemyNode.SelectSingleNode("timeBetweenShots").InnerText);
+				enemyConf.fBetweenShots = float.Parse(enemyNode.SelectSingleNode("timeBetweenShots").InnerText, CultureInfo.InvariantCulture);
 				enemyConf.iNumberOfShoots = int.Parse(enemyNode.SelectSingleNode("numberOfShots").InnerText);
-				enemyConf.fBetweenBullets = float.Parse(enemyNode.SelectSingleNode("timeBetweenBullets").InnerText);
+				enemyConf.fBetweenBullets = float.Parse(enemyNode.SelectSingleNode("timeBetweenBullets").InnerText, CultureInfo.InvariantCulture);
 			}
 			else if(s.Equals("enemyMinidragonShooter2"))
 			{
 				iType = 33;
-				enemyConf.fBetweenShots = float.Parse(enemyNode.SelectSingleNode("timeBetweenShots").InnerText);
+				enemyConf.fBetweenShots = float.Parse(enemyNode.SelectSingleNode("timeBetweenShots").InnerText, CultureInfo.InvariantCulture);
 				enemyConf.iNumberOfShoots = int.Parse(enemyNode.SelectSingleNode("numberOfShots").InnerText);
-				enemyConf.fBetweenBullets = float.Parse(enemyNode.SelectSingleNode("timeBetweenBullets").InnerText);
-				enemyConf.fBulletAngle = float.Parse(enemyNode.SelectSingleNode("bulletAngle").InnerText);
+				enemyConf.fBetweenBullets = float.Parse(enemyNode.SelectSingleNode("timeBetweenBullets").InnerText, CultureInfo.InvariantCulture);
+				enemyConf.fBulletAngle = float.Parse(enemyNode.SelectSingleNode("bulletAngle").InnerText, CultureInfo.InvariantCulture);
 			}
 
 			else if(s.Equals("enemyGhostShooter"))
 			{
 				iType = 11;
-				enemyConf.fBetweenShots = float.Parse(enemyNode.SelectSingleNode("timeBetweenShots").InnerText);
+				enemyConf.fBetweenShots = float.Parse(enemyNode.SelectSingleNode("timeBetweenShots").InnerText, CultureInfo.InvariantCulture);
 				enemyConf.iNumberOfShoots = int.Parse(enemyNode.SelectSingleNode("numberOfShots").InnerText);
-				enemyConf.fBetweenBullets = float.Parse(enemyNode.SelectSingleNode("timeBetweenBullets").InnerText);
+				enemyConf.fBetweenBullets = float.Parse(enemyNode.SelectSingleNode("timeBetweenBullets").InnerText, CultureInfo.InvariantCulture);
 			}
 			else if(s.Equals("enemyGhostShooter2"))
 			{
 				iType = 12;
-				enemyConf.fBetweenShots = float.Parse(enemyNode.SelectSingleNode("timeBetweenShots").InnerText);
+				enemyConf.fBetweenShots = float.Parse(enemyNode.SelectSingleNode("timeBetweenShots").InnerText, CultureInfo.InvariantCulture);
 				enemyConf.iNumberOfShoots = int.Parse(enemyNode.SelectSingleNode("numberOfShots").InnerText);
-				enemyConf.fBetweenBullets = float.Parse(enemyNode.SelectSingleNode("timeBetweenBullets").InnerText);
-				enemyConf.fBulletAngle = float.Parse(enemyNode.SelectSingleNode("bulletAngle").InnerText);
+				enemyConf.fBetweenBullets = float.Parse(enemyNode.SelectSingleNode("timeBetweenBullets").InnerText, CultureInfo.InvariantCulture);
+				enemyConf.fBulletAngle = float.Parse(enemyNode.SelectSingleNode("bulletAngle").InnerText, CultureInfo.InvariantCulture);
 			}
 
 			else if(s.Equals("enemyTrollShooter"))
 			{
 				iType = 17;
-				enemyConf.fBetweenShots = float.Parse(enemyNode.SelectSingleNode("timeBetweenShots").InnerText);
+				enemyConf.fBetweenShots = float.Parse(enemyNode.SelectSingleNode("timeBetweenShots").InnerText, CultureInfo.InvariantCulture);
 			}
 		
 			else if(s.Equals("enemyTrollZone"))
 			{
 				iType = 18;
-				enemyConf.fBetweenShots = float.Parse(enemyNode.SelectSingleNode("timeBetweenShots").InnerText);
+				enemyConf.fBetweenShots = float.Parse(enemyNode.SelectSingleNode("timeBetweenShots").InnerText, CultureInfo.InvariantCulture);
 				enemyConf.iNumberOfShoots = int.Parse(enemyNode.SelectSingleNode("numberOfShots").InnerText);
-				enemyConf.fBetweenBullets = float.Parse(enemyNode.SelectSingleNode("timeBetweenBullets").InnerText);
-				enemyConf.fZoneShootingRadius = float.Parse(enemyNode.SelectSingleNode("shootingRadius").InnerText);
+				enemyConf.fBetweenBullets = float.Parse(enemyNode.SelectSingleNode("timeBetweenBullets").InnerText, CultureInfo.InvariantCulture);
+				enemyConf.fZoneShootingRadius = float.Parse(enemyNode.SelectSingleNode("shootingRadius").InnerText, CultureInfo.InvariantCulture);
 			}
 
 			else if(s.Equals("enemyTrollZone2"))
 			{
 				iType = 19;
-				enemyConf.fBetweenShots = float.Parse(enemyNode.SelectSingleNode("timeBetweenShots").InnerText);
+				enemyConf.fBetweenShots = float.Parse(enemyNode.SelectSingleNode("timeBetweenShots").InnerText, CultureInfo.InvariantCulture);
 				enemyConf.iNumberOfShoots = int.Parse(enemyNode.SelectSingleNode("numberOfShots").InnerText);
-				enemyConf.fBetweenBullets = float.Parse(enemyNode.SelectSingleNode("timeBetweenBullets").InnerText);
-				enemyConf.fBulletAngle = float.Parse(enemyNode.SelectSingleNode("bulletAngle").InnerText);
-				enemyConf.fZoneShootingRadius = float.Parse(enemyNode.SelectSingleNode("shootingRadius").InnerText);
+				enemyConf.fBetweenBullets = float.Parse(enemyNode.SelectSingleNode("timeBetweenBullets").InnerText, CultureInfo.InvariantCulture);
+				enemyConf.fBulletAngle = float.Parse(enemyNode.SelectSingleNode("bulletAngle").InnerText, CultureInfo.InvariantCulture);
+				enemyConf.fZoneShootingRadius = float.Parse(enemyNode.SelectSingleNode("shootingRadius").InnerText, CultureInfo.InvariantCulture);
 			}
 
 
 			else if(s.Equals("enemyVampireZombieZone"))
 			{
 				iType = 29;
-				enemyConf.fBetweenShots = float.Parse(enemyNode.SelectSingleNode("timeBetweenShots").InnerText);
+				enemyConf.fBetweenShots = float.Parse(enemyNode.SelectSingleNode("timeBetweenShots").InnerText, CultureInfo.InvariantCulture);
 				enemyConf.iNumberOfShoots = int.Parse(enemyNode.SelectSingleNode("numberOfShots").InnerText);
-				enemyConf.fBetweenBullets = float.Parse(enemyNode.SelectSingleNode("timeBetweenBullets").InnerText);
-				enemyConf.fZoneShootingRadius = float.Parse(enemyNode.SelectSingleNode("shootingRadius").InnerText);
+				enemyConf.fBetweenBullets = float.Parse(enemyNode.SelectSingleNode("timeBetweenBullets").InnerText, CultureInfo.InvariantCulture);
+				enemyConf.fZoneShootingRadius = float.Parse(enemyNode.SelectSingleNode("shootingRadius").InnerText, CultureInfo.InvariantCulture);
 			}
 			
 			else if(s.Equals("enemyVampireZombieZone2"))
 			{
 				iType = 30;
-				enemyConf.fBetweenShots = float.Parse(enemyNode.SelectSingleNode("timeBetweenShots").InnerText);
+				enemyConf.fBetweenShots = float.Parse(enemyNode.SelectSingleNode("timeBetweenShots").InnerText, CultureInfo.InvariantCulture);
 				enemyConf.iNumberOfShoots = int.Parse(enemyNode.SelectSingleNode("numberOfShots").InnerText);
-				enemyConf.fBetweenBullets = float.Parse(enemyNode.SelectSingleNode("timeBetweenBullets").InnerText);
-				enemyConf.fBulletAngle = float.Parse(enemyNode.SelectSingleNode("bulletAngle").InnerText);
-				enemyConf.fZoneShootingRadius = float.Parse(enemyNode.SelectSingleNode("shootingRadius").InnerText);
+				enemyConf.fBetweenBullets = float.Parse(enemyNode.SelectSingleNode("timeBetweenBullets").InnerText, CultureInfo.InvariantCulture);
+				enemyConf.fBulletAngle = float.Parse(enemyNode.SelectSingleNode("bulletAngle").InnerText, CultureInfo.InvariantCulture);
+				enemyConf.fZoneShootingRadius = float.Parse(enemyNode.SelectSingleNode("shootingRadius").InnerText, CultureInfo.InvariantCulture);
 			}
 			
 			else if(s.Equals("enemyFatZombie"))
@@ -453,9 +454,9 @@ public class CDataManager {
 			else if(s.Equals("enemyGoblinTwister"))
 			{
 				iType = 21;
-				enemyConf.fBetweenBullets = float.Parse(enemyNode.SelectSingleNode("timeBetweenBullets").InnerText);
-				enemyConf.fAttackTime = float.Parse(enemyNode.SelectSingleNode("attackTime").InnerText);
-				enemyConf.fTwisterSpeed = float.Parse(enemyNode.SelectSingleNode("twisterSpeed").InnerText);
+				enemyConf.fBetweenBullets = float.Parse(enemyNode.SelectSingleNode("timeBetweenBullets").InnerText, CultureInfo.InvariantCulture);
+				enemyConf.fAttackTime = float.Parse(enemyNode.SelectSingleNode("attackTime").InnerText, CultureInfo.InvariantCulture);
+				enemyConf.fTwisterSpeed = float.Parse(enemyNode.SelectSingleNode("twisterSpeed").InnerText, CultureInfo.InvariantCulture);
 			}
 			else if(s.Equals("enemySpider"))
 				iType = 22;
@@ -466,9 +467,9 @@ public class CDataManager {
 			else if(s.Equals("enemyServantTwister"))
 			{
 				iType = 27;
-				enemyConf.fBetweenBullets = float.Parse(enemyNode.SelectSingleNode("timeBetweenBullets").InnerText);
-				enemyConf.fAttackTime = float.Parse(enemyNode.SelectSingleNode("attackTime").InnerText);
-				enemyConf.fTwisterSpeed = float.Parse(enemyNode.SelectSingleNode("twisterSpeed").InnerText);
+				enemyConf.fBetweenBullets = float.Parse(enemyNode.SelectSingleNode("timeBetweenBullets").InnerText, CultureInfo.InvariantCulture);
+				enemyConf.fAttackTime = float.Parse(enemyNode.SelectSingleNode("attackTime").InnerText, CultureInfo.InvariantCulture);
+				enemyConf.fTwisterSpeed = float.Parse(enemyNode.SelectSingleNode("twisterSpeed").InnerText, CultureInfo.InvariantCulture);
 			}
 			else if(s.Equals("enemyVampireZombie"))
 			iType = 28;
@@ -487,15 +488,15 @@ public class CDataManager {
 			else if(s.Equals("enemyJoker"))
 			{
 				iType = 36;
-				enemyConf.fBetweenShots = float.Parse(enemyNode.SelectSingleNode("timeBetweenShots").InnerText);
+				enemyConf.fBetweenShots = float.Parse(enemyNode.SelectSingleNode("timeBetweenShots").InnerText, CultureInfo.InvariantCulture);
 			}
 			
 			else if(s.Equals("enemyJokerTwister"))
 			{
 				iType = 37;
-				enemyConf.fBetweenBullets = float.Parse(enemyNode.SelectSingleNode("timeBetweenBullets").InnerText);
-				enemyConf.fAttackTime = float.Parse(enemyNode.SelectSingleNode("attackTime").InnerText);
-				enemyConf.fTwisterSpeed = float.Parse(enemyNode.SelectSingleNode("twisterSpeed").InnerText);
+				enemyConf.fBetweenBullets = float.Parse(enemyNode.SelectSingleNode("timeBetweenBullets").InnerText, CultureInfo.InvariantCulture);
+				enemyConf.fAttackTime = float.Parse(enemyNode.SelectSingleNode("attackTime").InnerText, CultureInfo.InvariantCulture);
+				enemyConf.fTwisterSpeed = float.Parse(enemyNode.SelectSingleNode("twisterSpeed").InnerText, CultureInfo.InvariantCulture);
 			}
 			else if(s.Equals("enemyMiniSpider"))
 				iType = 38;
@@ -503,24 +504,24 @@ public class CDataManager {
 			enemyConf.inumStart = System.Convert.ToInt32(enemyNode.SelectSingleNode("numStart").InnerText);
 			enemyConf.iNumEnemies =0;
 			enemyConf.fWait =0.0f;
-			enemyConf.fStartTime = float.Parse(enemyNode.SelectSingleNode("startTime").InnerText);
-			enemyConf.fMaxA = float.Parse(enemyNode.SelectSingleNode("maxeEnemiesA").InnerText);
-			enemyConf.fMaxB = float.Parse(enemyNode.SelectSingleNode("maxeEnemiesB").InnerText);
-			enemyConf.fMaxC = float.Parse(enemyNode.SelectSingleNode("maxeEnemiesC").InnerText);
-			enemyConf.fRespawnTimeA = float.Parse(enemyNode.SelectSingleNode("respawnEnemiesA").InnerText);
-			enemyConf.fRespawnTimeB = float.Parse(enemyNode.SelectSingleNode("respawnEnemiesB").InnerText);
-			enemyConf.fRespawnTimeC = float.Parse(enemyNode.SelectSingleNode("respawnEnemiesC").InnerText);
+			enemyConf.fStartTime = float.Parse(enemyNode.SelectSingleNode("startTime").InnerText, CultureInfo.InvariantCulture);
+			enemyConf.fMaxA = float.Parse(enemyNode.SelectSingleNode("maxeEnemiesA").InnerText, CultureInfo.InvariantCulture);
+			enemyConf.fMaxB = float.Parse(enemyNode.SelectSingleNode("maxeEnemiesB").InnerText, CultureInfo.InvariantCulture);
+			enemyConf.fMaxC = float.Parse(enemyNode.SelectSingleNode("maxeEnemiesC").InnerText, CultureInfo.InvariantCulture);
+			enemyConf.fRespawnTimeA = float.Parse(enemyNode.SelectSingleNode("respawnEnemiesA").InnerText, CultureInfo.InvariantCulture);
+			enemyConf.fRespawnTimeB = float.Parse(enemyNode.SelectSingleNode("respawnEnemiesB").InnerText, CultureInfo.InvariantCulture);
+			enemyConf.fRespawnTimeC = float.Parse(enemyNode.SelectSingleNode("respawnEnemiesC").InnerText, CultureInfo.InvariantCulture);
 			enemyConf.iLife = System.Convert.ToInt32(enemyNode.SelectSingleNode("life").InnerText);
 			Debug.Log("PARSE "+enemyConf.iLife);
 			enemyConf.iDamage = System.Convert.ToInt32(enemyNode.SelectSingleNode("damage").InnerText);
-			enemyConf.fRotationSpeed = float.Parse(enemyNode.SelectSingleNode("rotationSpeed").InnerText);
-			enemyConf.fBetweenAttackTime =float.Parse(enemyNode.SelectSingleNode("betweenAttackTime").InnerText);
+			enemyConf.fRotationSpeed = float.Parse(enemyNode.SelectSingleNode("rotationSpeed").InnerText, CultureInfo.InvariantCulture);
+			enemyConf.fBetweenAttackTime =float.Parse(enemyNode.SelectSingleNode("betweenAttackTime").InnerText, CultureInfo.InvariantCulture);
 
-			enemyConf.fCriticalDamageMin = float.Parse(enemyNode.SelectSingleNode("criticalDamageMin").InnerText);
-			enemyConf.fCriticalDamageMax =float.Parse(enemyNode.SelectSingleNode("criticalDamageMax").InnerText);
-			enemyConf.fCriticalChance =float.Parse(enemyNode.SelectSingleNode("criticalChance").InnerText);
-			enemyConf.fScaleIndex =float.Parse(enemyNode.SelectSingleNode("scaleIndex").InnerText);
-			enemyConf.fScaleIndexB =float.Parse(enemyNode.SelectSingleNode("scaleIndexB").InnerText);
+			enemyConf.fCriticalDamageMin = float.Parse(enemyNode.SelectSingleNode("criticalDamageMin").InnerText, CultureInfo.InvariantCulture);
+			enemyConf.fCriticalDamageMax =float.Parse(enemyNode.SelectSingleNode("criticalDamageMax").InnerText, CultureInfo.InvariantCulture);
+			enemyConf.fCriticalChance =float.Parse(enemyNode.SelectSingleNode("criticalChance").InnerText, CultureInfo.InvariantCulture);
+			enemyConf.fScaleIndex =float.Parse(enemyNode.SelectSingleNode("scaleIndex").InnerText, CultureInfo.InvariantCulture);
+			enemyConf.fScaleIndexB =float.Parse(enemyNode.SelectSingleNode("scaleIndexB").InnerText, CultureInfo.InvariantCulture);
 
 			enemyConf.behaviorNode = enemyNode.SelectSingleNode("behavior");
 			if(enemyNode.SelectSingleNode("respawnType")!=null)
@@ -758,14 +759,14 @@ public class CDataManager {
 			itemConf[iType].inumStart = System.Convert.ToInt32(itemNode.SelectSingleNode("numStart").InnerText);
 			itemConf[iType].iNumItems =0;
 			itemConf[iType].fWait =0.0f;
-			itemConf[iType].fStartTime = float.Parse(itemNode.SelectSingleNode("startTime").InnerText);
-			itemConf[iType].fMaxA = float.Parse(itemNode.SelectSingleNode("maxItemsA").InnerText);
-			itemConf[iType].fMaxB = float.Parse(itemNode.SelectSingleNode("maxItemsB").InnerText);
-			itemConf[iType].fMaxC = float.Parse(itemNode.SelectSingleNode("maxItemsC").InnerText);
-			itemConf[iType].fRespawnTimeA = float.Parse(itemNode.SelectSingleNode("respawnItemsA").InnerText);
-			itemConf[iType].fRespawnTimeB = float.Parse(itemNode.SelectSingleNode("respawnItemsB").InnerText);
-			itemConf[iType].fRespawnTimeC = float.Parse(itemNode.SelectSingleNode("respawnItemsC").InnerText);
-			itemConf[iType].fLifeTime = float.Parse(itemNode.SelectSingleNode("lifeTime").InnerText);
+			itemConf[iType].fStartTime = float.Parse(itemNode.SelectSingleNode("startTime").InnerText, CultureInfo.InvariantCulture);
+			itemConf[iType].fMaxA = float.Parse(itemNode.SelectSingleNode("maxItemsA").InnerText, CultureInfo.InvariantCulture);
+			itemConf[iType].fMaxB = float.Parse(itemNode.SelectSingleNode("maxItemsB").InnerText, CultureInfo.InvariantCulture);
+			itemConf[iType].fMaxC = float.Parse(itemNode.SelectSingleNode("maxItemsC").InnerText, CultureInfo.InvariantCulture);
+			itemConf[iType].fRespawnTimeA = float.Parse(itemNode.SelectSingleNode("respawnItemsA").InnerText, CultureInfo.InvariantCulture);
+			itemConf[iType].fRespawnTimeB = float.Parse(itemNode.SelectSingleNode("respawnItemsB").InnerText, CultureInfo.InvariantCulture);
+			itemConf[iType].fRespawnTimeC = float.Parse(itemNode.SelectSingleNode("respawnItemsC").InnerText, CultureInfo.InvariantCulture);
+			itemConf[iType].fLifeTime = float.Parse(itemNode.SelectSingleNode("lifeTime").InnerText, CultureInfo.InvariantCulture);
 			itemConf[iType].requiredRestartsUnlock = System.Convert.ToInt32(itemNode.SelectSingleNode("requiredRestartsUnlock").InnerText);
 			
 		}
@@ -794,14 +795,14 @@ public class CDataManager {
 			crystalConf[iType].inumStart = System.Convert.ToInt32(crystalNode.SelectSingleNode("numStart").InnerText);
 			crystalConf[iType].iNumItems =0;
 			crystalConf[iType].fWait =0.0f;
-			crystalConf[iType].fStartTime = float.Parse(crystalNode.SelectSingleNode("startTime").InnerText);
-			crystalConf[iType].fMaxA = float.Parse(crystalNode.SelectSingleNode("maxCrystalsA").InnerText);
-			crystalConf[iType].fMaxB = float.Parse(crystalNode.SelectSingleNode("maxCrystalsB").InnerText);
-			crystalConf[iType].fMaxC = float.Parse(crystalNode.SelectSingleNode("maxCrystalsC").InnerText);
-			crystalConf[iType].fRespawnTimeA = float.Parse(crystalNode.SelectSingleNode("respawnCrystalsA").InnerText);
-			crystalConf[iType].fRespawnTimeB = float.Parse(crystalNode.SelectSingleNode("respawnCrystalsB").InnerText);
-			crystalConf[iType].fRespawnTimeC = float.Parse(crystalNode.SelectSingleNode("respawnCrystalsC").InnerText);
-			crystalConf[iType].fLifeTime = float.Parse(crystalNode.SelectSingleNode("lifeTime").InnerText);
+			crystalConf[iType].fStartTime = float.Parse(crystalNode.SelectSingleNode("startTime").InnerText, CultureInfo.InvariantCulture);
+			crystalConf[iType].fMaxA = float.Parse(crystalNode.SelectSingleNode("maxCrystalsA").InnerText, CultureInfo.InvariantCulture);
+			crystalConf[iType].fMaxB = float.Parse(crystalNode.SelectSingleNode("maxCrystalsB").InnerText, CultureInfo.InvariantCulture);
+			crystalConf[iType].fMaxC = float.Parse(crystalNode.SelectSingleNode("maxCrystalsC").InnerText, CultureInfo.InvariantCulture);
+			crystalConf[iType].fRespawnTimeA = float.Parse(crystalNode.SelectSingleNode("respawnCrystalsA").InnerText, CultureInfo.InvariantCulture);
+			crystalConf[iType].fRespawnTimeB = float.Parse(crystalNode.SelectSingleNode("respawnCrystalsB").InnerText, CultureInfo.InvariantCulture);
+			crystalConf[iType].fRespawnTimeC = float.Parse(crystalNode.SelectSingleNode("respawnCrystalsC").InnerText, CultureInfo.InvariantCulture);
+			crystalConf[iType].fLifeTime = float.Parse(crystalNode.SelectSingleNode("lifeTime").InnerText, CultureInfo.InvariantCulture);
 		}
 	}
 	
@@ -820,23 +821,23 @@ public class CDataManager {
 		enemyConf.inumStart = System.Convert.ToInt32(decorNode.SelectSingleNode("numStart").InnerText);
 		enemyConf.iNumEnemies =0;
 		enemyConf.fWait =0.0f;
-		enemyConf.fStartTime = float.Parse(decorNode.SelectSingleNode("startTime").InnerText);
-		enemyConf.fMaxA = float.Parse(decorNode.SelectSingleNode("maxeEnemiesA").InnerText);
-		enemyConf.fMaxB = float.Parse(decorNode.SelectSingleNode("maxeEnemiesB").InnerText);
-		enemyConf.fMaxC = float.Parse(decorNode.SelectSingleNode("maxeEnemiesC").InnerText);
-		enemyConf.fRespawnTimeA = float.Parse(decorNode.SelectSingleNode("respawnEnemiesA").InnerText);
-		enemyConf.fRespawnTimeB = float.Parse(decorNode.SelectSingleNode("respawnEnemiesB").InnerText);
-		enemyConf.fRespawnTimeC = float.Parse(decorNode.SelectSingleNode("respawnEnemiesC").InnerText);
+		enemyConf.fStartTime = float.Parse(decorNode.SelectSingleNode("startTime").InnerText, CultureInfo.InvariantCulture);
+		enemyConf.fMaxA = float.Parse(decorNode.SelectSingleNode("maxeEnemiesA").InnerText, CultureInfo.InvariantCulture);
+		enemyConf.fMaxB = float.Parse(decorNode.SelectSingleNode("maxeEnemiesB").InnerText, CultureInfo.InvariantCulture);
+		enemyConf.fMaxC = float.Parse(decorNode.SelectSingleNode("maxeEnemiesC").InnerText, CultureInfo.InvariantCulture);
+		enemyConf.fRespawnTimeA = float.Parse(decorNode.SelectSingleNode("respawnEnemiesA").InnerText, CultureInfo.InvariantCulture);
+		enemyConf.fRespawnTimeB = float.Parse(decorNode.SelectSingleNode("respawnEnemiesB").InnerText, CultureInfo.InvariantCulture);
+		enemyConf.fRespawnTimeC = float.Parse(decorNode.SelectSingleNode("respawnEnemiesC").InnerText, CultureInfo.InvariantCulture);
 		enemyConf.iLife = System.Convert.ToInt32(decorNode.SelectSingleNode("life").InnerText);
 		enemyConf.iDamage = System.Convert.ToInt32(decorNode.SelectSingleNode("damage").InnerText);
-		enemyConf.fRotationSpeed = float.Parse(decorNode.SelectSingleNode("rotationSpeed").InnerText);
-		enemyConf.fBetweenAttackTime = float.Parse(decorNode.SelectSingleNode("betweenAttackTime").InnerText);
+		enemyConf.fRotationSpeed = float.Parse(decorNode.SelectSingleNode("rotationSpeed").InnerText, CultureInfo.InvariantCulture);
+		enemyConf.fBetweenAttackTime = float.Parse(decorNode.SelectSingleNode("betweenAttackTime").InnerText, CultureInfo.InvariantCulture);
 		
-		enemyConf.fCriticalDamageMin = float.Parse(decorNode.SelectSingleNode("criticalDamageMin").InnerText);
-		enemyConf.fCriticalDamageMax = float.Parse(decorNode.SelectSingleNode("criticalDamageMax").InnerText);
-		enemyConf.fCriticalChance = float.Parse(decorNode.SelectSingleNode("criticalChance").InnerText);
-		enemyConf.fScaleIndex = float.Parse(decorNode.SelectSingleNode("scaleIndex").InnerText);
-		enemyConf.fScaleIndexB = float.Parse(decorNode.SelectSingleNode("scaleIndexB").InnerText);
+		enemyConf.fCriticalDamageMin = float.Parse(decorNode.SelectSingleNode("criticalDamageMin").InnerText, CultureInfo.InvariantCulture);
+		enemyConf.fCriticalDamageMax = float.Parse(decorNode.SelectSingleNode("criticalDamageMax").InnerText, CultureInfo.InvariantCulture);
+		enemyConf.fCriticalChance = float.Parse(decorNode.SelectSingleNode("criticalChance").InnerText, CultureInfo.InvariantCulture);
+		enemyConf.fScaleIndex = float.Parse(decorNode.SelectSingleNode("scaleIndex").InnerText, CultureInfo.InvariantCulture);
+		enemyConf.fScaleIndexB = float.Parse(decorNode.SelectSingleNode("scaleIndexB").InnerText, CultureInfo.InvariantCulture);
 		
 		enemyConf.behaviorNode = decorNode.SelectSingleNode("behavior");
 		if(decorNode.SelectSingleNode("respawnType")!=null)
@@ -869,7 +870,7 @@ public class CDataManager {
 			else if(s.Equals("rewardAmmo"))
 				iType = 1;
 			
-			mathConfig.rewardData[iType].fChance = float.Parse( rewardNode.SelectSingleNode("chances").InnerText);
+			mathConfig.rewardData[iType].fChance = float.Parse( rewardNode.SelectSingleNode("chances").InnerText, CultureInfo.InvariantCulture);
 			mathConfig.rewardData[iType].fMinValue = System.Convert.ToInt32(rewardNode.SelectSingleNode("minValue").InnerText);
 			mathConfig.rewardData[iType].fMaxValue = System.Convert.ToInt32(rewardNode.SelectSingleNode("maxValue").InnerText);
 			mathConfig.rewardData[iType].fLifeTime = System.Convert.ToInt32(rewardNode.SelectSingleNode("lifeTime").InnerText);
