@@ -139,6 +139,10 @@ public class MatchTests
     public void KillEnemiesEndsAtTimeWithMostKillsWinning()
     {
         StartMatch(CGameManager.MODES.MODE_KILL_ENEMIES, 2, 180f);
+        // The enemies come with their life raised for the two players, and all of it
+        CEnemy[] enemies = UnityEngine.Object.FindObjectsOfType<CEnemy>().Where(e => e.isAlive()).ToArray();
+        Assert.NotEmpty(enemies);
+        Assert.All(enemies, e => Assert.Equal(e.iMaxLife, e.Health));
         Hero(0).setKilledEnemies(1);
         Hero(1).setKilledEnemies(4);
         EndsAtTime(() => new KillEnemiesGame(Heroes, Level), L, W);
