@@ -64,7 +64,9 @@ public class StoryTests
     public void EnemiesChaseAndHurtTheHeroWhoseLifeTheHudShows()
     {
         StartLevel(1, 1);
-        Play.Type("wait 14"); // past the shield the hero spawns with
+        // past the shield the hero spawns with; a crystal born at his feet and the skeletons that die on his shield end
+        // wave 1 at once, so the enemies that hurt him are those of wave 2
+        Play.Type("wait 23");
 
         Assert.InRange(Hero.getCurrentLife(), 1, Hero.getMaxLife() - 1);
         HeroHUD hud = UnityEngine.Object.FindObjectOfType<CHud>().heroesHUD[0];
@@ -163,7 +165,7 @@ public class StoryTests
         int LifeTakenByAShot(int heroLevel)
         {
             StartLevel(1, 1, heroLevel);
-            Play.Type("wait 10"); // past the spawn shield
+            Play.Type("wait 19"); // past the spawn shield and wave 1 (ended at once by a crystal born at his feet): wave 2's enemies near
             CEnemy enemy = UnityEngine.Object.FindObjectsOfType<CEnemy>().Where(e => e.isAlive()).OrderBy(e => (e.transform.position - Hero.transform.position).sqrMagnitude).First();
             int life = enemy.Health;
             for (int i = 0; i < 50 && enemy.Health == life; i++)
@@ -196,8 +198,10 @@ public class StoryTests
     {
         StartLevel(1, 1);
         // the skeletons that reach the hero (he doesn't fire) die on the shield he spawns with
-        Play.Type("wait 6");
+        Play.Type("wait 5.3");
         Assert.Equal(2, Hero.getKilledEnemies());
+        // with them and a crystal born at his feet wave 1 is complete, and no hit hurts a hero between waves: on to wave 2
+        Play.Type("wait 11");
         Level._setCanRespawnEnemies(false);
         CGameManager.instanceEnemyManager().killAllEnemies(null);
         Play.Type("wait 4"); // past the shield the hero spawns with
