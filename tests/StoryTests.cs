@@ -138,6 +138,9 @@ public class StoryTests
         {
             StartLevel(world, level);
             Play.Type("wait 10"); // past the spawn shield
+            // On level 1 of worlds 2 and 3 a crystal lies at the hero's feet and the enemies that reach him die on his
+            // shield: mission 1 is complete. The weapon is picked in mission 2, once the rest of the shield is over.
+            if (Level.getState() == CLevelManager.STATES.STATE_COMPLETE_MISSION) Play.Type("wait 6");
             int kills = Hero.getKilledEnemies();
             Pick(item);
             bool lured = false, paired = false;
