@@ -139,6 +139,7 @@ public class BossTests
         var ghoros = StartBoss<CEnemyGhoros>(2);
         Assert.Equal(new[] { 3, 4, 5 }, ghoros.damageFireBall);
         Assert.Equal(new[] { 4, 5, 6 }, ghoros.damageFlames);
+        Play.Type("wait 4.5");
         ghoros.setState(CEnemyGhoros.GHOROS_STATE.STATE_FIREBALLS);
         Play.Type("wait 2.6");
         Assert.Contains(UnityEngine.Object.FindObjectsOfType<CEnemyBullet>(), b => b.Damage == ghoros.damageFireBall[0]);
