@@ -12,7 +12,9 @@ public class EnemiesTests
     // Each kind of the level spawns, comes at the hero as its behaviour says (an attack: the big ones' swing or slam, the
     // spiders' and dragons' leap; the flame dragon's flame; a bullet of its own at the hero; the gnomes wander off), then
     // dies from the hero's fire, which turns to the nearest enemy of those kinds once its kind has come at the hero (the
-    // hero steps back from it within 4 m: its shots start 2 m out).
+    // hero steps back from it within 4 m: its shots start 2 m out); once every kind has come and none of them is alive, the
+    // hero fights the nearest of the level's other enemies the same way, so that it lives to meet the next one (level 1-5:
+    // the first fat zombie walks into the hero's spawn shield, the second immolates itself, the third is shot).
     [Theory]
     [InlineData(1, 3, TYPE_SKELETON_ZONE, TYPE_GHOST, TYPE_BIG_BAT, TYPE_ZOMBIE_TWISTER, TYPE_FATROLLINGZOMBIE)]
     [InlineData(1, 4, TYPE_SKELETON_SHOOTER, TYPE_GRAVEKEEPER, TYPE_GHOST_SHOOTER)]
@@ -44,6 +46,9 @@ public class EnemiesTests
                     || e is CEnemyWanderer && Vector3.Distance(born[e], e.transform.position) > 3) acted.Add(e.getType());
             }
             CEnemy target = enemies.Where(e => e.isAlive() && acted.Contains(e.getType())).OrderBy(e => Vector3.Distance(e.transform.position, hero.position)).FirstOrDefault();
+            // every kind has come at the hero and none of them is alive: the hero fights the level's other enemies until the next one comes
+            if (!target && kinds.All(acted.Contains))
+                target = Alive().Where(e => !kinds.Contains(e.getType())).OrderBy(e => Vector3.Distance(e.transform.position, hero.position)).FirstOrDefault();
             Vector3 aim = target ? (target.transform.position - hero.position).normalized : Vector3.zero;
             Vector3 run = target && Vector3.Distance(target.transform.position, hero.position) < 4 ? -aim : Vector3.zero;
             Play.Type($"axis Fire Horizontal {aim.x}", $"axis Fire Vertical {aim.z}", $"axis Move Horizontal {run.x}", $"axis Move Vertical {run.z}", "wait 0.1");
@@ -88,7 +93,10 @@ public class EnemiesTests
 
         rewards[(int)TYPE_COIN].fChance = 0f;
         FireAt(Alive().First());
-        Play.Type("wait 3");
+        // the kill's draw comes with its release; the mission's two other skeletons walk into the hero's spawn shield, which
+        // ends the mission (a crystal came on the hero's spot: its crystals are done) and clears any coin: the next mission's
+        // enemies have come by 13 s
+        Play.Type("wait 13");
         Assert.Equal(0, CProfile.getCoins());
 
         // every death drops a coin now; the hero walks onto those it does not stand on
