@@ -154,6 +154,18 @@ public class BossTests
         Assert.Equal(0, EngineLoop.ExceptionCount);
     }
 
+    // Ghoros killed at one blow in its first phase dies (no change of phase takes over) and ends the level.
+    [Fact]
+    public void GhorosKilledAtOneBlowDiesAndEndsTheLevel()
+    {
+        var ghoros = StartBoss<CEnemyGhoros>(2);
+        ghoros.CauseDamage(ghoros.Health, null);
+        Play.Type("wait 6");
+        Assert.Equal(CEnemyGhoros.GHOROS_STATE.STATE_DEATH, Field(ghoros, "_state"));
+        Assert.Equal(CLevelManager.STATES.STATE_COMPLETE_LEVEL, Level.getState());
+        Assert.Equal(0, EngineLoop.ExceptionCount);
+    }
+
     // Ornak killed while wandering lost stays dead (its pending end of wandering does not wake it) and ends the level.
     [Fact]
     public void OrnakKilledWhileLostStaysDeadAndEndsTheLevel()
