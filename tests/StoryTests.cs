@@ -160,6 +160,20 @@ public class StoryTests
         Assert.Equal(0, EngineLoop.ExceptionCount);
     }
 
+    // A bomb's blast takes its damage once from the enemy it reaches, however long it lasts.
+    [Fact]
+    public void ABlastHurtsTheEnemyItReachesOnce()
+    {
+        StartLevel(1, 2);
+        Play.Type("wait 10");
+        CEnemy enemy = UnityEngine.Object.FindObjectsOfType<CEnemy>().Where(e => e.isAlive()).OrderBy(e => (e.transform.position - Hero.transform.position).sqrMagnitude).First();
+        int life = enemy.Health;
+        Level.addBlast(CBlast.BLAST_TYPE.TYPE_BOMB_EXPLOSION, Hero.gameObject, enemy.transform.position, Vector3.zero, 10, 3f, 0.5f, 0f, 0f, 0f, true);
+        Play.Type("wait 1");
+        Assert.Equal(life - 10, enemy.Health);
+        Assert.Equal(0, EngineLoop.ExceptionCount);
+    }
+
     // The hero's level adds to his shots' damage: fired at the nearest enemy, a shot of a level-5 hero takes 4 more life
     // off it than one of a level-1 hero.
     [Fact]
