@@ -108,7 +108,11 @@ public class MainMenuUI4 : MonoBehaviour
 		
 		while(true)
 		{
-			if(!_bTextTilting) { yield return null; continue; }
+			if(!_bTextTilting)
+			{
+				yield return null;
+				continue;
+			}
 			InstTextGraph.CrossFadeAlpha(1f,0.25f,false);
 			yield return new WaitForSeconds(1.5f);
 			InstTextGraph.CrossFadeAlpha(0f,0.25f,false);
