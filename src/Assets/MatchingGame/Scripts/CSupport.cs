@@ -86,7 +86,7 @@ public class CSupport : CCharacter
                         _goSupport[1].transform.position = new Vector3(_goOwner.transform.position.x + Mathf.Cos(angle + 1.9f) * 2, 1, _goOwner.transform.position.z + Mathf.Sin(angle + 1.9f) * 2);
                         _goSupport[1].transform.forward = vDir;
                                
-                        vDir = _inputManager.getPlayerController(0).getShootDirection();
+                        vDir = _goOwner.GetComponent<CHero>().getController().getShootDirection();
                         if (weapon.canShoot() && Vector3.Distance(vDir, new Vector3(0f, 0f, 0f)) > 0f)
                         {
                             weapon.shoot(_goSupport[0].transform.position, _goSupport[0].transform.forward, true);
